@@ -1,0 +1,4 @@
+namespace QUATELIO
+{
+    internal delegate void close_v(int commit_ii);
+}

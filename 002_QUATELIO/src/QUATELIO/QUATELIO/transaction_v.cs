@@ -1,0 +1,4 @@
+namespace QUATELIO
+{
+    internal delegate void transaction_v(int commit_ii);
+}

@@ -1,0 +1,517 @@
+using System;
+using System.Net.Sockets;
+using System.Net;
+using System.IO;
+
+public class ii_socket_l
+{
+  public int send(string no2_si, string name_si, string message_si, ii_z_l z_ni)
+  {
+    int return_i = 0;
+    ii_z_l z_l = z_ni;
+    Socket Socket_a = null;
+    string ip_a;
+    byte[]
+      buffer_i = new byte[1026];
+    int port_i;
+    string tmp_s = "";
+    int i_i = 0;
+    string[] send_i = z_ni.split_sx(name_si, ';');
+    z_ni.err_s = "";
+
+    buffer_i[0] = (byte) '0';
+
+    const  int
+      SEND_I = 0,
+      ERR_I = 1,
+      FINISH_I = 2;
+    int step_i = SEND_I;
+    while (true)
+    {
+      if (SEND_I == step_i)
+      {
+        ip_a = z_ni.trim_s(send_i[i_i]);
+        try
+        {
+          port_i = z_ni.to_int("654" + no2_si); 
+          IPHostEntry HostEntry_a = Dns.GetHostEntry(
+			  (z_ni.equal_b(ip_a, "")) ? Dns.GetHostName() : ip_a);
+          for (int i = HostEntry_a.AddressList.Length - 1; 0 <= i; i--)
+          {
+            IPEndPoint ep = new IPEndPoint(HostEntry_a.AddressList[i], port_i);
+            Socket s = new Socket(
+                ep.AddressFamily,
+                SocketType.Dgram,ProtocolType.Udp);
+            s.Connect(ep);
+
+            if (s.Connected)  
+            {
+              Socket_a = s;
+              break;
+            }
+          }
+        }
+        catch(Exception e)
+        {
+          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")" + z_ni.message_s(e);
+          return_i = 1;
+          step_i = FINISH_I;
+          continue;
+        }
+        if ((null == Socket_a) || (!Socket_a.Connected))
+        {
+          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")send{} Connect()";
+          return_i = 1;
+          step_i = ERR_I;
+          continue;
+        }
+
+        tmp_s = z_ni.fix_form_length_s(z_ni.lang_s, 2)
+              + z_ni.fix_form_length_s(z_ni.test_s, 4)
+              + z_ni.fix_form_length_s(z_ni.system_s, 8)
+              + z_ni.fix_form_length_s(z_ni.job_s, 10)
+              + z_ni.fix_form_length_s(z_ni.person_s, 8)
+              + z_ni.fix_form_length_s(z_ni.to_upper_s(z_ni.machine_name_s()), 15)
+              + z_ni.set_form_length_s(message_si, 128);
+        tmp_s = ii_password_l.pwd15_setup_s(z_l, tmp_s) + tmp_s;
+        buffer_i = z_ni.to_utf8_yx(tmp_s);
+        try
+        {
+          Socket_a.Send(buffer_i, buffer_i.Length, SocketFlags.None);
+        }
+        catch(Exception e)
+        {
+          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")" + z_ni.message_s(e);
+          return_i = 1;
+          step_i = ERR_I;
+          continue;
+        }
+      }
+
+      if (ERR_I >= step_i)
+      {
+        if (null != Socket_a)
+        {
+          Socket_a.Shutdown(SocketShutdown.Both);
+        }
+      }
+
+      if (null != Socket_a)
+      {
+        Socket_a.Close();
+        Socket_a = null;
+      }
+
+      if(++i_i >= z_ni.count(send_i))
+      {
+        break;
+      }
+      step_i = SEND_I;
+    }
+    return return_i;
+  }
+  public int read(
+    Socket Socket_ni,
+    string file_si,
+    ii_z_l z_ni)
+  {
+
+    FileStream FileStream_ni = null;
+    BinaryReader BinaryReader_a = null;
+    byte[]
+      buffer2_i =  new byte[1026],
+      buffer_ai = new byte[1026];
+    int
+      recv_i,
+      head_size_i = 1,
+      return_i = 0,
+      first_pass_i =0;
+
+    buffer_ai[0] = (byte) '0';
+
+    try
+    {
+      FileStream_ni = File.Open(
+                      file_si,
+                      FileMode.Open,
+                      FileAccess.Read,
+                      FileShare.Read
+                      );
+      BinaryReader_a = new BinaryReader(FileStream_ni);
+    }
+    catch (Exception e)
+    {
+      z_ni.err_s = z_ni.message_s(e);
+      return_i = -1;
+      first_pass_i =1;
+    }
+    while (0 == first_pass_i)
+    {
+      try
+      {
+        head_size_i = BinaryReader_a.Read(buffer_ai, 1, 1024) + 1;
+      }
+      catch (Exception e)
+      {
+        z_ni.err_s = z_ni.message_s(e);
+        return_i = -1;
+        break;
+      }
+      try
+      {
+        Socket_ni.Send(buffer_ai, head_size_i, SocketFlags.None);
+        recv_i = Socket_ni.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+      }
+      catch (Exception e)
+      {
+        z_ni.err_s = z_ni.message_s(e);
+        return_i = 1;
+        break;
+      }
+      if ('0' != buffer2_i[0])
+      {
+        if (1 < recv_i)
+          z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+        else
+          z_ni.err_s = "";
+
+        return_i = 1;
+        break;
+      }
+      if (1 == head_size_i)
+      {
+        break;
+      }
+    }
+
+    try
+    {
+      if (null != BinaryReader_a)
+        BinaryReader_a.Close();
+      if (null != FileStream_ni)
+        FileStream_ni.Close();
+    }
+    catch (Exception e)
+    {
+    }
+
+    return return_i;
+  }
+
+  public int write(
+    Socket Socket_ni,
+    string file_si,
+    ii_z_l z_ni)
+  {
+    FileStream FileStream_ni = null;
+    BinaryWriter BinaryWriter_a = null;
+    int
+      recv_i,
+      head_size_i = 1,
+      return_i = 0;
+    bool
+      delete_file_b=false;
+
+    byte[]
+      buffer2_i = new byte[1026],
+      buffer_ai = new byte[1026];
+
+    buffer_ai[0] = (byte) '0';
+
+    while (0 == return_i)
+    {
+      try
+      {
+        recv_i = Socket_ni.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+      }
+      catch (Exception e)
+      {
+        z_ni.err_s = z_ni.message_s(e);
+        return_i = 1;
+        break;
+      }
+
+      if ('0' != buffer2_i[0])
+      {
+        if (1 < recv_i)
+          z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+        else
+          z_ni.err_s = "";
+
+        return_i = 1;
+        break;
+      }
+
+      if ( null == FileStream_ni)
+      {
+        try
+        {
+          FileStream_ni = new FileStream(
+                      file_si,
+                      FileMode.Create,
+                      FileAccess.Write,
+                      FileShare.Read
+                      );
+          BinaryWriter_a = new BinaryWriter(FileStream_ni);
+        }
+        catch (Exception e)
+        {
+          z_ni.err_s = z_ni.message_s(e);
+          return_i = -1;
+          break;
+        }
+        delete_file_b=true;
+      }
+      if (1 >= recv_i)
+      {
+        break;
+      }
+
+      try
+      {
+        BinaryWriter_a.Write(buffer2_i, 1, recv_i - 1);
+      }
+      catch (Exception e)
+      {
+        z_ni.err_s = z_ni.message_s(e);
+        return_i = -1;
+        break;
+      }
+
+      try
+      {
+        Socket_ni.Send(buffer_ai, head_size_i, SocketFlags.None);
+      }
+      catch (Exception e)
+      {
+        z_ni.err_s = z_ni.message_s(e);
+        return_i = 1;
+        break;
+      }
+    }
+
+    try
+    {
+      if (null != BinaryWriter_a)
+        BinaryWriter_a.Close();
+      if (null != FileStream_ni)
+        FileStream_ni.Close();
+      if ((0 != return_i)&&(delete_file_b))
+        z_ni.delete_file_b(file_si, "");
+    }
+    catch (Exception e)
+    {
+    }
+
+    return return_i;
+  }
+
+  public int client(
+    string cmd_si,
+    string path_si,
+    string file_si,
+    ii_z_l z_ni,
+    ii_z_mt_l z_mt_ni)
+  {
+    Socket Socket_a = null;
+    byte[]
+      buffer2_i = new byte[1026],
+      buffer_ai = new byte[1026];
+
+    string
+      file_a_s = "",
+      socket_message_s = "";
+
+    int
+      recv_i,
+      return_i = 0;
+    int i;
+    IPHostEntry HostEntry_a = null;
+
+    buffer_ai[0] = (byte) '0';
+
+    const  int
+      TRY_I = 0,
+      ERR_I = 1,
+      FINISH_I=2;
+    int step_i = TRY_I;
+    while (true)
+    {
+      try
+      {
+        HostEntry_a = Dns.GetHostEntry(z_ni.server_name_s);
+        for (i = HostEntry_a.AddressList.Length - 1; 0 <= i ; i--)
+        {
+          IPEndPoint ep = new IPEndPoint(HostEntry_a.AddressList[i], z_ni.SERVICE_PORT_NO);
+          Socket s = new Socket(
+          ep.AddressFamily,
+          SocketType.Stream, ProtocolType.Tcp);
+          try
+          {
+            s.Connect(ep);
+          }
+          catch (Exception)
+          {
+            continue;
+          }
+
+          if (s.Connected)
+          {
+            Socket_a = s;
+            break;
+          }
+        }
+        if (0 > i)
+        {
+          z_ni.err_s = "Connect(" + z_ni.server_name_s + ")";
+          return_i = 1;
+          step_i = ERR_I;
+          break;
+        }
+      }
+      catch (Exception e)
+      {
+        z_ni.err_s = z_ni.message_s(e);
+        return_i = 1;
+        step_i = FINISH_I;
+        break;
+      }
+
+      if ((null == Socket_a) || (!Socket_a.Connected))
+      {
+        z_ni.err_s = "Connected(" + HostEntry_a.AddressList[i] + ")";
+        return_i = 1;
+        step_i = ERR_I;
+        break;
+      }
+
+      socket_message_s = "0" + cmd_si + " " + path_si + z_mt_ni.bat_param_s() + file_si;
+      socket_message_s =
+          "0"
+        + ii_password_l.pwd15_server_name_s(
+              z_ni,socket_message_s + z_ni.substring_s(z_mt_ni.sql_n.sql_time_s(), 8, 6))
+        + socket_message_s;
+
+      buffer_ai = z_ni.to_utf8_yx(socket_message_s);
+      try
+      {
+        Socket_a.Send(buffer_ai, buffer_ai.Length, SocketFlags.None);
+      }
+      catch (Exception e)
+      {
+        z_ni.err_s = z_ni.message_s(e);
+        return_i = 1;
+        step_i = ERR_I;
+        break;
+      }
+
+      if (z_ni.equal_b(cmd_si, "SERVER_PUT", "SERVER_BAT"))
+      {
+        try
+        {
+          recv_i = Socket_a.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+        }
+        catch (Exception e)
+        {
+          z_ni.err_s = z_ni.message_s(e);
+          return_i = 1;
+          step_i = ERR_I;
+          break;
+        }
+
+        if ('0' != buffer2_i[0])
+        {
+          if (1 < recv_i)
+            z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+          else
+            z_ni.err_s = "";
+
+          return_i = 1;
+          step_i = ERR_I;
+          break;
+        }
+        if (z_ni.equal_b(cmd_si, "SERVER_BAT"))
+        {
+          step_i = ERR_I;
+          break;
+        }
+      }
+
+      file_a_s = z_ni.get_tmp_path_s(z_ni.dir_s) + file_si;
+      if (!z_ni.equal_b(cmd_si, "SERVER_PUT"))
+        return_i = write(Socket_a, file_a_s, z_ni);
+      else
+        return_i = read(Socket_a, file_a_s, z_ni);
+
+      if (-1 == return_i)
+      {
+        socket_message_s = "9" + z_ni.err_s;
+        buffer_ai = z_ni.to_utf8_yx(socket_message_s);
+        try
+        {
+          Socket_a.Send(buffer_ai, buffer_ai.Length, SocketFlags.None);
+        }
+        catch (Exception e)
+        {
+          z_ni.err_s = z_ni.message_s(e);
+          return_i = 1;
+          step_i = ERR_I;
+          break;
+        }
+      }
+      else if (z_ni.equal_b(cmd_si, "SERVER_PUT"))
+      {
+        try
+        {
+          recv_i = Socket_a.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+        }
+        catch (Exception e)
+        {
+          z_ni.err_s = z_ni.message_s(e);
+          return_i = 1;
+          step_i = ERR_I;
+          break;
+        }
+
+        if ('0' != buffer2_i[0])
+        {
+          if (1 < recv_i)
+            z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+          else
+            z_ni.err_s = "";
+
+          return_i = 1;
+          step_i = ERR_I;
+          break;
+        }
+      }
+      step_i = ERR_I;
+      break;
+    }
+
+    if (ERR_I >= step_i)
+    {
+      try
+      {
+        Socket_a.Shutdown(SocketShutdown.Both);
+      }
+      catch (Exception e)
+      {
+      }
+    }
+
+    try
+    {
+      if (null != Socket_a)
+      {
+        Socket_a.Close();
+        Socket_a = null;
+      }
+    }
+    catch (Exception e)
+    {
+    }
+
+    return return_i;
+  }
+}

@@ -1,0 +1,583 @@
+public class ii_z_mt_l {
+  public ii_program_list_l program_list_n;
+  public ii_program_l program_n;
+  public ii_sql_l sql_n;
+  public ii_z_l z_n;
+  void set_v(ii_z_l z_ni) {
+    z_n=z_ni; sql_n=new ii_sql_l(z_n,this); socket_n=new ii_socket_l();
+  }
+
+public ii_data_l get_name_data_n=new ii_data_l();
+public ii_db_l db_n=new ii_db_l();
+public char program_c='M';
+public int sw_err=0;
+public int sw_exit=0;
+public int sw_use_job=0;
+public string window_s="00";
+public string pass_date_s="";
+public ii_socket_l socket_n=null;
+public ii_cgi_l cgi_n=null;
+public string jobg_begin_time_s="";
+public string jobg_begin_job_s="";
+public string jobg_begin_menu_s="";
+public string status_s="";
+public string begin_time_s="";
+public string end_time_s="";
+public string message_s="";
+public string jobg_job_s="";
+private string old_jobg_begin_time_s="";
+private string old_jobg_begin_job_s="";
+private string old_jobg_begin_menu_s="";
+private string old_end_time_s="";
+private string old_end_job_s="";
+private string old_end_menu_s="";
+private string old_message_s="*";
+private string now_time="";
+private int countup=0;
+public ii_z_mt_l(ii_z_l z_ni) { set_v(z_ni); }
+
+public int insert_time_log(string start_time_si, string job_si, string mark_si, string log_si) {
+    //============================================================== INSERT
+    now_time=z_n.date_time_s(z_n.date_time_now_s(),0);
+    if(z_n.equal_b(z_n.test_s,"TEST") || 0!=z_n.sw_cgi) return 0;
+    return(sql_n.sql_dbo_zzzz("INSERT INTO "+sql_n.m_real_dbo_zzzzzz_s()+"_I_TIME_LOG_TABLE("+
+z_insert_name_s()+",ZZZZZZ_NOW_TIME,ZZZZZZ_HH,ZZZZZZ_MIN,ZZZZZZ_MENU0,ZZZZZZ_COUNT,ZZZZZZ_BEGIN_TIME,"+
+"ZZZZZZ_START_TIME,ZZZZZZ_JOB,ZZZZZZ_MARK,ZZZZZZ_LOG)VALUES("+
+z_insert_value_s()+",'"+now_time+"','"+z_n.hh_s+"',"+sql_char_s(z_n.mm_s)+",'"+sql_string_s(z_n.substring_s(job_si,0,4))+"',"+(++countup)+","+sql_char_s(jobg_begin_time_s)+","+
+sql_char_s(start_time_si)+",'"+sql_string_s(job_si)+"',"+sql_char_s(mark_si)+","+sql_nchar_s(log_si)+")"));
+}
+
+public int update_time(string status_si, string message_si) {
+  string s;
+  if(0 != z_n.sw_cgi) {
+      if(z_n.equal_b(status_si,"ERROR")) cgi_n.abort_v(message_si);
+      return 0;
+  }
+
+ //================================================================= UPDATE
+  s="UPDATE "+sql_n.m_real_dbo_zzzzzz_s()+"_I_TIME_TABLE SET ZZZZZZ_"+z_n.test_s+"_STATUS="+sql_char_s(status_si);
+  if(!z_n.equal_b(old_jobg_begin_time_s,jobg_begin_time_s))
+      s+=",ZZZZZZ_"+z_n.test_s+"_BEGIN_TIME="+sql_char_s(old_jobg_begin_time_s=jobg_begin_time_s);
+  if(!z_n.equal_b(old_jobg_begin_job_s,jobg_begin_job_s))
+      s+=",ZZZZZZ_"+z_n.test_s+"_BEGIN_JOB="+sql_char_s(old_jobg_begin_job_s=jobg_begin_job_s);
+  if(!z_n.equal_b(old_jobg_begin_menu_s,jobg_begin_menu_s))
+      s+=",ZZZZZZ_"+z_n.test_s+"_BEGIN_MENU="+sql_nchar_s(old_jobg_begin_menu_s=jobg_begin_menu_s);
+  if(!z_n.equal_b(old_end_time_s,end_time_s)) 
+      s+=",ZZZZZZ_"+z_n.test_s+"_END_TIME="+sql_char_s(old_end_time_s=end_time_s);
+  if(!z_n.equal_b(old_end_job_s,z_n.job_s)) 
+      s+=",ZZZZZZ_"+z_n.test_s+"_END_JOB="+sql_char_s(old_end_job_s=z_n.job_s);
+  if(!z_n.equal_b(old_end_menu_s,z_n.job_name_s))
+      s+=",ZZZZZZ_"+z_n.test_s+"_END_MENU="+sql_nchar_s(old_end_menu_s=z_n.job_name_s);
+  if(!z_n.equal_b(old_message_s,message_si))
+      s+=",ZZZZZZ_"+z_n.test_s+"_MESSAGE="+sql_nchar_s(old_message_s=message_si);
+  return(sql_n.sql_dbo_zzzz(s+" WHERE ZZZZZZ_HH="+sql_char_s(z_n.hh_s)+" AND ZZZZZZ_MIN="+sql_char_s(z_n.mm_s)));
+}
+
+public void time_send_v(string start_time_si, string job_si, string mark_si, string log_si) {
+ insert_time_log(start_time_si,job_si,mark_si,log_si);
+ if(0 != z_n.sw_cgi) return;
+ socket_n.send("99","",log_si,z_n); // SOCKET PRINT
+ z_n.sleep_v(3000);
+}
+
+public string get_tmp_file_s(string si) {
+ return((!('F' != program_c && -1 == z_n.index_any(si,new char[]{':','\\','/'}))? "":z_n.get_tmp_path_s(z_n.dir_s))+si);
+}
+
+public bool menu_check_b(string op_si) {
+    if(!z_n.equal_b(z_n.menu_permission_s,"ZZZZ")) if(z_n.equal_b(z_n.main_program_s,"MENU")) {
+        if(!z_n.equal_b(z_n.menu_security_s,"A")) { z_n.err_s="("+op_si+") _MENU_SECURITY!='A'"; return false; }
+    } else { z_n.err_s="("+op_si+") _MENU_PERMISSION!='ZZZZ'"; return false; }
+    return true;
+}
+
+public bool check_permission_b(string permission_si, string op_s) {
+    if(!z_n.equal_b(z_n.menu_permission_s,"ZZZZ")) { z_n.err_s="("+op_s+") _MENU_PERMISSION!='ZZZZ'"; return false; }
+    if(4!=z_n.length(permission_si)) { z_n.err_s="("+op_s+") @LENGTH!=4 ("+permission_si+")"; return false; }
+    if(z_n.equal_b(z_n.main_program_s,"MENU")) {
+        if(z_n.equal_b(z_n.menu_security_s,"X")) { z_n.err_s="("+op_s+") _MENU_SECURITY='X'"; return false; }
+        if(!z_n.equal_b(permission_si,"ZZZZ")) if(!z_n.equal_b(z_n.person_permission_s,"ZZZZ",permission_si))
+            { z_n.err_s="("+op_s+") _PERSON_PERMISSION!='"+permission_si+"'"; return false; }
+   }
+    return true;
+}
+
+public bool read_program_b() {
+// CLEAR
+    z_n.clear_v(z_n.program_name_a);
+    z_n.clear_v(z_n.program_a);
+    z_n.program_a_max=0;
+// CLEAR #
+    z_n.clear_v(z_n.copy_etc_name_a);
+    z_n.clear_v(z_n.copy_etc_start_a);
+    z_n.clear_v(z_n.copy_etc_end_a);
+
+// JOB_PROGRAM
+    if(!job_program_b()) return false;
+
+// PROGRAM_TABLE
+ if(0 != sql_n.sql_dbo_zzzz(z_n.program_a,z_n.sql_program_s)) return false;
+ if(0==z_n.count(z_n.program_a)) { z_n.err_s="PROGRAM IS NULL"; return false; }
+ z_n.program_a_max=z_n.count(z_n.program_a);
+ return true;
+}
+
+public string alias_s(string alias_si) {
+  int start, length;
+
+// START,END(LENGTH)
+  start=z_n.starts_with_b(alias_si,"&")?1:0;
+  length=z_n.ends_with_b(alias_si,".")?1:0;
+  return(z_n.substring_s(alias_si,start,z_n.length(alias_si)-start-length));
+}
+
+public string bat_param_s() {
+    return(" "+z_n.iv_s+" "+z_n.lang_system_s+" "+z_n.real_test_s+" "+z_n.system_s+" "+z_n.job_s+" ");
+}
+
+public string set_alias_s(string name_si) {
+    string[] as_name_a=z_n.split_sx(name_si,'.');
+    string alias=("");
+
+    if(1 < z_n.count(as_name_a)) if(2 == z_n.count(as_name_a) && z_n.starts_with_b(z_n.trim_s(as_name_a[0]),"S"))
+        alias=z_n.substring_s(z_n.trim_s(as_name_a[0]),1);
+    else alias=z_n.trim_s(as_name_a[z_n.count(as_name_a)-2]);
+
+    return(z_n.equal_b(alias,"")?program_n.table_alias_s:alias);
+}
+
+public string set_alias_column_name_s(string name_si) {
+    string alias=set_alias_s(name_si);
+    return(alias+(z_n.equal_b(alias,"")?"":".")+z_n.dot_string_s(name_si));
+}
+
+public string set_column_names_s(string names_si) {
+    if(z_n.equal_b(names_si=z_n.trim_s(names_si),"")) return("");
+    string[] w_a=z_n.split_sx(names_si,',');
+    string w2="";
+    string sep="";
+    for(int w=0;w<z_n.count(w_a);w++) {
+        w2+=sep+z_n.dot_string_s(w_a[w]);
+        sep=",";
+    }
+    return(w2);
+}
+
+public string alias_s(ii_zz_l sya_ni, ii_zz_l at_ni, ii_zz_l ast_ni, ii_zz_l amp_ni, ii_data_l data_ni) {
+//    INPUT : data_ni.alias_s
+// K_SUBMIT : data_ni.name_s
+//   OUTPUT : sya_ni.txt,at_ni.txt,ast_ni.txt,amp_ni.txt
+//   RETURN : alias
+  int w, sya_n, at_n, ast_n, amp_n;
+
+// SYA_N
+  sya_n=at_n=ast_n=amp_n=0;
+  for(w=0; z_n.length(data_ni.alias_s) > w;w++)
+      if('@'==z_n.get_c(data_ni.alias_s,w)) ++at_n;
+      else if('*' == z_n.get_c(data_ni.alias_s,w)) ++ast_n;
+      else if('&' == z_n.get_c(data_ni.alias_s,w)) ++amp_n;
+      else if('#' == z_n.get_c(data_ni.alias_s,w)) ++sya_n;
+      else break;
+  sya_ni.i=sya_n; at_ni.i=at_n; ast_ni.i=ast_n; amp_ni.i=amp_n;
+
+  string alias=(z_n.substring_s(data_ni.alias_s,w,z_n.length(data_ni.alias_s)-w-(z_n.ends_with_b(data_ni.alias_s,".")?1:0)));
+  if(z_n.equal_b(alias,"")) alias=set_alias_s(data_ni.name_s);
+  return(z_n.equal_b(alias,"")? set_alias_s(data_ni.name_s): alias);
+}
+
+public string set_where_s(ii_data_l data_ni) {
+  string work_s, data_s, mark_s;
+
+  mark_s="";
+  data_s=data_ni.data_s;
+  if(z_n.equal_b(z_n.get_c(data_ni.type1_s,0), '+','-','F')) {
+    work_s=">=";
+    if(z_n.equal_b(data_s,"")) data_s="0";
+  } else if('E'==z_n.get_c(data_ni.type1_s,0)) {
+    if(z_n.length(data_s) < 8) data_s="17530101";
+    if('I' == z_n.db_c) data_s=z_n.substring_s(data_s,0,4)+"-"+z_n.substring_s(data_s,4,2)+"-"+z_n.substring_s(data_s,6,2)+" 00:00:00";
+    work_s=">=";
+  } else {
+    work_s=" LIKE ";
+    mark_s="L";
+  }
+
+  if('O' == data_ni.mark2_c) {
+    work_s="=";
+    mark_s="";
+  }
+
+  if(!z_n.equal_b(data_ni.mark3_s,"")) {
+    work_s=data_ni.mark3_s;
+    mark_s="";
+  }
+  if(z_n.equal_b(data_ni.mark3_s,"L","I","E")){
+    work_s=" LIKE ";
+    mark_s=data_ni.mark3_s;
+  }
+
+  return((z_n.equal_b(data_ni.select_s,"")? set_alias_column_name_s(data_ni.name_s) : edit_s(data_ni.select_s))+work_s+sql_data_s(data_ni,mark_s));
+}
+
+public string check_and_s(string check_si, string check63_si, string check64_si, string check65_si, string check66_si) {
+    string w=z_n.trim_s((z_n.starts_with_b(check_si,"SECTION2")||z_n.starts_with_b(check_si,"LISTBOX2")?"":check63_si)+check64_si+check65_si+check66_si);
+    return(z_n.equal_b(w,"")? "" : " AND("+w+")"+z_n.new_line_s());
+}
+
+public void common_counter_v() {
+    z_n.add_v(z_n.common_a,new ii_data_l("_COUNTER",z_n));
+    ((ii_data_l)z_n.get_n(z_n.common_a,0)).length0=3;
+    ((ii_data_l)z_n.get_n(z_n.common_a,0)).length1=3;
+    ((ii_data_l)z_n.get_n(z_n.common_a,0)).type1_s="+";
+}
+
+public ii_data_l common_set_data_n(string s1_si,string s2_si) {
+    int w=0;
+    for(;z_n.count(z_n.common_a) > w;w++) if(z_n.equal_b(s1_si,((ii_data_l)z_n.get_n(z_n.common_a,w)).name_s)) {
+        ((ii_data_l)z_n.get_n(z_n.common_a,w)).data_s=s2_si; break;
+    }
+    if(!(z_n.count(z_n.common_a) > w)) {
+        z_n.add_v(z_n.common_a,new ii_data_l(s1_si,s2_si,"",z_n)); w=z_n.count(z_n.common_a)-1;
+    }
+
+    return((ii_data_l)z_n.get_n(z_n.common_a,w));
+}
+
+public bool name_value_b(ii_zz_l name_ni, ii_zz_l value_ni, string s_si) {
+    int w;
+
+    if(-1 == (w=z_n.index(s_si,'='))) {
+        name_ni.s=z_n.to_upper_s(z_n.trim_s(s_si));
+        value_ni.s="";
+        return(false);
+    }
+
+    name_ni.s=z_n.to_upper_s(z_n.trim_s(z_n.substring_s(s_si,0,w)));
+    value_ni.s=z_n.trim_s(z_n.substring_s(s_si,w+1));
+    return(true);
+}
+
+public string edit_s(string s_si) {
+    ii_zz_l w=new ii_zz_l();
+    edit_b(w,s_si);
+    return(w.s);
+}
+
+public bool edit_b(ii_zz_l s_ni, string s_si) {
+    bool ans=true;
+    int w0, w2=0;
+    int sw=0;
+    string name;
+    string err_work="";
+    ii_zz_l data_str_ni=new ii_zz_l();
+    ii_zz_l data_ni=new ii_zz_l();
+
+    s_ni.s="";
+    w0=0;
+    while(z_n.length(s_si) > w0) {
+        if('\'' == z_n.get_c(s_si,w0)) {if(0 == sw) sw=1; else sw=0;}
+        else if('?' == z_n.get_c(s_si,w0)) {
+            s_ni.s+=z_n.substring_s(s_si,w2,w0-w2);
+            w2=w0;
+            if(-1 == (w0=z_n.index(s_si,'?',w2+1))) {
+                if(z_n.equal_b(err_work,"")) err_work="? not Even";
+                ans=false;
+                break;
+            }
+            name=z_n.substring_s(s_si,w2+1,w0-w2-1);
+            if(z_n.equal_b(name,"") || !program_n.set_data_b(data_ni,data_str_ni,name)) {
+                if(z_n.equal_b(err_work,"")) if(z_n.equal_b(name,"")) err_work="data name is space"; else err_work=z_n.err_s;
+                ans=false;
+                s_ni.s+=z_n.substring_s(s_si,w2,w0-w2+1);
+             } else {
+                if(z_n.equal_b(data_ni.s,"") && z_n.equal_b(data_str_ni.c,'+','-')) data_ni.s="0";
+                if(z_n.equal_b(data_ni.s,"") && 0 < z_n.length(s_ni.s) && '\'' == z_n.get_c(s_ni.s,z_n.length(s_ni.s)-1) && w0+1 < z_n.length(s_si) && '\'' == z_n.get_c(s_si,w0+1)) data_ni.s=" ";
+                s_ni.s+=1 == sw? sql_string_s(data_ni.s) : data_ni.s;
+            }
+            w2=w0+1;
+            if(!(w2 < z_n.length(s_si))) { break; }
+        }
+        w0++;
+    }
+    if(w2 < z_n.length(s_si)) s_ni.s+=z_n.substring_s(s_si,w2);
+    if(!ans) z_n.err_s=err_work;
+    return(ans);
+}
+
+public bool init_fix_b() {
+  if(0 != sql_n.select_etc(z_n.fix_a, "@")) return(false);
+  return(true);
+}
+
+public bool set_name_data_b(System.Collections.ArrayList a_ai, string name_si, string data_si) {
+    if(get_name_b(a_ai,name_si)) if(z_n.equal_b(data_si,get_name_data_n.data_s)) return(false);
+    else { get_name_data_n.data_s=data_si; return(true); }
+    z_n.add_v(a_ai,new ii_data_l(name_si,data_si,"",z_n)); return(true);
+}
+
+public bool get_name_add_b(System.Collections.ArrayList a_ai, string name_si) { return(get_name_b(a_ai,name_si,1)); }
+
+public bool get_name_b(System.Collections.ArrayList a_ai, string name_si) { return(get_name_b(a_ai,name_si,0)); }
+
+private bool get_name_b(System.Collections.ArrayList a_ai, string name_si, int sw_ii) {
+    for(int w=0; z_n.count(a_ai) > w;w++) if(z_n.equal_b(name_si,((ii_data_l)z_n.get_n(a_ai,w)).name_s))
+    { get_name_data_n=(ii_data_l)z_n.get_n(a_ai,w); return(true); }
+
+    if(1 == sw_ii) { z_n.add_v(a_ai,get_name_data_n=new ii_data_l(name_si,"","",z_n)); return(true); }
+
+    get_name_data_n=null;
+    return(false);
+}
+
+public bool init_sw_b() {
+    //====================
+    if(0 != sql_n.select_etc(z_n.sw_a, "%")) return(false);
+    return(true);
+}
+
+public bool job_program_b() {
+//JOB_PROGRAM
+    z_n.sql_program_s="";
+    string add="";
+    string w,w2;
+
+    w="SELECT ZZZZZZ_COPY1,ZZZZZZ_COPY2,ZZZZZZ_COPY3,ZZZZZZ_COPY4,ZZZZZZ_COPY5,ZZZZZZ_PERMISSION,ZZZZZZ_PART,ZZZZZZ_SECURITY,ZZZZZZ_PROGRAM_KIND,ZZZZZZ_MENU FROM "+sql_n.m_real_dbo_zzzzzz_s()+"_I_MENU_TABLE WHERE ZZZZZZ_LANG="+sql_char_s(z_n.lang_s)+" AND ZZZZZZ_MENU0='"+sql_string_s(z_n.substring_s(z_n.job_s,0,4))+"' AND ZZZZZZ_MENU1='"+sql_string_s(z_n.substring_s(z_n.job_s,4,2))+"' AND ZZZZZZ_MENU2='"+sql_string_s(z_n.substring_s(z_n.job_s,6,2))+"' AND ZZZZZZ_MENU3='"+sql_string_s(z_n.substring_s(z_n.job_s,8,2))+"'"+(z_n.equal_b(z_n.test_s,"REAL") ?" AND ZZZZZZ_TEST=' '":"")+" AND Z_CANCEL=' '";
+    if(0 != sql_n.sql_dbo_zzzz(w)) return(false);
+    if(0==z_n.db_record_cnt) { z_n.err_s="Menu \""+z_n.job_s+"\" is not found"; return(false); }
+    program_n.job_permission_default_s=z_n.menu_permission_s=(string)z_n.get_n(sql_n.sql_a,5); // PERMISSION
+    z_n.part_s=(string)z_n.get_n(sql_n.sql_a,6); // $PART
+    z_n.menu_security_s=(string)z_n.get_n(sql_n.sql_a,7); // $MENU_SECURITY
+    z_n.menu_kind_s=(string)z_n.get_n(sql_n.sql_a,8);
+    z_n.inp_out_s=(z_n.equal_b(z_n.menu_kind_s,"INPUT")?"INP":"OUT");
+    z_n.job_name_s=(string)z_n.get_n(sql_n.sql_a,9);
+    
+// COPY JOB
+    z_n.add_v(z_n.program_name_a,z_n.job_s);
+    for(int w1=0; z_n.equal_b((string)z_n.get_n(sql_n.sql_a,1),"ZZZZZZZZZZ"); w1++) {
+        w2=z_n.trim_s((string)z_n.get_n(sql_n.sql_a,0));
+        z_n.add_v(z_n.program_name_a,w2);
+        w="SELECT ZZZZZZ_COPY1,ZZZZZZ_COPY2,ZZZZZZ_COPY3,ZZZZZZ_COPY4,ZZZZZZ_COPY5,ZZZZZZ_PERMISSION,ZZZZZZ_PART,ZZZZZZ_SECURITY,ZZZZZZ_PROGRAM_KIND,ZZZZZZ_MENU FROM "+sql_n.m_real_dbo_zzzzzz_s()+"_I_MENU_TABLE WHERE ZZZZZZ_LANG="+sql_char_s(z_n.lang_s)+
+" AND ZZZZZZ_MENU0='"+sql_string_s(z_n.substring_s(w2,0,4))+"' AND ZZZZZZ_MENU1='"+sql_string_s(z_n.substring_s(w2,4,2))+
+"' AND ZZZZZZ_MENU2='"+sql_string_s(z_n.substring_s(w2,6,2))+"' AND ZZZZZZ_MENU3='"+sql_string_s(z_n.substring_s(w2,8,2))+"'"+
+(z_n.equal_b(z_n.test_s,"REAL")?" AND ZZZZZZ_TEST=' '":"")+" AND Z_CANCEL=' '";
+        if(0 != sql_n.sql_dbo_zzzz(w)) return(false);
+        if(0==z_n.db_record_cnt) { z_n.err_s="Copy Menu \""+w2+"("+z_n.job_s+")\" is not found"; return(false); }
+        if(5 <= w1) { z_n.err_s="MENU 'ZZZZZZZZZZ' 5 OVER ("+w2+"("+z_n.job_s+"))"; return(false); }
+    }
+// COPY PROGRAM : _PROGRAM_TABLE(ZZZZZZ_JOB,ZZZZZZ_PROGRAM)
+    for(int w1=0; w1 < 5; w1++) {
+        z_n.add_v(z_n.program_name_a,z_n.trim_s((string)z_n.get_n(sql_n.sql_a,w1)));
+    }
+    // SQL
+    for(int w1=0; w1 < z_n.count(z_n.program_name_a); w1++) if(!z_n.equal_b((string)z_n.get_n(z_n.program_name_a,w1),"")) {
+        z_n.sql_program_s+=add+"SELECT '"+w1+"',ZZZZZZ_SEQ,ZZZZZZ_PROGRAM FROM "+sql_n.m_real_dbo_zzzzzz_s()+"_I_PROGRAM_TABLE WHERE ZZZZZZ_JOB='"+sql_string_s((string)z_n.get_n(z_n.program_name_a,w1))+"' AND Z_CANCEL=' ' AND ZZZZZZ_PROGRAM NOT LIKE '*%'";
+        add=" UNION ";
+    }
+
+    z_n.sql_program_s+=" ORDER BY 1,2";
+    return(true);
+}
+
+public void error_log_v(string msg_si) {
+    // server error logging
+    int write_n;
+    ii_zz_l w2=new ii_zz_l();
+
+    trace_v(0,z_n.replace_s(z_n.replace_s(msg_si,'\r',' '),'\n',' '));
+    if(!z_n.equal_b(z_n.test_s,"REAL")) return;
+    write_n=0;
+    for(w2.i=0; w2.i < z_n.length(msg_si); write_n+=z_n.form_length(w2,z_n.get_c(msg_si,w2.i)),w2.i++)
+    if(49998 < write_n + z_n.form_length(w2,z_n.get_c(msg_si,w2.i))) {
+        break;
+    }
+    sql_n.sql_dbo_zzzz("INSERT INTO "+sql_n.m_real_dbo_zzzzzz_s()+"_I_ERROR_TABLE("+
+z_insert_name_s()+",ZZZZZZ_TIME,ZZZZZZ_JOB,ZZZZZZ_COMPUTER,ZZZZZZ_ERROR) VALUES("+z_insert_value_s()+
+","+(db_n.now17_s)+","+sql_char_s(z_n.job_s)+","+sql_char_s(z_n.computer_s)+","+sql_nchar_s(z_n.substring_s(msg_si,0,w2.i))+")");
+}
+
+public bool option_b(string s2_si) {
+    string[] s2_sya_a;
+    ii_read_l read_n=new ii_read_l(z_n);
+    z_n.exe_option_s=z_n.exe_param_s+" "+s2_si;
+    if(!read_n.open_b(z_n.get_bin_path_s()+s2_si,"")) return(false);
+    if(0!=read_n.read()) {
+        read_n.close_v(); return(false);
+    }
+    read_n.close_v();
+    s2_sya_a=z_n.split_sx(read_n.data_s,'\t');
+    if(11==z_n.count(s2_sya_a)) {
+    z_n.lang_system_s=z_n.trim_s(s2_sya_a[0]); z_n.server_name_s=z_n.trim_s(s2_sya_a[1]); z_n.system_s=z_n.trim_s(s2_sya_a[2]); set_db_soft_v(z_n.trim_s(s2_sya_a[3]));z_n.setup_s=z_n.trim_s(s2_sya_a[4]);z_n.instance_s=z_n.trim_s(s2_sya_a[5]);
+    z_n.system_name_s=z_n.trim_s(s2_sya_a[6]);
+    z_n.password_real_s=s2_sya_a[7]; z_n.password_test_s=s2_sya_a[8];z_n.password_link_s=s2_sya_a[9];
+        if(ii_password_l.pwd32check_b(s2_sya_a[10], z_n)) return(true);
+    }
+    z_n.err_s=z_n.get_bin_path_s()+s2_si+" Error";
+    return(false);
+}
+
+public void java_exe_name_v() {
+}
+
+public int process_i(string s1_si, string s2_si, string test_si) {
+    return(z_n.process(('U' == z_n.os_c ? "mono": z_n.exe_name_s), (('U' == z_n.os_c ? z_n.exe_name_s+" ":"")+z_n.lang_s+" "+z_n.exe_option_s+" "+s1_si+" "+test_si+" "+(z_n.equal_b(z_n.person_security_s,"")? "": "ZZZZZZ_ARG_PERSON="+z_n.arg_set_s(z_n.person_s)+" ZZZZZZ_ARG_PERMISSION="+z_n.arg_set_s(z_n.person_permission_s)+" ZZZZZZ_ARG_PERSON_NAME="+z_n.arg_set_s(z_n.person_name_s)+" ZZZZZZ_ARG_SECURITY="+z_n.person_security_s+" ZZZZZZ_ARG_PASS="+z_n.arg_set_s(pass_menu_s(z_n.person_security_s,z_n.substring_s(z_n.date_time_s(z_n.date_time_now_s(),0),8,6))+s1_si)+" ")+s2_si), false));
+}
+
+public string pass_menu_s(string i1_s, string i2_s) {
+    return(ii_password_l.pwd15_s(z_n.person_permission_s+i1_s,z_n.setup_s,ii_password_l.pwd15_s(z_n.computer_s,z_n.system_s,z_n.person_s+pass_date_s+i2_s,z_n),z_n));
+}
+
+public void set_db_soft_v(string db_soft_si) {
+    z_n.db_soft_s=db_soft_si;
+    z_n.db_c=(z_n.length(z_n.db_soft_s)==0 ? 'M' : (z_n.starts_with_b(z_n.db_soft_s,"MYSQL") || z_n.starts_with_b(z_n.db_soft_s,"MRDB") ? 'L' : (z_n.starts_with_b(z_n.db_soft_s,"SYMF") ? 'F' : z_n.get_c(z_n.db_soft_s,0))));
+    set_db_v();
+}
+
+public void set_db_v() {
+    db_n.set_b(z_n.db_c,z_n.system_s,z_n.db_soft_s,z_n);
+    sql_n.sql_close_v(z_n.COMMIT,0);
+}
+
+public void set_password_v(ii_zz_l s_ni) {
+    //<><> PASSWORD
+    if(z_n.equal_b(z_n.job_s,"ZZZZ010540") && z_n.equal_b(z_n.test_s,"REAL") && z_n.equal_b(z_n.server_name_s,z_n.to_upper_s(z_n.machine_name_s()))) {
+        s_ni.s=z_n.replace_s(s_ni.s,"*REAL*",ii_password_l.pwddb_s(z_n.password_real_s,"_PASSWORD_REAL",z_n,"OUT"));
+        s_ni.s=z_n.replace_s(s_ni.s,"*TEST*",ii_password_l.pwddb_s(z_n.password_test_s, "_PASSWORD_TEST", z_n,"OUT"));
+        s_ni.s=z_n.replace_s(s_ni.s,"*LINK*",ii_password_l.pwddb_s(z_n.password_link_s, "_PASSWORD_LINK", z_n,"OUT"));
+    }
+}
+
+public string sql_nchar_s(string s_si) {
+    return(db_n.n_s+sql_char_s(s_si));
+}
+
+public string sql_string_s(string s_si) {
+    return((z_n.equal_b(z_n.db_soft_s,"P90") || z_n.starts_with_b(z_n.db_soft_s,"P8") || 'L' == z_n.db_c?z_n.replace_s(z_n.replace_s(s_si,"'","''"),"\\","\\\\") : z_n.replace_s(s_si,"'","''")));
+}
+
+public string sql_data_s(ii_data_l data_ni, string s_si) {
+    int w=0;
+    string op="'";
+    string data_s=data_ni.data_s;
+
+    if(z_n.equal_b(s_si,"") && z_n.equal_b(data_ni.type1_s,"+","-","F")) {
+        op="";
+        if(z_n.equal_b(data_ni.data_s,"")) data_s="0";
+        for(w=0; z_n.length(data_s) > w; w++)
+        if('0' != z_n.get_c(data_s,w) && '+' != z_n.get_c(data_s,w) && '-' != z_n.get_c(data_s,w) && '.' != z_n.get_c(data_s,w)) break;
+        if(w==z_n.length(data_s)) data_s="0";
+    } else if(z_n.equal_b(data_ni.type1_s,"E")) {
+        data_s=z_n.date_time_edit_s(data_s,2);
+        op="'";
+    } else if(z_n.equal_b(s_si,"") && z_n.equal_b(data_ni.data_s,"")) data_s=" ";
+    else data_s=sql_string_s(data_s);
+    return((z_n.equal_b(op,"'") && !z_n.equal_b(sql_nchar_s(data_ni),"")?db_n.n_s:"")+(op+(z_n.equal_b(s_si, "I","E")?"%":"")+data_s+(z_n.equal_b(s_si,"L","I")?"%":"")+op));
+}
+
+public string sql_nchar_s(ii_data_l data_ni) {
+    return(-1 != z_n.index(z_n.TYPE1_NCHAR_S,z_n.get_c(data_ni.type1_s,0)) || -1 != z_n.index(z_n.TYPE2_NCHAR_S,data_ni.type2_c) ?db_n.n_s:"");
+}
+
+public string sql_permission_s() {
+    try { return(program_n.job_permission_s); } catch(System.Exception) { return("ZZZZ"); }
+}
+
+public void trace_v(int sw_ii, string s_si)  {
+    if(z_n.equal_b(z_n.sw_trace_s,"1") || (z_n.equal_b(z_n.sw_trace_s,"0") && 1 == sw_ii)) {
+        z_n.write_b(z_n.get_tmp_path_s(z_n.dir_s)+z_n.trace_file_s,z_n.trace_add_s,"UTF-8,W",s_si);
+        z_n.trace_add_s="ADD";
+    }
+}
+
+public int use_job(int sw_ii) {
+    string sql_key_s, t_use_s=sql_n.m_real_dbo_zzzzzz_s()+"_I_USE_TABLE";
+
+    if(0 == sw_ii && 0 == sw_use_job) return(0);
+    sw_use_job=0;
+
+    if(z_n.equal_b(z_n.test_s,"TEST"))  return(0);
+
+    sql_key_s=" WHERE ZZZZZZ_YEAR_MONTH="+db_n.sql_yyyymm_s+" AND ZZZZZZ_JOB="+sql_char_s(z_n.job_s)+
+" AND ZZZZZZ_COMPUTER="+sql_char_s(z_n.computer_s)+" AND ZZZZZZ_PERSON='"+(z_n.equal_b(z_n.person_s,"")? "?" : sql_string_s(z_n.person_s))+"'";
+
+    // INSERT
+    if(0 != sql_n.sql_dbo_zzzz("INSERT INTO  "+t_use_s+"(Z_ADD,ZZZZZZ_YEAR_MONTH,ZZZZZZ_JOB,"+
+"ZZZZZZ_COMPUTER,ZZZZZZ_PERSON,ZZZZZZ_USE)SELECT "+
+(db_n.now17_s)+","+(db_n.sql_yyyymm_s)+","+sql_char_s(z_n.job_s)+","+
+sql_char_s(z_n.computer_s)+",'"+(z_n.equal_b(z_n.person_s,"")? "?": sql_string_s(z_n.person_s))+"',0 "+
+z_n.replace_s(db_n.from_dual_s,"*",z_n.system_s+z_n.substring_s(z_n.real_test_s,0,1))+
+('L' == z_n.db_c ? "" : " WHERE NOT EXISTS(SELECT ZZZZZZ_YEAR_MONTH FROM "+t_use_s+""+sql_key_s+")")))return(5);
+    
+    // UPDATE
+    if(0 != sql_n.sql_dbo_zzzz("UPDATE "+t_use_s+" SET ZZZZZZ_USE=ZZZZZZ_USE+1,Z_CANCEL=' '"
++sql_key_s)) return(5);
+
+	return(0);
+}
+
+public string z_create_s() {
+ return(z_create_s("CANCEL")+","+z_create_s("CHANGE")+","+z_create_s("ADD")+",Z_LAST_COMPUTER"+z_char_s("15")+",Z_LAST_JOB"+z_char_s("10"));
+}
+
+private string z_char_s(string s_si) {
+    return(" CHAR("+s_si+") DEFAULT ' ' NOT NULL");
+}
+
+public string z_insert_name_s() {
+    return(z_z_s("ADD","")+","+z_last_s(""));
+}
+
+public string z_insert_value_s() {
+ return((db_n.now17_s)+","+sql_char_s(z_n.person_s)+","+sql_char_s(z_n.computer_s)+","+sql_char_s(z_n.job_s));
+}
+
+public string z_update_s(string s_si, string head_si, string out_alias_si) {
+    int mode=
+        z_n.equal_b(s_si,"ADD_CHANGE1")?1:
+         (z_n.equal_b(s_si,"ADD_CHANGE2")?2:
+          (z_n.starts_with_b(s_si,"ADD_CHANGE")?3:0));
+    string eq=(1==mode || 2==mode)?"":"=";
+	return((mode!=0?
+     (2==mode?"":out_alias_si+"Z_ADD")+eq+(1==mode?"":
+       "CASE WHEN "+head_si+"Z_CANCEL=' ' THEN "+head_si+"Z_ADD ELSE "+(db_n.now17_s)+" END")+","+
+     (2==mode?"":out_alias_si+"Z_ADD_PERSON")+eq+(1==mode?"":
+       "CASE WHEN "+head_si+"Z_CANCEL=' ' THEN "+head_si+"Z_ADD_PERSON ELSE "+sql_char_s(z_n.person_s)+" END")+","+
+     (2==mode?"":out_alias_si+"Z_CHANGE")+eq+(1==mode?"":
+       "CASE WHEN "+head_si+"Z_CANCEL=' ' THEN "+(db_n.now17_s)+" ELSE "+head_si+"Z_CHANGE END")+","+
+     (2==mode?"":out_alias_si+"Z_CHANGE_PERSON")+eq+(1==mode?"":
+       "CASE WHEN "+head_si+"Z_CANCEL=' ' THEN "+sql_char_s(z_n.person_s)+" ELSE "+head_si+"Z_CHANGE_PERSON END")+","+
+     (2==mode?"":out_alias_si+"Z_CANCEL")+eq+(1==mode?"":"CAST(' ' AS CHAR(17))")
+   :
+     out_alias_si+"Z_"+s_si+"="+(db_n.now17_s)+","+out_alias_si+"Z_"+s_si+"_PERSON="+sql_char_s(z_n.person_s)+
+     (z_n.equal_b(s_si,"ADD")?","+out_alias_si+"Z_CHANGE=CAST(' ' AS CHAR(17)),"+out_alias_si+"Z_CANCEL=CAST(' ' AS CHAR(17))" :"")
+   )+","+
+	 (2==mode?"":out_alias_si+"Z_LAST_COMPUTER")+eq+(1==mode?"":sql_char_s(z_n.computer_s))+","+
+	 (2==mode?"":out_alias_si+"Z_LAST_JOB")+eq+(1==mode?"":sql_char_s(z_n.job_s)));
+}
+
+private string z_last_s(string sep_si) {
+    return(sep_si+"Z_LAST_COMPUTER"+sep_si+","+sep_si+"Z_LAST_JOB"+sep_si);
+}
+
+private string z_z_s(string s_si, string sep_si) {
+    return(sep_si+"Z_"+s_si+sep_si+","+sep_si+"Z_"+s_si+"_PERSON"+sep_si);
+}
+
+public string z_all_name_s(string sep_si) { // SEPCHAR
+    return(z_z_s("CANCEL",sep_si)+","+z_z_s("CHANGE",sep_si)+","+z_z_s("ADD",sep_si)+","+z_last_s(sep_si));
+}
+
+private string z_create_s(string s_si) {
+    return("Z_"+s_si+" "+z_char_s("17")+",Z_"+s_si+"_PERSON"+z_char_s("8"));
+}
+
+public string sql_char_s(string s_si) {
+    return("'"+(z_n.equal_b(s_si,"")?" ":sql_string_s(s_si))+"'"); // PIC X ALL ' '
+}
+
+public void space_cut_v(ii_zz_l s_ni) {
+    int w;
+    if(!(-1 == (w=z_n.index(s_ni.s,' ')))) s_ni.s=z_n.substring_s(s_ni.s,0,w);
+}
+
+
+}

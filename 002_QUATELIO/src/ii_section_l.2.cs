@@ -1,0 +1,405 @@
+using System.Collections;
+
+public partial class ii_section_l{
+    int compute(int compute_cut_ii){
+        ii_zz_l l = new ii_zz_l();
+        ii_zz_l l1_n = new ii_zz_l();
+        ii_zz_l l2_n = new ii_zz_l();
+        char l_c;
+        decimal i_cnd;
+        decimal i_cnd2;
+        double l_dou;
+        double l_dou2;
+        char l_x;
+        int l_i;
+        i_cnd = z_n.decimal_d(0);
+        i_cnd2 = z_n.decimal_d(0);
+        l_dou = 0;
+        l_dou2 = 0;
+        l_x = ' ';
+        if (!edit_word_b(l, "+-*=/%"))
+            return 9;
+        if (!w_set_name_b(l.s))
+            return 9;
+        while (true){
+            if (z_n.equal_b(w_data_n.type1_s, "+", "-")){
+                l_x = z_n.get_c(w_data_n.type1_s, 0);
+                l_i = w_data_n.length2;
+            } else{
+                l_i = 0;
+                compute_cut_ii = -1;
+                if (z_n.equal_b(w_data_n.type1_s, "F"))
+                    l_x = z_n.get_c(w_data_n.type1_s, 0);
+                else
+                    l_x = '+';
+            }
+            if (z_n.equal_b(edit_c, '=')){
+                if (!edit_word_b(l, "+*-/%"))
+                    return 9;
+                if (!set_data_b(l, l2_n, l.s))
+                    return 9;
+            }
+            else{
+                l.s = w_data_n.data_s;
+                if (!edit_left_b("="))
+                    return 9;}
+            l_c = edit_c;
+            if (z_n.equal_b(l_x, 'F')){
+                l_dou = z_n.to_double_o(l.s, 1, 0);
+                return 5;
+            }
+            i_cnd = z_n.to_decimal_d(l.s, l_x, z_n.decimal_d(0), 1);
+            if (!z_n.return_b)
+                return 5;
+            if (!edit_word_b(l, ",}"))
+                return 9;
+            if (!set_data_b(l, l2_n, l.s))
+                return 9;
+            if (z_n.equal_b(l_x, 'F')){
+                l_dou2 = z_n.to_double_o(l.s, 1, 0);
+                if (!z_n.return_b)
+                    return 5;
+                if (z_n.equal_b(l_c, '+'))
+                    l_dou += l_dou2;
+                else if (z_n.equal_b(l_c, '-'))
+                    l_dou -= l_dou2;
+                else if (z_n.equal_b(l_c, '*'))
+                    l_dou *= l_dou2;
+                else if (z_n.equal_b(l_c, '/'))
+                    l_dou /= l_dou2;
+                else if (z_n.equal_b(l_c, '%'))
+                    l_dou %= l_dou2;
+                l1_n.s = z_n.to_string_s(l_dou);
+            }
+            else{
+                i_cnd2 = z_n.to_decimal_d(l.s, '-', z_n.decimal_d(0), 1);
+                if (!z_n.return_b)
+                    return 5;
+                if (z_n.equal_b(l_c, '+'))
+                    i_cnd += i_cnd2;
+                else if (z_n.equal_b(l_c, '-'))
+                    i_cnd -= i_cnd2;
+                else if (z_n.equal_b(l_c, '*'))
+                    i_cnd *= i_cnd2;
+                else if (z_n.equal_b(l_c, '/'))
+                    i_cnd /= i_cnd2;
+                else if (z_n.equal_b(l_c, '%'))
+                    i_cnd %= i_cnd2;
+                if (z_n.equal_b(compute_cut_ii, 0))
+                    i_cnd = decimal.Round(i_cnd, l_i);
+                l1_n.s = z_n.to_string_s(i_cnd);
+                if (z_n.equal_b(compute_cut_ii, 1)){
+                    int i_i;
+                    if (!z_n.equal_b((i_i = z_n.index(l1_n.s, '.')), -1)){
+                        if (0 < l_i)
+                            i_i = i_i + (l_i + 1);
+                        l1_n.s = z_n.substring_s(l1_n.s, 0, i_i);
+                    }
+                }
+            }
+            if (!z_n.equal_b(w_data_set_b(l1_n.s), 0))
+                return 5;
+            if (z_n.equal_b(edit_c, '}'))
+                return 0;
+            if (edit_word_b(l, "+*-/%=")){
+                if (!z_n.equal_b(l.s, ""))
+                    if (!w_set_name_b(l.s))
+                        return 9;
+            }
+            else
+                break;}
+        return 9;
+    }
+    int read(ii_read_l read_n){
+        ii_zz_l l = new ii_zz_l();
+        int l_i;
+        int i_i;
+	    ArrayList l_as;
+        l_as = new ArrayList();
+        if (!z_n.equal_b(l_i = read_n.read(), 0))
+            if (z_n.equal_b(l_i, 1))
+                return 1;
+            else
+                return 5;
+        z_n.csv_in_v(l_as, read_n.data_s, read_n.file_s);
+        i_i = 0;
+        while (true){
+            if (!edit_word_b(w_s_n, ",}"))
+                return 9;
+            if (!z_n.equal_b(w_s_n.s, "")){
+                if (!w_set_name_b(w_s_n.s))
+                    return 9;
+                if (i_i < z_n.count(l_as))
+                    l.s = ((string)z_n.get_n(l_as, i_i));
+                else
+                    l.s = "";
+                if (!z_n.equal_b(w_data_set_b(l.s), 0))
+                    return 5;}
+            if (!z_n.equal_b(edit_c, ','))
+                break;
+            i_i++;
+        }
+        return 0;}
+    int replace_s(){
+        string[] l_as;
+        string[] l_bs;
+        string l_s;
+        string l_s1;
+        string l_s2;
+        string l_s3;
+        ii_zz_l l_n = new ii_zz_l();
+        int l_i;
+        l_i = 0;
+        if (z_n.equal_b(opt1_s, ""))
+            {z_n.err_s = "OUTPUT TABLE NAME IS NULL";
+            return 1;}
+        if (z_n.equal_b(opt2_s, ""))
+            {z_n.err_s = "INPUT TABLE NAME IS NULL";
+            return 1;}
+        if (z_n.equal_b(opt3_s, ""))
+            {z_n.err_s = "KEYS NAME IS NULL";
+            return 1;}
+        l_as = z_n.split_sx(opt3_s, ',');
+        l_bs = z_n.split_sx(opt4_s, ',');
+        l_s1 = "";
+        if (!z_n.equal_b(opt5_s, ""))
+            l_s1 = " AND (" + opt5_s + ")";
+        l_s3 = "";
+        if (!z_n.equal_b(opt6_s, ""))
+            l_s3 = " AND (" + opt6_s + ")";
+        string l_as2;
+        string l_bs2;
+        string l_cs;
+        if (!z_n.equal_b(cmd2_s, "REPLACE_PART2", "REPLACE_PART_ADD", "REPLACE_PART_ADD2", "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2")){
+            l_s = "UPDATE " + ('M' == z_n.db_c ? "" : opt1_s + " ") + (z_n.equal_b(z_n.db_c, 'P', 'F') ? "" : "O ") + " SET " + z_mt_n.z_update_s("CANCEL", "", "") + ('M' == z_n.db_c ? " FROM " + opt1_s + " O" : "") + " WHERE" + (z_n.equal_b(cmd2_s, "REPLACE_ALL", "REPLACE_ALL2") ? " NOT" : "") + " EXISTS(SELECT " + z_n.dot_string_s(l_as[0]) + " FROM " + opt2_s + " I";
+            l_n.s = " WHERE ";
+            l_i = 0;
+            for (; l_i < z_n.count(l_as); l_i++){
+                l_cs = l_as[l_i];
+                l_as2 = l_s;
+                l_bs2 = l_n.s;
+                l_s = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+                l_n.s = " AND ";
+            }
+            if (z_n.equal_b(cmd2_s, "REPLACE_PART", "REPLACE_PART_CANCEL"))
+                l_s = l_s + " AND I.Z_CANCEL<>' '";
+            else if (z_n.equal_b(cmd2_s, "REPLACE_ALL"))
+                l_s = l_s + " AND I.Z_CANCEL=' '";
+            l_as2 = l_s;
+            l_bs2 = l_s3;
+            l_s = l_as2 + l_bs2 + ")AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL=' '" + l_s1;
+            if (!z_n.equal_b((l_i = z_mt_n.sql_n.sql_usr(l_s, usr_s)), 0))
+                return l_i;
+            if (z_n.equal_b(cmd2_s, "REPLACE_PART_CANCEL"))
+                return l_i;
+        }
+        l_s = "";
+        l_bs2 = "";
+        l_n.s = " FROM " + ('M' != z_n.db_c ? "" : opt1_s + " O,") + opt2_s + " I WHERE ";
+        l_i = 0;
+        for (; l_i < z_n.count(l_as); l_i++){
+            l_cs = l_as[l_i];
+            l_as2 = l_s;
+            l_bs2 = l_n.s;
+            l_s = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+            l_n.s = " AND ";
+        }
+        l_bs2 = l_s + l_s3;
+        if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
+            l_n.s = " AND(";
+            l_i = 0;
+            for (; l_i < z_n.count(l_bs); l_i++){
+                l_cs = l_bs[l_i];
+                l_as2 = l_s;
+                string l_n2 = l_n.s;
+                l_s = l_as2 + l_n2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "<>I." + z_n.dot_string_s(l_cs) + " OR " + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + " IS NULL AND I." + z_n.dot_string_s(l_cs) + " IS NOT NULL OR " + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + " IS NOT NULL AND I." + z_n.dot_string_s(l_cs) + " IS NULL";
+                l_n.s = " OR ";
+            }
+            l_s = l_s + " OR " + z_mt_n.program_n.o_o_s + "Z_CANCEL<>' ')";
+        }
+        else
+            l_s = l_s + " AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL<>' '";
+        if (!z_n.ends_with_b(cmd2_s, "2"))
+            l_s = l_s + " AND I.Z_CANCEL=' '";
+        l_s = l_s + l_s3 + (z_n.equal_b(z_n.db_c, 'M', 'P', 'L', 'F') ? "" : ")") + l_s1;
+        if (z_n.equal_b(cmd2_s, "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2"))
+            l_s = l_s + " AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL=' '";
+        else if (z_n.equal_b(cmd2_s, "REPLACE_PART_ADD", "REPLACE_PART_ADD2"))
+            l_s = l_s + " AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL<>' '";
+        l_s2 = "UPDATE " + ('M' == z_n.db_c ? "" : opt1_s) + (z_n.equal_b(z_n.db_c, 'P', 'F') ? "" : " O") + " SET ";
+        if (z_n.equal_b(z_n.db_c, 'M', 'P')){
+            l_s2 = l_s2 + z_mt_n.z_update_s("ADD_CHANGE", z_mt_n.program_n.o_o_s, "");
+            if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
+                l_i = 0;
+                for (; l_i < z_n.count(l_bs); l_i++){
+                    l_cs = l_bs[l_i];
+                    l_as2 = l_s2;
+                    l_s2 = l_as2 + "," + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+                }
+            }
+        }
+        else{
+            if (z_n.equal_b(z_n.db_c, 'O', 'I')){
+                l_s2 = l_s2 + "(" + z_mt_n.z_update_s("ADD_CHANGE1", z_mt_n.program_n.o_o_s, "");
+                if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
+                    l_i = 0;
+                    for (; l_i < z_n.count(l_bs); l_i++){
+                        l_cs = l_bs[l_i];
+                        l_s2 = l_s2 + "," + z_n.dot_string_s(l_cs);
+                    }
+                }
+                l_s2 = l_s2 + ")=(SELECT " + z_mt_n.z_update_s("ADD_CHANGE2", z_mt_n.program_n.o_o_s, "");
+                if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
+                    l_i = 0;
+                    for (; l_i < z_n.count(l_bs); l_i++){
+                        l_cs = l_bs[l_i];
+                        l_s2 = l_s2 + ",I." + z_n.dot_string_s(l_cs);
+                    }
+                }
+                l_n.s = " FROM " + opt2_s + " I WHERE ";
+                l_i = 0;
+                for (; l_i < z_n.count(l_as); l_i++){
+                    l_cs = l_as[l_i];
+                    l_as2 = l_s2;
+                    l_bs2 = l_n.s;
+                    l_s2 = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+                    l_n.s = " AND ";
+                }
+                l_s2 = l_s2 + l_s3 + ")";
+            }
+            else{
+                l_s2 = l_s2 + z_mt_n.z_update_s("ADD_CHANGE", z_mt_n.program_n.o_o_s, "");
+                if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
+                    l_i = 0;
+                    for (; l_i < z_n.count(l_bs); l_i++){
+                        l_cs = l_bs[l_i];
+                        l_as2 = l_s2;
+                        l_s2 = l_as2 + "," + z_n.dot_string_s(l_cs) + "=(SELECT I." + z_n.dot_string_s(l_cs) + l_bs2 + ")";
+                    }
+                }
+            }
+            l_s2 = l_s2 + " WHERE EXISTS(SELECT 'X' ";
+        }
+        l_s2 = l_s2 + l_s;
+        if (z_n.equal_b(z_n.db_c, 'L', 'F'))
+            l_s2 = l_s2 + ")";
+        if (!z_n.equal_b((l_i = z_mt_n.sql_n.sql_usr(l_s2, usr_s)), 0))
+            return l_i;
+        if (z_n.equal_b(cmd2_s, "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2", "REPLACE_PART_CANCEL"))
+            return l_i;
+        l_s2 = "INSERT INTO " + opt1_s + "(" + z_mt_n.z_insert_name_s();
+        l_i = 0;
+        for (; l_i < z_n.count(l_as); l_i++)
+            l_s2 = l_s2 + "," + z_n.dot_string_s(l_as[l_i]);
+        if (!z_n.equal_b(opt4_s, "")){
+            l_i = 0;
+            for (; l_i < z_n.count(l_bs); l_i++)
+                l_s2 = l_s2 + "," + z_n.dot_string_s(l_bs[l_i]);
+        }
+        l_s2 = l_s2 + ")SELECT " + z_mt_n.z_insert_value_s();
+        l_i = 0;
+        for (; l_i < z_n.count(l_as); l_i++)
+            l_s2 = l_s2 + "," + z_n.dot_string_s(l_as[l_i]);
+        if (!z_n.equal_b(opt4_s, "")){
+            l_i = 0;
+            for (; l_i < z_n.count(l_bs); l_i++)
+                l_s2 = l_s2 + "," + z_n.dot_string_s(l_bs[l_i]);
+        }
+        l_as2 = l_s2;
+        l_bs2 = " FROM " + opt2_s;
+        string l_cs2 = " I WHERE NOT EXISTS(SELECT " + z_n.dot_string_s(l_as[0]);
+        string l_ds = " FROM " + opt1_s;
+        l_s2 = l_as2 + l_bs2 + l_cs2 + l_ds;
+        l_n.s = ('P' == z_n.db_c ? "" : " O") + " WHERE ";
+        l_i = 0;
+        for (; l_i < z_n.count(l_as); l_i++){
+            l_cs = l_as[l_i];
+            l_as2 = l_s2;
+            l_bs2 = l_n.s;
+            l_s2 = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+            l_n.s = " AND ";
+        }
+        l_s2 = l_s2 + ")";
+        if (!z_n.ends_with_b(cmd2_s, "2"))
+            l_s2 = l_s2 + "AND I.Z_CANCEL=' '";
+        l_s2 = l_s2 + l_s3;
+        if (!z_n.equal_b((l_i = z_mt_n.sql_n.sql_usr(l_s2, usr_s)), 0))
+            return l_i;
+        return l_i;}
+    int w_data_set_b(string s_si){
+        int l_i;
+	    l_i = 0;
+        l_i = w_data_n.set_i(s_si, z_n);
+        z_mt_n.trace_v(0, w_data_n.name_s + "=\"" + z_n.replace_s(w_data_n.data_s, "\"", "\"\"") + "\"");
+        return l_i;
+    }
+    int output_clear_v(){
+        z_mt_n.program_n.output_record_cnt = 0;
+	    z_mt_n.program_n.output_column_cnt = 0;
+	    z_n.clear_v(z_mt_n.program_n.sql0_a);
+        return 0;}
+    int output(){
+        ii_zz_l l = new ii_zz_l();
+        ii_zz_l l_n = new ii_zz_l();
+        ii_zz_l l3 = new ii_zz_l();
+        z_mt_n.program_n.output_column_cnt = 0;
+        while (true){
+            if (!edit_word_b(l, ",}"))
+                return 9;
+            if (!set_data_b(l_n, l3, l.s))
+                return 9;
+            z_n.add_v(z_mt_n.program_n.sql0_a, l_n.s);
+            z_mt_n.program_n.output_column_cnt++;
+            if (z_n.equal_b(edit_c, '}'))
+                break;
+        }
+        z_mt_n.program_n.output_record_cnt++;
+        return 0;
+    }
+    int write_b(ii_write_l write_ni){
+        ii_zz_l l = new ii_zz_l();
+        ii_zz_l l_n = new ii_zz_l();
+        ii_zz_l l3 = new ii_zz_l();
+        ii_zz_l l4 = new ii_zz_l();
+        ii_zz_l l5 = new ii_zz_l();
+        ii_zz_l l6 = new ii_zz_l();
+        while (true){
+            if (!edit_word_b(l, ",}"))
+                return 9;
+            if (!set_data_b(l_n, l5, l.s))
+                return 9;
+            l4.s = l4.s + l3.s + z_n.csv_out_s(l6, l_n.s, write_ni.file_s);
+            l3.s = l6.s;
+            if (z_n.equal_b(edit_c, '}'))
+                break;
+        }
+        if (!write_ni.write_b(l4.s))
+            return 5;
+        return 0;
+    }
+    void table_found_v(string s_si){
+        z_n.err_s = "Table \"" + s_si + "\" is found";
+        z_n.db_error_s = z_mt_n.db_n.found_s;
+    }
+    public int insert(string table_si, string datas_si){
+        string[] l2_n;
+        string l_s;
+        l_s = "";
+        l_s = "INSERT INTO " + table_si + "(" + z_mt_n.z_insert_name_s();
+        l2_n = z_n.split_sx(datas_si, ',');
+        int l_i;
+	    l_i = 0;
+        for (; l_i < z_n.count(l2_n); l_i++)
+            l_s = l_s + "," + z_n.dot_string_s(l2_n[l_i]);
+        l_s = l_s + ")VALUES(" + z_mt_n.z_insert_value_s();
+        l_i = 0;
+        for (; l_i < z_n.count(l2_n); l_i++){
+            if (!z_mt_n.program_n.find_name_b(z_n.trim_s(l2_n[l_i])))
+                {z_n.err_s = "Data name (" + z_n.trim_s(l2_n[l_i]) + ") is not found";
+                return 9;}
+            l_s = l_s + "," + z_mt_n.sql_data_s(z_mt_n.program_n.find_name_data_n, "");
+        }
+        l_s = l_s + ")";
+        return z_mt_n.sql_n.sql_usr(l_s, usr_s);
+    }
+}
