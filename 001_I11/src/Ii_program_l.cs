@@ -5,13 +5,13 @@ using System.Windows.Forms;
 
 public partial class ii_program_l
 {
-    public bool set_data_b(TextBuffer s_ni, TextBuffer type_c_ni, string s_si, int sw_ii)
+    public bool set_data_b(ii_zz_l s_ni, ii_zz_l type_c_ni, string s_si, int sw_ii)
     {
         s_ni.s = "";
         type_c_ni.c = ' ';
         ii_data_l data_n;
-        TextBuffer start_ni, length_ni, pos_ni, pos1_i1, pos2_i2;
-        TextBuffer x_ni;
+        ii_zz_l start_ni, length_ni, pos_ni, pos1_i1, pos2_i2;
+        ii_zz_l x_ni;
         int data_length_i;
         int bracket_i;
         int code_i;
@@ -21,15 +21,15 @@ public partial class ii_program_l
         string y_s;
 
         data_n = new ii_data_l();
-        start_ni = new TextBuffer();
-        length_ni = new TextBuffer();
+        start_ni = new ii_zz_l();
+        length_ni = new ii_zz_l();
         start_ni.i = -1;
         length_ni.i = -1;
         data_length_i = 1;
         string x_s = "";
-        pos_ni = new TextBuffer();
-        pos1_i1 = new TextBuffer();
-        pos2_i2 = new TextBuffer();
+        pos_ni = new ii_zz_l();
+        pos1_i1 = new ii_zz_l();
+        pos2_i2 = new ii_zz_l();
 
         data_n = new ii_data_l();
 
@@ -1456,7 +1456,7 @@ public partial class ii_program_l
                     break;
                 }
 
-                x_ni = new TextBuffer();
+                x_ni = new ii_zz_l();
                 if (displayHelper.starts_with_b(y_s, "_TEXT"))
                 {
                     s_s = "";
@@ -1710,10 +1710,10 @@ public partial class ii_program_l
                             return false;
                         }
 
-                        TextBuffer programKind_i = new TextBuffer();
-                        TextBuffer programKind_j = new TextBuffer();
-                        TextBuffer programKind_p = new TextBuffer();
-                        TextBuffer programKind_n = new TextBuffer();
+                        ii_zz_l programKind_i = new ii_zz_l();
+                        ii_zz_l programKind_j = new ii_zz_l();
+                        ii_zz_l programKind_p = new ii_zz_l();
+                        ii_zz_l programKind_n = new ii_zz_l();
 
                         displayHelper.x_s = host.alias_s(programKind_i, programKind_j, programKind_p, programKind_n, (ii_data_l)displayHelper.get_n(data_a, displayIndex));
 

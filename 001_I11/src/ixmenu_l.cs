@@ -12,7 +12,7 @@ public class ixmenu_l : Form
     String[] arg_sxi
   )
   {
-    DisplayHelper i_zl = new DisplayHelper(
+    ii_z_l i_zl = new ii_z_l(
       "MENU"
     );
     if (ii_version_l.version_b(
@@ -62,7 +62,7 @@ public class ixmenu_l : Form
 
   public ixmenu_l(
     String[] arg_sxi, 
-    DisplayHelper  z_ni)
+    ii_z_l  z_ni)
   {
     ComponentResourceManager r_res = new ComponentResourceManager(
       typeof(ixmenu_l)

@@ -20,7 +20,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 	ixmenu_l form_n;
 	public string zzzz_arg_sleep_s="";
 	public string zzzz_arg_retry_s="";
-	DisplayHelper z_n;
+	ii_z_l z_n;
 	MainMenu z_mt_n;
 	ii_read_l read_n;
 	private System.ComponentModel.Container Container_n=null;
@@ -34,7 +34,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 
 	private System.Windows.Forms.ContextMenu popup_menu_n=new System.Windows.Forms.ContextMenu();
 
-    public ScreenControl(string[] arg_sxi,DisplayHelper z_ni,ixmenu_l form_ni)
+    public ScreenControl(string[] arg_sxi,ii_z_l z_ni,ixmenu_l form_ni)
 	{
 		z_n=z_ni;
 		form_n=form_ni;
@@ -169,8 +169,8 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 					}
 				} else {
 					if(-1 != z_n.index(arg_sx[a],'=') || 'F' != z_mt_n.program_c) {
-						TextBuffer zz_s=new TextBuffer();
-						TextBuffer data_s=new TextBuffer();
+						ii_zz_l zz_s=new ii_zz_l();
+						ii_zz_l data_s=new ii_zz_l();
 						z_mt_n.name_value_b(zz_s,data_s,arg_sx[a]);
 						data_s.s=z_n.arg_get_s(data_s.s);
 						if(z_n.equal_b(zz_s.s,"ZZZZZZ_ARG_PASS")) {

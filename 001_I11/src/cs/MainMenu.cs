@@ -4,7 +4,7 @@
     using Renderer = System.Windows.Forms.TextRenderer;
     using System.Drawing;
     public class MainMenu {
-        private void set_v( DisplayHelper z_ni ) {
+        private void set_v( ii_z_l z_ni ) {
             Session = z_ni;
             sql_n = new ii_sql_l(  Session , this );
             socket_n = new ii_socket_l();
@@ -28,7 +28,7 @@
      public bool sw_on_listbox_b = false;
      public ii_paint_l mouse_paint_n = null;
      public ii_sql_l sql_n;
-     public DisplayHelper Session;
+     public ii_z_l Session;
      public ScreenControl Screen;
      public ixmenu_l form_n;
      public int sw_focus = -2;
@@ -82,7 +82,7 @@
      private string window_file_s = "";
      public int sw_printer = 0;
      public int y_geta_printer = 0;
-     public MainMenu( ScreenControl sc_ni , ixmenu_l form_ni , DisplayHelper z_ni ) {
+     public MainMenu( ScreenControl sc_ni , ixmenu_l form_ni , ii_z_l z_ni ) {
       set_v( z_ni );
       StringFormat_n = new StringFormat();
       window_write_n = new ii_write_l( Session );
@@ -333,7 +333,7 @@
      public bool window_begin_b() {
       int number;
       string fileName,numberText;
-      TextBuffer buffer = new TextBuffer();
+      ii_zz_l buffer = new ii_zz_l();
       for ( number = 0 ; 100 > number ; number ++ ) {
        numberText = Session.to_string_s( number , 2 );
        fileName = Session.get_tmp_path_s( Session.dir_s ) + "$WINDOW" + numberText + "$.$$$";
@@ -477,7 +477,7 @@
        return result;;
       };
      }
-     public string alias_s( TextBuffer sya_ni , TextBuffer at_ni , TextBuffer ast_ni , TextBuffer amp_ni , ii_data_l data_ni ) {
+     public string alias_s( ii_zz_l sya_ni , ii_zz_l at_ni , ii_zz_l ast_ni , ii_zz_l amp_ni , ii_data_l data_ni ) {
       int pos;
       string alias;
       amp_ni.i = at_ni.i = ast_ni.i = sya_ni.i = 0;
@@ -545,7 +545,7 @@
       };
       return (ii_data_l) Session.get_n( Session.common_a , index );
      }
-     public bool name_value_b( TextBuffer name_ni , TextBuffer value_ni , string s_si ) {
+     public bool name_value_b( ii_zz_l name_ni , ii_zz_l value_ni , string s_si ) {
       int pos;
       if ( -1 == ( pos = Session.index( s_si , '=' ) ) ) {
        name_ni.s = Session.to_upper_s( Session.trim_s( s_si ) );
@@ -557,17 +557,17 @@
       return true;;
      }
      public string edit_s( string s_si ) {
-      TextBuffer buffer = new TextBuffer();
+      ii_zz_l buffer = new ii_zz_l();
       edit_b( buffer , s_si );
       return buffer.s;;
      }
-     public bool edit_b( TextBuffer s_ni , string s_si ) {
+     public bool edit_b( ii_zz_l s_ni , string s_si ) {
       bool ok = true;
       int start = 0, pos, inQuote = 0;
       string dataName = "" , errText = "";
       s_ni.s = "";
-      TextBuffer value = new TextBuffer();
-      TextBuffer type = new TextBuffer();
+      ii_zz_l value = new ii_zz_l();
+      ii_zz_l type = new ii_zz_l();
       pos = 0;
       while ( Session.length( s_si ) > pos ) {
        if ( '\'' == Session.get_c( s_si , pos ) ) {
@@ -688,7 +688,7 @@
      }
      public void error_log_v( string msg_si ) {
       int width = 0;
-      TextBuffer pos = new TextBuffer();
+      ii_zz_l pos = new ii_zz_l();
       trace_v( 0 , Session.replace_s( Session.replace_s( msg_si , '\r' , ' ' ) , '\n' , ' ' ) );
       if ( ! Session.equal_b( Session.test_s , "REAL" ) ) return;;
       width = 0;
@@ -744,7 +744,7 @@
       Db.set_b( Session.db_c , Session.system_s , Session.db_soft_s , Session );
       sql_n.sql_close_v( Session.COMMIT , 0 );;
      }
-     public void set_password_v( TextBuffer s_ni ) {
+     public void set_password_v( ii_zz_l s_ni ) {
       if ( Session.equal_b( Session.job_s , "ZZZZ010540" ) && Session.equal_b( Session.test_s , "REAL" ) && Session.equal_b( Session.server_name_s , Session.to_upper_s( Session.machine_name_s() ) ) ) {
        s_ni.s = Session.replace_s( s_ni.s , "*REAL*" , ii_password_l.pwddb_s( Session.password_real_s , "_PASSWORD_REAL" , Session , "OUT" ) );
        s_ni.s = Session.replace_s( s_ni.s , "*TEST*" , ii_password_l.pwddb_s( Session.password_test_s , "_PASSWORD_TEST" , Session , "OUT" ) );
@@ -846,7 +846,7 @@
      public string sql_char_s( string s_si ) {
       return "'" + ( Session.equal_b( s_si , "" ) ? " " : sql_string_s( s_si ) ) + "'";;
      }
-     public void space_cut_v( TextBuffer s_ni ) {
+     public void space_cut_v( ii_zz_l s_ni ) {
       int pos = 0;
       if ( -1 != ( pos = Session.index( s_ni.s , ' ' ) ) ) s_ni.s = Session.substring_s( s_ni.s , 0 , pos );;
      }

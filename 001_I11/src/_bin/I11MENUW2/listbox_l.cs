@@ -6,12 +6,12 @@ using System.Windows.Forms;
 
 internal class ii_listbox2_l : ListBox
 {
-	private DisplayHelper z_n;
+	private ii_z_l z_n;
 	private MainMenu z_mt_n;
 	private int focus_count = 1;
 	public int sw_listbox_focus = 0; //0:first,1:ok
 	//========================================
-	public ii_listbox2_l(DisplayHelper z_ni,MainMenu z_mt_ni)
+	public ii_listbox2_l(ii_z_l z_ni,MainMenu z_mt_ni)
 	{
 		z_n = z_ni;
 		z_mt_n = z_mt_ni;
@@ -31,7 +31,7 @@ internal class ii_listbox2_l : ListBox
 //================================================================
 public class ii_listbox_l : Form
 {
-	private DisplayHelper z_n;
+	private ii_z_l z_n;
 	private MainMenu z_mt_n;
 	private int x;
 	private int xl;
@@ -51,7 +51,7 @@ public class ii_listbox_l : Form
 	public string comment_s = ""; 
 	public string check1_s = ""; //showState=1
 	//========================================
-	public ii_listbox_l(DisplayHelper z_ni,MainMenu z_mt_ni)
+	public ii_listbox_l(ii_z_l z_ni,MainMenu z_mt_ni)
 	{
 		z_n = z_ni;
 		z_mt_n = z_mt_ni;
@@ -200,7 +200,7 @@ public class ii_listbox_l : Form
 	public int listbox(int line ,int column ,Keys Keys_ni)
 	{
 		int i,ii;
-		TextBuffer zzs = new TextBuffer();
+		ii_zz_l zzs = new ii_zz_l();
 		clear_v();
 		z_n.clear_v(data_a);
 		comment_s = "";
@@ -331,7 +331,7 @@ public class ii_listbox_l : Form
 		point = z_mt_n.window_point_n();
 		SetDesktopLocation(point.X + x,point.Y + y);
 	}
-	private bool check_word_b(TextBuffer s_ni,string s_si)
+	private bool check_word_b(ii_zz_l s_ni,string s_si)
 	{
 		int i;
 		i = check_cnt;
@@ -344,8 +344,8 @@ public class ii_listbox_l : Form
 	private bool check_b()
 	{//check1 + check2 check
 		int i,ii;
-		TextBuffer zzck = new TextBuffer();
-		TextBuffer zzw = new TextBuffer();
+		ii_zz_l zzck = new ii_zz_l();
+		ii_zz_l zzw = new ii_zz_l();
 		check_c = ' ';
 		check_cnt = 0;
 		if(true == z_n.equal_b(check1_s,""))return true;

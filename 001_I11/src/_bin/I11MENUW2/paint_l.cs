@@ -10,11 +10,11 @@ public class ii_paint_l
 	//----------------------------------------
 	public string font_s;
 	//--------------------
-	public void on_paint_v(DisplayHelper z_ni,MainMenu z_mt_ni)
+	public void on_paint_v(ii_z_l z_ni,MainMenu z_mt_ni)
 	{
-		TextBuffer old_xx_f = new TextBuffer();
-		TextBuffer old_yy_f = new TextBuffer();
-		TextBuffer old_x_f = new TextBuffer();
+		ii_zz_l old_xx_f = new ii_zz_l();
+		ii_zz_l old_yy_f = new ii_zz_l();
+		ii_zz_l old_x_f = new ii_zz_l();
 		old_xx_f.f = old_yy_f.f = -1f;
 		old_x_f.f = -1f;
 		float end_x = -1f;
@@ -27,16 +27,16 @@ public class ii_paint_l
 			);
 	}
 	public void on_paint_v(
-		DisplayHelper z_ni,MainMenu z_mt_ni,
-		TextBuffer old_xx_f_ni,TextBuffer old_yy_f_ni,TextBuffer old_x_f_ni,
+		ii_z_l z_ni,MainMenu z_mt_ni,
+		ii_zz_l old_xx_f_ni,ii_zz_l old_yy_f_ni,ii_zz_l old_x_f_ni,
 		float end_x,
 		Graphics Graphics_ni,int printer_ii,float xx_fi,float yy_fi,
 		Font Font_ni,float left_fi,float top_fi,float right_fi)
 	{
 		if(null == Font_ni)Font_ni = Font_n;
 		//
-		TextBuffer x_lz_i = new TextBuffer();
-		TextBuffer y_lz_i = new TextBuffer();
+		ii_zz_l x_lz_i = new ii_zz_l();
+		ii_zz_l y_lz_i = new ii_zz_l();
 		x_lz_i.i = column;
 		y_lz_i.i = row;
 		if(z_ni.equal_b(1,z_mt_ni.program_n.sw_y_scroll,z_mt_ni.program_n.sw_x_scroll)){
@@ -92,7 +92,7 @@ public class ii_paint_l
 	//--------------------
 	public void set_b(
 		int y_ii,int x_ii,int length_ii,string data_si,string font_si,Font Font_ni,Brush Brush_ni,
-		DisplayHelper z_ni,MainMenu z_mt_ni)
+		ii_z_l z_ni,MainMenu z_mt_ni)
 	{
 		column = x_ii;
 		row = y_ii;
@@ -110,7 +110,7 @@ public class ii_paint_l
 	//----------------------------------------
 	public ii_paint_l(
 		int y_ii,int x_ii,int length_ii,string data_si,string font_si,Font Font_ni,Brush Brush_ni,
-		DisplayHelper z_ni,MainMenu z_mt_ni)
+		ii_z_l z_ni,MainMenu z_mt_ni)
 	{
 		set_b(y_ii,x_ii,length_ii,data_si,font_si,Font_ni,Brush_ni,z_ni,z_mt_ni);
 	}
@@ -120,16 +120,16 @@ public class ii_paint_l
 public class ii_paint_list_l
 {//paint alldata
 	public ArrayList paint_a = new ArrayList();
-	public void on_paint_v(DisplayHelper z_ni,MainMenu z_mt_ni)
+	public void on_paint_v(ii_z_l z_ni,MainMenu z_mt_ni)
 	{
 		z_ni.Graphics_n = z_mt_ni.Screen.CreateGraphics();
 		on_paint_v(z_ni,z_mt_ni,z_ni.Graphics_n,0,z_ni.X_WIDTH,z_ni.Y_HIGH,null,0f,0f,0f);
 	}
-	public void on_paint_v(DisplayHelper z_ni,MainMenu z_mt_ni,Graphics Graphics_ni,int printer_ii,float xx_fi,float yy_fi,Font Font_ni,float left_fi,float top_fi,float right_fi) //printer
+	public void on_paint_v(ii_z_l z_ni,MainMenu z_mt_ni,Graphics Graphics_ni,int printer_ii,float xx_fi,float yy_fi,Font Font_ni,float left_fi,float top_fi,float right_fi) //printer
 	{
-		TextBuffer old_xx_f = new TextBuffer();
-		TextBuffer old_yy_f = new TextBuffer();
-		TextBuffer old_x_f = new TextBuffer();
+		ii_zz_l old_xx_f = new ii_zz_l();
+		ii_zz_l old_yy_f = new ii_zz_l();
+		ii_zz_l old_x_f = new ii_zz_l();
 		float end_x = z_mt_ni.program_n.form_x_max * (xx_fi + 1f);
 		for (int ii = 0;z_ni.count(paint_a) > ii;ii++) {
 			((ii_paint_l)z_ni.get_n(paint_a,ii)).on_paint_v(z_ni,z_mt_ni,old_xx_f,old_yy_f,old_x_f,end_x,Graphics_ni,printer_ii,xx_fi,yy_fi,Font_ni,left_fi,top_fi,right_fi);//printer
@@ -142,7 +142,7 @@ public class ii_paint_list_l
 		z_mt_ni.program_n.keyboard_n.caret_v(); //Caret blink
 	}
 	//--------------------
-	public void remove_v(int y_ii,DisplayHelper z_ni)
+	public void remove_v(int y_ii,ii_z_l z_ni)
 	{//y_ii
 		for (int ii = 0;z_ni.count(paint_a) > ii;ii++) {
 			if(y_ii == ((ii_paint_l)z_ni.get_n(paint_a,ii)).row){
@@ -154,7 +154,7 @@ public class ii_paint_list_l
 	//--------------------
 	public void add_v(
 		string data_si,int y_ii,int x_ii,int length_ii,string font_si,Font Font_ni,Brush Brush_ni,
-		DisplayHelper z_ni,MainMenu z_mt_ni)
+		ii_z_l z_ni,MainMenu z_mt_ni)
 	{//same rewrite
 		data_si = z_ni.replace_s(data_si,'\t','?');
 		data_si = z_ni.replace_s(data_si,'\r','?');
@@ -170,7 +170,7 @@ public class ii_paint_list_l
 		z_ni.add_v(paint_a,new ii_paint_l(y_ii,x_ii,length_ii,data_si,font_si,Font_ni,Brush_ni,z_ni,z_mt_ni));
 	}
 	//--------------------
-	public void clear_v(DisplayHelper z_ni)
+	public void clear_v(ii_z_l z_ni)
 	{
 		z_ni.clear_v(paint_a);
 	}

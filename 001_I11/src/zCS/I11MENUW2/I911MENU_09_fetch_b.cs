@@ -30,8 +30,8 @@ public partial class ii_program_l
         const int STEP_MARK_ERROR=25;
         const int STEP_FILLER_ERROR=26;
         string dot_name_s="";
-        TextBuffer set_type_n=new TextBuffer();
-        TextBuffer old_type_n=new TextBuffer();
+        ii_zz_l set_type_n=new ii_zz_l();
+        ii_zz_l old_type_n=new ii_zz_l();
         int bar_state=0;
         char[] sign_chars={'+','-'};
         string file_no_s="";
@@ -58,16 +58,16 @@ public partial class ii_program_l
         int message_flag=0;
         int step=0;
         bool ok=false;
-        TextBuffer temp_n;
+        ii_zz_l temp_n;
         int dict_state=0;
-        TextBuffer alias_flag1_n;
-        TextBuffer alias_flag2_n;
-        TextBuffer alias_flag3_n;
-        TextBuffer alias_flag4_n;
-        TextBuffer dict_table_n;
-        TextBuffer own_table_n;
-        TextBuffer table_value_n;
-        TextBuffer table_type_n;
+        ii_zz_l alias_flag1_n;
+        ii_zz_l alias_flag2_n;
+        ii_zz_l alias_flag3_n;
+        ii_zz_l alias_flag4_n;
+        ii_zz_l dict_table_n;
+        ii_zz_l own_table_n;
+        ii_zz_l table_value_n;
+        ii_zz_l table_type_n;
         bool first_tab=true;
         int indent=0;
         int form_column=0;
@@ -1440,7 +1440,7 @@ public partial class ii_program_l
                                 section_data_n.title_s="";
                             }
                             section_data_n.title_s+=displayHelper.substring_s(displayHelper.prog_s_n.s,displayHelper.prog_n.i);
-                            temp_n=new TextBuffer();
+                            temp_n=new ii_zz_l();
                             temp_n.s=section_data_n.title_s;
                             host.edit_b(temp_n,section_data_n.title_s);
                             section_data_n.title_s=temp_n.s;
@@ -1726,7 +1726,7 @@ public partial class ii_program_l
                         statement.s=displayHelper.trim_s(keyParts[idx]);
                         if(!displayHelper.equal_b(statement.s,"")&&'$'==displayHelper.get_c(statement.s,0))
                         {
-                            temp_n=new TextBuffer();
+                            temp_n=new ii_zz_l();
                             ok=set_data_b(temp_n,set_type_n,statement.s);
                             keyParts[idx]=temp_n.s;
                             if(!ok)
@@ -2062,15 +2062,15 @@ public partial class ii_program_l
                             }
                         }
                         dict_state=0;
-                        alias_flag1_n=new TextBuffer();
-                        alias_flag2_n=new TextBuffer();
-                        alias_flag3_n=new TextBuffer();
-                        alias_flag4_n=new TextBuffer();
+                        alias_flag1_n=new ii_zz_l();
+                        alias_flag2_n=new ii_zz_l();
+                        alias_flag3_n=new ii_zz_l();
+                        alias_flag4_n=new ii_zz_l();
                         displayHelper.x_s=host.alias_s(alias_flag1_n,alias_flag2_n,alias_flag3_n,alias_flag4_n,w_data_n);
-                        dict_table_n=new TextBuffer();
-                        own_table_n=new TextBuffer();
-                        table_value_n=new TextBuffer();
-                        table_type_n=new TextBuffer();
+                        dict_table_n=new ii_zz_l();
+                        own_table_n=new ii_zz_l();
+                        table_value_n=new ii_zz_l();
+                        table_type_n=new ii_zz_l();
                         if(displayHelper.equal_b(w_data_n.dictionary_check_s,"SECTION1","SECTION2")||displayHelper.starts_with_b(w_data_n.dictionary_check_s,"LISTBOX"))
                         {
                             host.edit_b(dict_table_n,w_data_n.dictionary_table_s);
@@ -2221,7 +2221,7 @@ public partial class ii_program_l
                                     }
                                     input_mark_s="=";
                                 }
-                                temp_n=new TextBuffer();
+                                temp_n=new ii_zz_l();
                                 host.edit_b(temp_n,w_data_n.title_s);
                                 w_data_n.title_s=temp_n.s;
                                 label_s=w_data_n.title_s+key_mark_s+input_mark_s;
@@ -2324,7 +2324,7 @@ public partial class ii_program_l
                                     }
                                     form_s=form_s+displayHelper.substring_s(form_line_s,pos,tab_pos-pos)+'\t'+(char)(idx2-tab_pos);
                                 }
-                                temp_n=new TextBuffer();
+                                temp_n=new ii_zz_l();
                                 host.edit_b(temp_n,form_s);
                                 form_s=temp_n.s;
                                 pos=tab_pos=0;

@@ -1,8 +1,8 @@
 class ii_format_l
 {
-    public static int format(DisplayHelper z_ni, MainMenu z_mt_ni)
+    public static int format(ii_z_l z_ni, MainMenu z_mt_ni)
     {
-        DisplayHelper z_n = z_ni;
+        ii_z_l z_n = z_ni;
         MainMenu z_mt_n = z_mt_ni;
         int ix = 0;
         int i, j, n, x, y, x_next, x_title;
@@ -65,7 +65,7 @@ class ii_format_l
             while (z_n.count( z_mt_n.program_n.data_a) > p)
             {
                 set_data_n = (ii_data_l)z_n.get_n( z_mt_n.program_n.data_a, p);
-                TextBuffer zz = new TextBuffer();
+                ii_zz_l zz = new ii_zz_l();
                 z_mt_n.edit_b( zz, set_data_n.title_s);
                 set_data_n.title_s = zz.s;
 

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 public class ii_keyboard_l {
     //============ 変数宣言
-    DisplayHelper z_n;              //【DisplayHelper】共通処理
+    ii_z_l z_n;              //【DisplayHelper】共通処理
     MainMenu z_mt_n;                //【MainMenu】メニュー
     ii_data_l data_n;               //【ii_data_l】入力中の項目
     int form_old;                   //【int】カーソル位置の文字の画面上の幅
@@ -29,7 +29,7 @@ public class ii_keyboard_l {
     char surrogate_c=' ';       //【char】サロゲートペア配列内文字
 
     //============ 初期状態
-    public ii_keyboard_l(DisplayHelper z_ni,MainMenu z_mt_ni){
+    public ii_keyboard_l(ii_z_l z_ni,MainMenu z_mt_ni){
         z_n=z_ni;
         z_mt_n=z_mt_ni;
         w_a=new ArrayList(key_a);
@@ -79,7 +79,7 @@ public class ii_keyboard_l {
     //============ 文字種の修正の確認
     bool check_change_type_all_b() {    //O=修正
         int i;
-        TextBuffer I_n=new TextBuffer();
+        ii_zz_l I_n=new ii_zz_l();
         if(1<z_n.length(type_s))
             for(i=0;i<z_n.count(w_a);i++){
                 I_n.c=(char)z_n.get_n(w_a,i);
@@ -167,7 +167,7 @@ public class ii_keyboard_l {
             }
 
         int sw_2=9;
-        TextBuffer I_t=new TextBuffer();
+        ii_zz_l I_t=new ii_zz_l();
         I_t.c=c_ci;
         for(;;){
             //============ 状態変数(内部)
@@ -421,7 +421,7 @@ public class ii_keyboard_l {
     }
 
     //============ 入力チェック
-    public int check_key_s(TextBuffer c_ni,char type_ci,int i_ii,ii_data_l data_ni) {
+    public int check_key_s(ii_zz_l c_ni,char type_ci,int i_ii,ii_data_l data_ni) {
         int return_l=9;               //【int】リターンコード
         //============ 入力チェック
         for(;;){
@@ -1082,8 +1082,8 @@ public class ii_keyboard_l {
         if (0==z_mt_n.sw_keyboard && z_n.SW_OFF==z_mt_n.sw_on_keyboard) {
             return;
         }
-        TextBuffer form_l=new TextBuffer();           //【TextBuffer】画面上の表示位置
-        TextBuffer line_l=new TextBuffer();           //【TextBuffer】画面上の表示行
+        ii_zz_l form_l=new ii_zz_l();           //【ii_zz_l】画面上の表示位置
+        ii_zz_l line_l=new ii_zz_l();           //【ii_zz_l】画面上の表示行
         form_l.i=column+form;
         line_l.i=line;
         if(!(z_mt_n.program_n.scroll_set_b(form_l,line_l))) {

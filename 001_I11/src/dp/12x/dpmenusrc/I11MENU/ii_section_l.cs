@@ -57,7 +57,7 @@ public partial class ii_section_l
         const int SPLIT_SCAN = 1;
         const int SPLIT_STORE = 2;
 
-        TextBuffer zz = new TextBuffer();
+        ii_zz_l zz = new ii_zz_l();
         ArrayList sql_a = new ArrayList();
         ArrayList csv_a = new ArrayList();
         ArrayList type_a = new ArrayList();
@@ -134,14 +134,14 @@ public partial class ii_section_l
 
         z_n.prog_n.i = prog_i;
 
-        TextBuffer c1_n = new TextBuffer();
-        TextBuffer result_data_n = new TextBuffer();
-        TextBuffer program_data_n = new TextBuffer();
-        TextBuffer opt1_n = new TextBuffer();
-        TextBuffer w_search_n;
-        TextBuffer command_n;
-        TextBuffer edit_n;
-        TextBuffer table_n;
+        ii_zz_l c1_n = new ii_zz_l();
+        ii_zz_l result_data_n = new ii_zz_l();
+        ii_zz_l program_data_n = new ii_zz_l();
+        ii_zz_l opt1_n = new ii_zz_l();
+        ii_zz_l w_search_n;
+        ii_zz_l command_n;
+        ii_zz_l edit_n;
+        ii_zz_l table_n;
 
         prog_cmd = 0;
         if (z_n.equal_b(kind_si, "CLICK"))
@@ -1304,7 +1304,7 @@ public partial class ii_section_l
                         char2_s[1] = zz.c;
                         if (z_n.equal_b(str1_s, ""))
                         {
-                            w_search_n = new TextBuffer();
+                            w_search_n = new ii_zz_l();
                             w_search_n.s = opt1_n.s;
                             true_i = z_n.compare(w_search_n, result_data_n.s, char2_s[len1_i], greater_i, equal_i, less_i, program_data_n.s);
                             opt1_n.s = w_search_n.s;
@@ -1873,7 +1873,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    command_n = new TextBuffer();
+                    command_n = new ii_zz_l();
                     command_n.s = opt1_s;
                     z_mt_n.set_password_v(command_n);
                     true_i = z_n.command(z_n.replace_s(z_n.replace_s(command_n.s, '\r', ' '), '\n', ' '));
@@ -2266,7 +2266,7 @@ public partial class ii_section_l
                     if (z_n.equal_b(z_n.test_s, "REAL") && z_n.equal_b(z_n.real_test_s, "REAL"))
                     {
                         z_n.real_test_s = "TEST";
-                        edit_n = new TextBuffer();
+                        edit_n = new ii_zz_l();
                         if (!z_mt_n.edit_b(edit_n, z_mt_n.program_n.text_sx[1]))
                         {
                             step_i = ERR_STOP;
@@ -3003,7 +3003,7 @@ public partial class ii_section_l
                         continue;
                     }
                     opt1_s = z_mt_n.alias_s(z_n.trim_s(opt1_s));
-                    table_n = new TextBuffer();
+                    table_n = new ii_zz_l();
                     z_mt_n.edit_b(table_n, opt2_s);
                     opt2_s = table_n.s;
                     true_i = z_mt_n.sql_n.set_table(z_mt_n.program_n.table_a, "&" + opt1_s, opt2_s, usr_s);
