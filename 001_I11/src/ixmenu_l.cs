@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Media;
-using pddndp20x;
 
 public class ixmenu_l : Form
 {

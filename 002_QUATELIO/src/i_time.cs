@@ -395,6 +395,9 @@ public class ii_cgi_l
 }
 public class ii_data_l
 {	public string	font_s;
+	public System.Drawing.Font	Font_n = null;
+	public System.Drawing.Brush	Brush_n = null;
+	public System.Drawing.Brush	org_Brush_n = null;
 	public string	data_s = "";
 	public string	data_save_s = "";
 	public string	name_s = "";
@@ -453,9 +456,16 @@ public class ii_data_l
 	}
 	void init_v(ii_z_l z_ni)
 	{
+		font_s = z_ni.font_s;
+		Font_n = z_ni.Font_n;
+		org_color_v("N", z_ni);
 	}
 	public void org_color_v(string s_si, ii_z_l z_ni)
 	{
+		Brush_n = org_Brush_n = z_ni.Brush_n(z_ni.get_c(z_ni.trim_s(s_si), 0));
+	}
+	public void color_v(string s_si, ii_z_l z_ni)
+	{	Brush_n = z_ni.Brush_n(z_ni.get_c(z_ni.trim_s(s_si), 0));
 	}
 	public bool compare_save_b(string s_si, ii_z_l z_ni)
 	{	ii_zz_l	w_zz = new ii_zz_l();

@@ -4306,6 +4306,12 @@ public partial class ii_section_l
                         continue;
                     case "SQL_CURSOR":
                         //SQL_CURSOR{}{}{}{}
+                        if (NOT_SKIP_NORMAL != sw_skip_e)
+                        {
+                            goto_i = GOTO_SECTION_LOOP;
+
+                            continue;
+                        }
                         if ('H' == z_n.db_c)
                         {
                             set_l.s = "DROP PROCEDURE " + z_mt_n.program_n._pmx_wp_s() + "__";

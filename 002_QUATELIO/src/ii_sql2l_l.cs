@@ -305,7 +305,7 @@ public class ii_sql2l_l
         z_n.err_s = "";
         z_n.db_i_error_s = "ERROR";
         z_n.err_s = e_ni.Message;
-        z_n.db_error_s = z_n.db_c + e_ni.Number;
+        z_n.db_error_s = "" + z_n.db_c + e_ni.Number;
         if (z_n.equal_b(z_n.db_error_s, "L1050") ||
             (z_n.equal_b(z_n.db_error_s, "L1396") &&
                 -1 != z_n.index(z_n.err_s, "Operation CREATE ")))

@@ -21,7 +21,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 	public string zzzz_arg_sleep_s="";
 	public string zzzz_arg_retry_s="";
 	ii_z_l z_n;
-	MainMenu z_mt_n;
+	ii_z_mt_l z_mt_n;
 	ii_read_l read_n;
 	private System.ComponentModel.Container Container_n=null;
 
@@ -42,7 +42,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 		for(int a=0;a<z_n.count(arg_sx);a++)
 		 if(z_n.equal_b(z_n.to_upper_s(arg_sx[a]),"ZZZZZZ_ABORT=NO"))
 		  sw_abort=false;
-		z_mt_n=new MainMenu(this,form_n,z_n);
+		z_mt_n=new ii_z_mt_l(this,form_n,z_n);
 		sw_load_b=true;
 		z_mt_n.program_list_n=new ii_program_list_l(z_n,z_mt_n);
 		Timer_n.Elapsed+=new System.Timers.ElapsedEventHandler(on_timer_v);
@@ -413,7 +413,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 				return;
 			}
 			if(Keys.C==e_ni.KeyCode) {
-				z_mt_n.program_n.keyboard_n.ctrl_c_v();
+				z_mt_n.program_n.keyboard_n.CopyAll();
 				caret_set_v();
 				return;
 			}
@@ -624,40 +624,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 	}
 	public bool read_etc_b()
 	{
-		int ver=0;
-		if(!z_mt_n.init_sw_b()) return false;
-		if(!z_mt_n.init_fix_b()) return false;
-		z_mt_n.program_n.find_name_i=0;
-		if(!z_mt_n.program_n.find_name_b("ZZZZZZ_VERSION1",z_n.fix_a)) {
-			z_n.err_s="@ZZZZZZ_VERSION1 NOT FOUND";
-			return false;
-		}
-		ver=z_n.to_int(z_mt_n.program_n.find_name_data_n.data_s,'+',0,0);
-		if(!z_n.return_b) {
-			z_n.err_s="@ZZZZZZ_VERSION1 NOT NUMERIC";
-			return false;
-		}
-		if(ver != ii_version_l.VERSION1) {
-			z_n.err_s="@ZZZZZZ_VERSION1("+ver+") != "+ii_version_l.VERSION1+" UNMATCH";
-			return false;
-		}
-		if(!z_n.equal_b(z_n.job_s,"ZZZZ010511","ZZZZ010531","ZZZZ010121","ZZZZ010137") && !z_n.ends_with_b(z_n.job_s,"00")) {
-			z_mt_n.program_n.find_name_i=0;
-			if(!z_mt_n.program_n.find_name_b("ZZZZZZ_VERSION2",z_n.fix_a)) {
-				z_n.err_s="@ZZZZZZ_VERSION2 NOT FOUND(ZZZZ010121,ZZZZ010137,ZZZZ010511,ZZZZ010531 SKIP)";
-				return false;
-			}
-			ver=z_n.to_int(z_mt_n.program_n.find_name_data_n.data_s,'+',0,0);
-			if(!z_n.return_b) {
-				z_n.err_s="@ZZZZZZ_VERSION2 NOT NUMERIC(RUN ZZZZ010531)";
-				return false;
-			}
-			if(ver > ii_version_l.VERSION2) {
-				z_n.err_s="@ZZZZZZ_VERSION2("+ver+") > "+ii_version_l.VERSION2+" UNMATCH(RUN ZZZZ010511)";
-				return false;
-			}
-		}
-    		return true;
+		return z_mt_n.program_n.read_etc_b();
 	}
 	public void form_move_v(int x_ii,int y_ii,bool shift_bi)
 	{

@@ -3,7 +3,7 @@
     using System.Windows.Forms;
     using Renderer = System.Windows.Forms.TextRenderer;
     using System.Drawing;
-    public class MainMenu {
+    public partial class ii_z_mt_l {
         private void set_v( ii_z_l z_ni ) {
             Session = z_ni;
             sql_n = new ii_sql_l(  Session , this );
@@ -14,7 +14,7 @@
      private ii_write_l window_write_n;
      public ii_listbox_l listbox_n;
      public ii_data_l get_name_data_n = new ii_data_l();
-     public DbConnector Db = new DbConnector();
+     public ii_db_l Db { get { return db_n; } }
      public char program_c = 'M';
      public int sw_err = 0;
      public int sw_exit = 0;
@@ -82,7 +82,7 @@
      private string window_file_s = "";
      public int sw_printer = 0;
      public int y_geta_printer = 0;
-     public MainMenu( ScreenControl sc_ni , ixmenu_l form_ni , ii_z_l z_ni ) {
+     public ii_z_mt_l( ScreenControl sc_ni , ixmenu_l form_ni , ii_z_l z_ni ) {
       set_v( z_ni );
       StringFormat_n = new StringFormat();
       window_write_n = new ii_write_l( Session );

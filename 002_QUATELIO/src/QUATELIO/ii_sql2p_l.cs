@@ -293,8 +293,9 @@ public class ii_sql2p_l
         z_n.err_s = "";
 
         z_n.db_i_error_s = "ERROR";
-        z_n.err_s = "(" + e_ni.Position.ToString() + ")" + e_ni.Message;
-        z_n.db_error_s = "" + z_n.db_c + e_ni.Code;
+        Npgsql.PostgresException p_ni = e_ni as Npgsql.PostgresException; // Position and Code stand on the server's error
+        z_n.err_s = "(" + ( null == p_ni ? 0 : p_ni.Position ).ToString() + ")" + e_ni.Message;
+        z_n.db_error_s = "" + z_n.db_c + ( null == p_ni ? "" : p_ni.SqlState );
 
         if ( z_n.equal_b( z_n.db_error_s, "P42710", "P42P06", "P42P07" ) ) z_n.db_i_error_s = "EXIST"; // RELATION?_ALREADY_EXISTS
         else if ( z_n.equal_b( z_n.db_error_s, "P3F000", "P42704", "P42883", "P42P01" ) ) z_n.db_i_error_s = "NOT_EXIST"; // RELATION?_DOES_NOT_EXIST

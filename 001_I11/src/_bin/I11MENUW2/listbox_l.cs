@@ -7,11 +7,11 @@ using System.Windows.Forms;
 internal class ii_listbox2_l : ListBox
 {
 	private ii_z_l z_n;
-	private MainMenu z_mt_n;
+	private ii_z_mt_l z_mt_n;
 	private int focus_count = 1;
 	public int sw_listbox_focus = 0; //0:first,1:ok
 	//========================================
-	public ii_listbox2_l(ii_z_l z_ni,MainMenu z_mt_ni)
+	public ii_listbox2_l(ii_z_l z_ni,ii_z_mt_l z_mt_ni)
 	{
 		z_n = z_ni;
 		z_mt_n = z_mt_ni;
@@ -32,7 +32,7 @@ internal class ii_listbox2_l : ListBox
 public class ii_listbox_l : Form
 {
 	private ii_z_l z_n;
-	private MainMenu z_mt_n;
+	private ii_z_mt_l z_mt_n;
 	private int x;
 	private int xl;
 	private int y;
@@ -51,7 +51,7 @@ public class ii_listbox_l : Form
 	public string comment_s = ""; 
 	public string check1_s = ""; //showState=1
 	//========================================
-	public ii_listbox_l(ii_z_l z_ni,MainMenu z_mt_ni)
+	public ii_listbox_l(ii_z_l z_ni,ii_z_mt_l z_mt_ni)
 	{
 		z_n = z_ni;
 		z_mt_n = z_mt_ni;

@@ -10,7 +10,7 @@ public class ii_paint_l
 	//----------------------------------------
 	public string font_s;
 	//--------------------
-	public void on_paint_v(ii_z_l z_ni,MainMenu z_mt_ni)
+	public void on_paint_v(ii_z_l z_ni,ii_z_mt_l z_mt_ni)
 	{
 		ii_zz_l old_xx_f = new ii_zz_l();
 		ii_zz_l old_yy_f = new ii_zz_l();
@@ -27,7 +27,7 @@ public class ii_paint_l
 			);
 	}
 	public void on_paint_v(
-		ii_z_l z_ni,MainMenu z_mt_ni,
+		ii_z_l z_ni,ii_z_mt_l z_mt_ni,
 		ii_zz_l old_xx_f_ni,ii_zz_l old_yy_f_ni,ii_zz_l old_x_f_ni,
 		float end_x,
 		Graphics Graphics_ni,int printer_ii,float xx_fi,float yy_fi,
@@ -92,7 +92,7 @@ public class ii_paint_l
 	//--------------------
 	public void set_b(
 		int y_ii,int x_ii,int length_ii,string data_si,string font_si,Font Font_ni,Brush Brush_ni,
-		ii_z_l z_ni,MainMenu z_mt_ni)
+		ii_z_l z_ni,ii_z_mt_l z_mt_ni)
 	{
 		column = x_ii;
 		row = y_ii;
@@ -110,7 +110,7 @@ public class ii_paint_l
 	//----------------------------------------
 	public ii_paint_l(
 		int y_ii,int x_ii,int length_ii,string data_si,string font_si,Font Font_ni,Brush Brush_ni,
-		ii_z_l z_ni,MainMenu z_mt_ni)
+		ii_z_l z_ni,ii_z_mt_l z_mt_ni)
 	{
 		set_b(y_ii,x_ii,length_ii,data_si,font_si,Font_ni,Brush_ni,z_ni,z_mt_ni);
 	}
@@ -120,12 +120,12 @@ public class ii_paint_l
 public class ii_paint_list_l
 {//paint alldata
 	public ArrayList paint_a = new ArrayList();
-	public void on_paint_v(ii_z_l z_ni,MainMenu z_mt_ni)
+	public void on_paint_v(ii_z_l z_ni,ii_z_mt_l z_mt_ni)
 	{
 		z_ni.Graphics_n = z_mt_ni.Screen.CreateGraphics();
 		on_paint_v(z_ni,z_mt_ni,z_ni.Graphics_n,0,z_ni.X_WIDTH,z_ni.Y_HIGH,null,0f,0f,0f);
 	}
-	public void on_paint_v(ii_z_l z_ni,MainMenu z_mt_ni,Graphics Graphics_ni,int printer_ii,float xx_fi,float yy_fi,Font Font_ni,float left_fi,float top_fi,float right_fi) //printer
+	public void on_paint_v(ii_z_l z_ni,ii_z_mt_l z_mt_ni,Graphics Graphics_ni,int printer_ii,float xx_fi,float yy_fi,Font Font_ni,float left_fi,float top_fi,float right_fi) //printer
 	{
 		ii_zz_l old_xx_f = new ii_zz_l();
 		ii_zz_l old_yy_f = new ii_zz_l();
@@ -154,7 +154,7 @@ public class ii_paint_list_l
 	//--------------------
 	public void add_v(
 		string data_si,int y_ii,int x_ii,int length_ii,string font_si,Font Font_ni,Brush Brush_ni,
-		ii_z_l z_ni,MainMenu z_mt_ni)
+		ii_z_l z_ni,ii_z_mt_l z_mt_ni)
 	{//same rewrite
 		data_si = z_ni.replace_s(data_si,'\t','?');
 		data_si = z_ni.replace_s(data_si,'\r','?');

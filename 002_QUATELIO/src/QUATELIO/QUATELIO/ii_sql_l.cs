@@ -462,6 +462,30 @@ public class ii_sql_l
         if (!(0 == sw_ii)) i = get_index(usr_si);
         return i;
     }
+    // --- START 1 (CONTROL=1_TABLE): プログラムのキー = テーブルの主キー ---
+    public int table_1(string key_si, string table_si)
+    {
+        int i;
+        int n = 0;
+        bool b = true;
+        string key_s = "";
+        string[] a = z_n.split_sx(z_n.to_upper_s(key_si), ',');
+        if (!define_table_b(table_si, z_n.inp_out_s)) return 9;
+        if (!(0 == (i = get_index(z_n.inp_out_s)))) return i;
+        for (i = 0; z_n.count(index_a) > i; i += 3)
+        {
+            if (!z_n.equal_b(z_n.trim_s((string)z_n.get_n(index_a, i)), "0")) continue;
+            key_s = key_s + (z_n.equal_b(key_s, "") ? "" : ",") + z_n.trim_s((string)z_n.get_n(index_a, i + 2));
+            if (-1 == z_n.index(a, z_n.to_upper_s(z_n.trim_s((string)z_n.get_n(index_a, i + 2))))) b = false;
+            n++;
+        }
+        if (!b || 0 == n || z_n.count(a) != n)
+        {
+            z_n.err_s = "1_TABLE(" + table_si + ") KEY{" + key_si + "}!={" + key_s + "}";
+            return 5;
+        }
+        return 0;
+    }
     // --- dictionary検索 ---
     private int get_dictionary(string data_name_si, string usr_si)
     {
@@ -990,7 +1014,7 @@ public class ii_sql_l
                 sql_s = "CREATE " + unique_si + (z_n.equal_b(unique_si, "") ? "" : " ") + "INDEX " + name_s + " ON " + table_si;
             sql_s = sql_s + "(" + keys_si + ")" + z_mt_n.db_n.rd_index_s;
             if (!(0 == sql_usr(sql_s, usr_si)))
-                if (!z_n.equal_b(z_n.db_error_s, "o1408")) return 5;
+                if (!z_n.equal_b(z_n.db_error_s, "O1408")) return 5;
         }
         else
         {

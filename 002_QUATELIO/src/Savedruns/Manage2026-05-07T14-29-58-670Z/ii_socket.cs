@@ -514,4 +514,97 @@ public class ii_socket_l
 
     return return_i;
   }
+
+  private Socket receive_Socket_a = null;
+
+  public int receive(string no2_si, ii_z_l z_ni, ii_z_mt_l mt_ni)
+  {
+    Socket s = null;
+    receive_cancel();
+    try
+    {
+      int port_i = z_ni.to_int("654" + no2_si);
+      try
+      {
+        s = new Socket(AddressFamily.InterNetworkV6, SocketType.Dgram, ProtocolType.Udp);
+        s.DualMode = true;
+        s.Bind(new IPEndPoint(IPAddress.IPv6Any, port_i));
+      }
+      catch (Exception)
+      {
+        if (null != s) s.Close();
+        s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+        s.Bind(new IPEndPoint(IPAddress.Any, port_i));
+      }
+    }
+    catch (Exception e)
+    {
+      if (null != s) s.Close();
+      z_ni.err_s = "RECEIVE{" + no2_si + "}" + z_ni.message_s(e);
+      return 1;
+    }
+    receive_Socket_a = s;
+    System.Threading.Thread Thread_a = new System.Threading.Thread(() => receive_v(s, z_ni, mt_ni));
+    Thread_a.IsBackground = true;
+    Thread_a.Start();
+    return 0;
+  }
+
+  private void receive_v(Socket s, ii_z_l z_ni, ii_z_mt_l mt_ni)
+  {
+    byte[] buffer_i = new byte[65536];
+    int[] width_i = {2, 4, 8, 10, 8, 15};
+    string[] head_s = new string[6];
+    while (s == receive_Socket_a)
+    {
+      string tmp_s;
+      int recv_i, i;
+      try
+      {
+        if (!s.Poll(200000, SelectMode.SelectRead)) continue;
+        EndPoint ep = new IPEndPoint(AddressFamily.InterNetworkV6 == s.AddressFamily ? IPAddress.IPv6Any : IPAddress.Any, 0);
+        recv_i = s.ReceiveFrom(buffer_i, ref ep);
+      }
+      catch (Exception)
+      {
+        continue;
+      }
+      tmp_s = z_ni.to_utf8_s(buffer_i, 0, recv_i);
+      if (15 > z_ni.length(tmp_s)) continue;
+      if (!z_ni.equal_b(z_ni.substring_s(tmp_s, 0, 15), ii_password_l.pwd15_setup_s(z_ni, z_ni.substring_s(tmp_s, 15)))) continue;
+      tmp_s = z_ni.substring_s(tmp_s, 15);
+      for (i = 0; 6 > i; i++)
+      {
+        head_s[i] = z_ni.set_form_length_s(tmp_s, width_i[i]);
+        if (width_i[i] != z_ni.form_length(head_s[i])) break;
+        tmp_s = z_ni.substring_s(tmp_s, z_ni.length(head_s[i]));
+        head_s[i] = z_ni.trim_s(head_s[i]);
+      }
+      if (6 > i || !z_ni.equal_b(head_s[1], z_ni.trim_s(z_ni.test_s))) continue;
+      if (s != receive_Socket_a) break;
+      receive_cancel();
+      z_ni.receive_lang_s = head_s[0];
+      z_ni.receive_system_s = head_s[2];
+      z_ni.receive_job_s = head_s[3];
+      z_ni.receive_person_s = head_s[4];
+      z_ni.receive_computer_name_s = head_s[5];
+      z_ni.receive_s = tmp_s;
+      z_ni.receive_sw_s = "1";
+      mt_ni.Screen.timer_udp_v();
+    }
+  }
+
+  public void receive_cancel()
+  {
+    Socket s = receive_Socket_a;
+    receive_Socket_a = null;
+    if (null == s) return;
+    try
+    {
+      s.Close();
+    }
+    catch (Exception)
+    {
+    }
+  }
 }

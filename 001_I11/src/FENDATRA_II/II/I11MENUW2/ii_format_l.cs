@@ -1,9 +1,9 @@
 class ii_format_l
 {
-    public static int format(ii_z_l z_ni, MainMenu z_mt_ni)
+    public static int format(ii_z_l z_ni, ii_z_mt_l z_mt_ni)
     {
         ii_z_l z_n = z_ni;
-        MainMenu z_mt_n = z_mt_ni;
+        ii_z_mt_l z_mt_n = z_mt_ni;
         int ix = 0;
         int i, j, n, x, y, x_next, x_title;
         int line_p = 0;

@@ -68,7 +68,7 @@ public partial class ii_program_l
 		for ( ;; )
 		{
 			//-------------------- Listbox --------------------
-			if ( host.listbox_n.sw != 0 )
+			if ( host.listbox_n.showState != 0 )
 				host.listbox_n.clear_v( ) ;
 
 			//-------------------- ReturnProgram --------------------
@@ -957,7 +957,7 @@ public partial class ii_program_l
 						}
 
 						//-------------------- AutomaticCaret --------------------
-						if ( 2 == host.listbox_n.sw &&	//ListboxOperationUnderway
+						if ( 2 == host.listbox_n.showState &&	//ListboxOperationUnderway
 							displayHelper.count( host.listbox_n.data_a ) == host.listbox_n.offset &&
 							! displayHelper.equal_b( ( string ) displayHelper.get_n( host.listbox_n.data_a, 0 ), "\0" ) &&	//CaretNotLocated
 							displayHelper.equal_b( now_kind_s, "DATA", "SET" ) &&	//TheKindOfInput
@@ -991,7 +991,7 @@ public partial class ii_program_l
 							}
 
 							//-------------------- ListBoxSection --------------------
-							if ( host.listbox_n.sw != 0 )
+							if ( host.listbox_n.showState != 0 )
 							{
 								if ( ! host.listbox_n.key_down_b( keys_ni ) )
 								{

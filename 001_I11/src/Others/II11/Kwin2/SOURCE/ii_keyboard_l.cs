@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 public class ii_keyboard_l {
     //============ 変数宣言
     ii_z_l z_n;              //【DisplayHelper】共通処理
-    MainMenu z_mt_n;                //【MainMenu】メニュー
+    ii_z_mt_l z_mt_n;                //【ii_z_mt_l】メニュー
     ii_data_l data_n;               //【ii_data_l】入力中の項目
     int form_old;                   //【int】カーソル位置の文字の画面上の幅
     string type_s;                  //【string】入力文字種
@@ -29,7 +29,7 @@ public class ii_keyboard_l {
     char surrogate_c=' ';       //【char】サロゲートペア配列内文字
 
     //============ 初期状態
-    public ii_keyboard_l(ii_z_l z_ni,MainMenu z_mt_ni){
+    public ii_keyboard_l(ii_z_l z_ni,ii_z_mt_l z_mt_ni){
         z_n=z_ni;
         z_mt_n=z_mt_ni;
         w_a=new ArrayList(key_a);

@@ -1,4 +1,0 @@
-namespace QUATELIO
-{
-    internal delegate void close_v(int commit_ii);
-}

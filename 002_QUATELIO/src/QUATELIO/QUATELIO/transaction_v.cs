@@ -1,4 +1,0 @@
-namespace QUATELIO
-{
-    internal delegate void transaction_v(int commit_ii);
-}
