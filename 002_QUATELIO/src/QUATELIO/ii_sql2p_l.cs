@@ -41,7 +41,7 @@ public class ii_sql2p_l
 
         if ( OFF != sw_sql ) close_v( z_n.COMMIT );
         connection0_s = "Server=" + z_n.server_name_s + ";";
-        connection0_s = "Server=" + z_n.server_name_s + ";" + "Database=i_" + z_n.to_lower_s( z_n.system_s ) + ";" + "Encoding=UNICODE;" + "Timeout=" + z_n.timeout_connect + ";";
+        connection0_s = "Server=" + z_n.server_name_s + ";" + "Database=i_" + z_n.to_lower_s( z_n.system_s ) + ";" + "Encoding=UTF8;" + "Timeout=" + z_n.timeout_connect + ";";
         sw_sql = OFF;
 
     } // sql2p_l( z_n )

@@ -40,7 +40,7 @@ public class ii_sql2x_l
         Connection_n = new System.Data.Odbc.OdbcConnection();
 
         if ( OFF != sw_sql ) close_v( z_n.COMMIT );
-        connection0_s = "Server=" + z_n.server_name_s + ";";
+        connection0_s = "DSN=Default;Server=" + z_n.server_name_s + ";"; // the default data source, as the Windows driver manager takes it
         connection0_s += "Database=" + z_n.system_s + ";";
         sw_sql = OFF;
 
@@ -71,7 +71,7 @@ public class ii_sql2x_l
             if ( OFF == sw_sql )
             {
                 sw_sql = ON;
-                connection_s = connection0_s + "User ID=" + user_id_si + ";" + "Password=" + z_mt_n.sql_char_s( passwd_si ) + ";";
+                connection_s = connection0_s + "UID=" + user_id_si + ";" + "PWD={" + z_n.replace_s( passwd_si, "}", "}}" ) + "};"; // ODBC's own keys and quoting
                 exception_s = "ConnectionString";
                 Connection_n.ConnectionString = connection_s;
                 exception_s = "Open()";
