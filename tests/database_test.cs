@@ -1,5 +1,12 @@
+extern alias ixtime;
 using System;
 using Xunit;
+
+namespace ixtime_tests
+{
+using ii_z_l = ixtime::ii_z_l;
+using ii_z_mt_l = ixtime::ii_z_mt_l;
+using ii_program_list_l = ixtime::ii_program_list_l;
 
 // ii_sql_l on each database the machine runs (.ci/db makes system SALES on 127.0.0.1). The licensed .I
 // file is not read: each test starts behind ii_z_mt_l.option_b's check, with the state it leaves.
@@ -9,15 +16,7 @@ public class database_test
     {
         ii_z_l z = new ii_z_l( "TIME" );
         ii_z_mt_l mt = new ii_z_mt_l( z );
-        z.lang_system_s = "JA";
-        z.server_name_s = "localhost";
-        z.system_s = "SALES";
-        z.setup_s = "SETUP-OF-THIS-TEST";
-        z.instance_s = z.os_drive_s;
-        z.system_name_s = "SALES";
-        z.password_real_s = ii_password_l.pwddb_s( "sales_real", "_PASSWORD_REAL", z, "IN" );
-        z.password_test_s = ii_password_l.pwddb_s( "sales_test", "_PASSWORD_TEST", z, "IN" );
-        z.password_link_s = ii_password_l.pwddb_s( "sales_link", "_PASSWORD_LINK", z, "IN" );
+        ixtime_tests.ixtime_steps.behind_option_b( mt, z );
         mt.set_db_soft_v( db_soft_si );
         mt.program_list_n = new ii_program_list_l( z, mt );
         return mt;
@@ -78,4 +77,5 @@ public class database_test
         Assert.NotEqual( "", mt.z_n.err_s );
         mt.sql_n.sql_close_v( mt.z_n.COMMIT, 0 );
     }
+}
 }
