@@ -6,6 +6,7 @@ using Xunit;
 
 // stubs/IServer, started on the port the client knows (ii_z_l.SERVICE_PORT_NO, 65400) with a temporary
 // root, driven through the product's own client ii_socket_l.client as SERVER_PUT/GET/BAT call it.
+[Collection( "port 65400" )]
 public class iserver_test
 {
     [Fact]

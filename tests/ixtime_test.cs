@@ -12,7 +12,7 @@ using ii_z_mt_l = ixtime::ii_z_mt_l;
 
 // ixtime's jobs (issue 5) on PostgreSQL, each through ixtime's own code (ixtime_steps). Each test makes its
 // own menu, program, time and business rows (keys TIM?) anew, so reruns start from the same state.
-public class ixtime_test
+public partial class ixtime_test
 {
     const string T = "I_SALES_R_M_ZZZZ.T_TIME_JOB_TABLE";
 
