@@ -1489,8 +1489,9 @@ public partial class ii_program_l
             else record_down_limit = record_max;
         }
         else record_down_limit = record_max;
+        // -2: a row read from the table (START offers 1 and 3 for it, main_v), -1: no message
         displayHelper.clear_v( msg_a );
-        for ( int i = 0; ( ( record_down_limit > form_max_i ) ? record_down_limit : form_max_i ) >= i; i++ ) displayHelper.add_v( msg_a, -1 );
+        for ( int i = 0; ( ( record_down_limit > form_max_i ) ? record_down_limit : form_max_i ) >= i; i++ ) displayHelper.add_v( msg_a, 0 < i && record_max >= i ? -2 : -1 );
         if ( 2 == sw_y_scroll )
         {
             y_largechange = ( 1 > line_occurs ) ? 1 : line_occurs;
