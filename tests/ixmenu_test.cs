@@ -62,10 +62,11 @@ public class ixmenu_test
         dbo( "DELETE FROM " + M + "ZZZZZZ_I_MENU_TABLE WHERE ZZZZZZ_MENU0='TSIX'",
             "INSERT INTO " + M + "ZZZZZZ_I_MENU_TABLE(ZZZZZZ_LANG,ZZZZZZ_MENU0,ZZZZZZ_MENU1,ZZZZZZ_MENU2,ZZZZZZ_MENU3,ZZZZZZ_SECURITY,ZZZZZZ_MENU) VALUES"
             + "('JA','TSIX','00','00','00','X','Test menu'),('JA','TSIX','01','00','00','X','Items'),('JA','TSIX','01','01','00','X','Item work'),"
-            + "('JA','TSIX','01','01','01','X','Item job'),('JA','TSIX','01','01','02',' ','Log-in job')",
+            + "('JA','TSIX','01','01','01','X','Item job'),('JA','TSIX','01','01','02',' ','Log-in job'),('JA','TSIX','01','01','03','A','Admin job')",
             "DELETE FROM " + M + "ZZZZZZ_I_PROGRAM_TABLE WHERE ZZZZZZ_JOB LIKE 'TSIX%'",
             "INSERT INTO " + M + "ZZZZZZ_I_PROGRAM_TABLE(ZZZZZZ_JOB,ZZZZZZ_SEQ,ZZZZZZ_PROGRAM) VALUES('TSIX010101',1,'PROGRAM=NOT'),"
-            + "('TSIX010101',2,'DATA=W_X{4}Answer'),('TSIX010102',1,'PROGRAM=NOT'),('TSIX010102',2,'DATA=W_Y{4}Answer')" );
+            + "('TSIX010101',2,'DATA=W_X{4}Answer'),('TSIX010102',1,'PROGRAM=NOT'),('TSIX010102',2,'DATA=W_Y{4}Answer'),"
+            + "('TSIX010103',1,'PROGRAM=NOT'),('TSIX010103',2,'DATA=W_Y{4}Answer')" );
         window w = new window( behind_option_b(), file( SALES + "DATA=W_GO{1}\n=EXIT{_END};\n" ), "ZZZZZZ_ABORT=NO" );
         w.mt.program_c = 'J';
         w.z.job_s = job_si;
@@ -127,6 +128,7 @@ public class ixmenu_test
         using ( window w = items() )
         {
             Assert.Equal( "_START", w.now.name_s );
+            Assert.Equal( "1,取消,2,追加,3,変更", w.now.check2_s );       // a row read from the table
             // code 3 on the first row read from the table: the key stays, the rest is typed over
             w.type( "3" ).type( "GADGET" ).key( Keys.Return ).type( "25" ).key( Keys.Return ).type( "C" ).key( Keys.Return );
             Assert.Equal( "GADGET|25|C|-|CHANGE|-|ZZZZ000000", item_s( "A001" ) );
@@ -136,7 +138,9 @@ public class ixmenu_test
             w.type( "1" ).key( Keys.Return );
             Assert.Equal( "BOLT|20|B|-|-|CANCEL|ZZZZ000000", item_s( "A002" ) );
             // code 2 on the empty row below
-            w.key( Keys.Down ).type( "2" ).type( "A003" ).type( "NUT" ).key( Keys.Return ).type( "5" ).key( Keys.Return ).type( "A" ).key( Keys.Return );
+            w.key( Keys.Down );
+            Assert.Equal( "2,追加", w.now.check2_s );
+            w.type( "2" ).type( "A003" ).type( "NUT" ).key( Keys.Return ).type( "5" ).key( Keys.Return ).type( "A" ).key( Keys.Return );
             Assert.Equal( "NUT|5|A|ADD|-|-|ZZZZ000000", item_s( "A003" ) );
             Assert.StartsWith( "追加済み", w.line( 9 ) );
             Assert.Equal( "", w.errors() );
@@ -194,13 +198,18 @@ public class ixmenu_test
         }
     }
 
-    [Fact]
-    public void the_log_in_checks_the_password_against_the_hash_of_the_person()
+    static void person( string security_si )
     {
         ii_z_l z = behind_option_b();
         dbo( "DELETE FROM " + M + "ZZZZZZ_I_SECURITY_TABLE WHERE ZZZZZZ_PERSON='T6USER'",
             "INSERT INTO " + M + "ZZZZZZ_I_SECURITY_TABLE(ZZZZZZ_PERSON,ZZZZZZ_PASSWORD,ZZZZZZ_SECURITY,ZZZZZZ_PERSON_NAME) VALUES('T6USER','"
-            + ii_password_l.pwd_s( "T6USER", z.setup_s, "SECRET", z ).Replace( "'", "''" ) + "','PERSON','Test person')" );
+            + ii_password_l.pwd_s( "T6USER", z.setup_s, "SECRET", z ).Replace( "'", "''" ) + "','" + security_si + "','Test person')" );
+    }
+
+    [Fact]
+    public void the_log_in_checks_the_password_against_the_hash_of_the_person()
+    {
+        person( "PERSON" );
         using ( window w = menu( "TSIX010100" ) )
         {
             w.type( "02" ).key( Keys.Return );
@@ -212,6 +221,20 @@ public class ixmenu_test
             Assert.Equal( "W_Y", w.now.name_s );
             Assert.StartsWith( "Test person", w.line( 1 ) );
             Assert.Equal( "PERSON", w.z.person_security_s );
+        }
+    }
+
+    [Theory]
+    [InlineData( "PERSON", false )]
+    [InlineData( "ADMIN", true )]
+    public void a_job_of_menu_security_a_lets_in_an_admin_only( string security_si, bool in_bi )
+    {
+        person( security_si );
+        using ( window w = menu( "TSIX010100" ) )
+        {
+            w.type( "03" ).key( Keys.Return ).type( "T6USER" ).key( Keys.Return ).type( "SECRET" ).key( Keys.Return );
+            Assert.Equal( in_bi ? "W_Y" : "ZZZZZZ_PERSON", w.now.name_s );
+            if ( !in_bi ) Assert.Contains( "該当なし", w.line( 2 ) );
         }
     }
 
@@ -232,7 +255,7 @@ public class ixmenu_test
     {
         using ( window w = new window( new ii_z_l( "MENU" ), file( "PROGRAM=NOT\nDATA=W_A{10}First\n" ), "ZZZZZZ_ABORT=NO" ) )
         {
-            int jobs = cups_jobs();
+            int job = cups_last_job();
             // Mono's print dialog is modal: its OK is pressed from the window's own timer
             var timer = new Timer { Interval = 500 };
             timer.Tick += ( o, e ) =>
@@ -243,15 +266,24 @@ public class ixmenu_test
             timer.Start();
             w.key( Keys.P | Keys.Control );
             timer.Stop();
-            for ( int i = 0; 40 > i && cups_jobs() == jobs; i++ ) System.Threading.Thread.Sleep( 500 );
-            Assert.Equal( jobs + 1, cups_jobs() );
+            for ( int i = 0; 40 > i && cups_last_job() == job; i++ ) System.Threading.Thread.Sleep( 500 );
+            Assert.True( cups_last_job() > job, "no print job has been completed" );
         }
     }
 
-    static int cups_jobs()
+    // the number of the last print job CUPS has completed (lines "PDF-12  root  17408  date")
+    static int cups_last_job()
     {
         var p = new ProcessStartInfo( "lpstat", "-W completed -o" ) { UseShellExecute = false, RedirectStandardOutput = true };
-        using ( Process pr = Process.Start( p ) ) return pr.StandardOutput.ReadToEnd().Split( new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries ).Length;
+        int n = 0;
+        using ( Process pr = Process.Start( p ) )
+            foreach ( string l in pr.StandardOutput.ReadToEnd().Split( '\n' ) )
+            {
+                string[] w = l.Split( ' ' )[0].Split( '-' );
+                int i;
+                if ( int.TryParse( w[w.Length - 1], out i ) && i > n ) n = i;
+            }
+        return n;
     }
 
     [Fact]

@@ -85,7 +85,8 @@ public sealed class window : IDisposable
     }
 }
 
-// An X display for the windows: the one of DISPLAY (xvfb-run), or an Xvfb of our own
+// An X display for the windows: the one of DISPLAY (xvfb-run), or an Xvfb of our own. That one ends when its last
+// client does (-terminate): this process, which holds its connection from the start (Mono's X11 driver keeps it).
 public static class display
 {
     static Process xvfb_n;
@@ -93,7 +94,7 @@ public static class display
     public static void ensure()
     {
         if ( !string.IsNullOrEmpty( Environment.GetEnvironmentVariable( "DISPLAY" ) ) ) return;
-        var p = new ProcessStartInfo( "Xvfb", "-displayfd 1 -screen 0 1280x1024x24 -nolisten tcp" );
+        var p = new ProcessStartInfo( "Xvfb", "-displayfd 1 -terminate -screen 0 1280x1024x24 -nolisten tcp" );
         p.UseShellExecute = false;
         p.RedirectStandardOutput = true;
         p.RedirectStandardError = true;
@@ -101,6 +102,6 @@ public static class display
         xvfb_n.ErrorDataReceived += ( o, e ) => { };
         xvfb_n.BeginErrorReadLine();
         Environment.SetEnvironmentVariable( "DISPLAY", ":" + xvfb_n.StandardOutput.ReadLine().Trim() );
-        AppDomain.CurrentDomain.ProcessExit += ( o, e ) => { try { xvfb_n.Kill(); } catch ( Exception ) { } };
+        Application.DoEvents();
     }
 }
