@@ -7,7 +7,7 @@ using Xunit;
 
 // ixmenu's jobs: its window runs programs (file mode, data entry, list boxes, the menu and its log-in) and
 // copies, pastes, prints and scrolls. The windows are made in this process (window.cs), one at a time.
-public class ixmenu_test
+public partial class ixmenu_test
 {
     // --- files and the test system SALES (.ci/db): the state a successful ii_z_mt_l.option_b leaves (database_test.cs)
 

@@ -91,6 +91,7 @@ public static class display
 {
     static Process xvfb_n;
 
+    [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.Synchronized )]   // tests of two classes may ask at once
     public static void ensure()
     {
         if ( !string.IsNullOrEmpty( Environment.GetEnvironmentVariable( "DISPLAY" ) ) ) return;

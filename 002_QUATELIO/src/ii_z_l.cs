@@ -1354,7 +1354,7 @@ public class ii_z_l
     public string registry_s = "";
     public string registry_key_s = "";
     public int sw_beep = 0;
-    public int sw_beep_udp = 0;
+    public int sw_beep_udp { get { return ( 2 == sw_beep ) ? 1 : 0; } }  // RECEIVE_BEEP asks for it with sw_beep = 2
     public int sleep_count = 0;
 
     // === paths
