@@ -488,22 +488,7 @@ public partial class ii_program_l
         {
             ii_program_l program_n = displayHelper.get_n( program_a, program_i ) as ii_program_l;
             if ( null == program_n ) continue;
-            System.Collections.ArrayList[] list_ax = { program_n.data_a, program_n.set_a, program_n.work_a };
-            foreach ( System.Collections.ArrayList list_a in list_ax )
-            {
-                for ( int i = 0; displayHelper.count( list_a ) > i; i++ )
-                {
-                    ii_data_l data_n = displayHelper.get_n( list_a, i ) as ii_data_l;
-                    if ( null == data_n ) continue;
-                    if ( displayHelper.equal_b( displayHelper.to_upper_s( displayHelper.trim_s( data_n.name_s ) ), name_s ) )
-                    {
-                        set_data_data_n = data_n;
-                        set_data_data_s = data_n.data_s;
-                        set_data_type_c = 1 > displayHelper.length( data_n.type1_s ) ? ' ' : displayHelper.get_c( data_n.type1_s, 0 );
-                        return true;
-                    }
-                }
-            }
+            if ( set_data_data_b( name_s, program_n.data_a ) || set_data_data_b( name_s, program_n.set_a ) || set_data_data_b( name_s, program_n.work_a ) ) return true;
         }
         return false;
     } // set_old_data_data_b( name )
