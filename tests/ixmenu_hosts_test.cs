@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -53,7 +54,8 @@ public partial class ixmenu_test
         Assert.Equal( new string[] { "mono", run.bin_s( "ixmenu.exe" ), "JA", "30/600", "LOCALHOST_SALES.I", "TSIX010101", "REAL", "ZZZZZZ_ABORT=NO", mark }, child );
         for ( int i = 0; 100 > i && ( !File.Exists( abort ) || 0 == new FileInfo( abort ).Length ); i++ ) Thread.Sleep( 100 );
         Assert.StartsWith( "READ?_OPEN{" + run.bin_s( "LOCALHOST_SALES.I" ) + "} is not right", File.ReadAllText( abort ).Trim( '\uFEFF' ) );
-        File.Delete( abort );
+        for ( int i = 0; 100 > i && Directory.GetDirectories( "/proc" ).Any( p => { try { return File.ReadAllText( p + "/cmdline" ).TrimEnd( '\0' ).EndsWith( mark ); } catch ( Exception ) { return false; } } ); i++ ) Thread.Sleep( 100 );
+        File.Delete( abort );                                            // the child has ended: nothing more of it comes into the next test
     }
 
     [Fact]

@@ -20,7 +20,7 @@ public sealed class window : IDisposable
         errors();
         form = new ixmenu_l( arg_sxi, z );
         screen = (ScreenControl)form.Controls[0];
-        if ( !form.IsDisposed ) form.Show();
+        if ( !form.IsDisposed ) { form.Show(); form.repaint_v(); }   // the first paint ends with ScreenControl.Finish: the error path
         pump();
     }
 
