@@ -1644,8 +1644,8 @@ public partial class ii_section_l
                               + "WHERE " + z_mt_n.Db.cl_s + "ZZZZZZ_MENU0" + z_mt_n.Db.c_s
                               + "ZZZZZZ_MENU1" + z_mt_n.Db.c_s
                               + "ZZZZZZ_MENU2" + z_mt_n.Db.c_s
-                              + "ZZZZZZ_MENU3=ZZZZZZ_JOB" + z_mt_n.Db.cr_s
-                              + " AND ZZZZZZ_PERSON='" + person_q_s + "' "
+                              + "ZZZZZZ_MENU3" + z_mt_n.Db.cr_s
+                              + "=ZZZZZZ_JOB AND ZZZZZZ_PERSON='" + person_q_s + "' "
                               + "AND X2.Z_CANCEL=' ' "
                                + "AND (ZZZZZZ_END_DATE=' ' OR ZZZZZZ_END_DATE>=" + z_mt_n.Db.now8_s + ") "
                                + "AND (ZZZZZZ_BEGIN_DATE=' ' OR ZZZZZZ_BEGIN_DATE<=" + z_mt_n.Db.now8_s + ")) "
