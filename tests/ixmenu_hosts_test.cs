@@ -122,7 +122,7 @@ public partial class ixmenu_test
 }
 
 // SERVER_PUT from a file-mode ixmenu to the file server's stand-in (stubs/IServer) on its port
-[Collection( "port 65400" )]
+[Collection( "port 65400 and I/TMP" )]
 public class ixmenu_server_test
 {
     [Fact]

@@ -11,7 +11,7 @@ namespace ixtime_tests
 // Issue 7's commands in programs that ixtime runs (ixtime_steps, CGI step TIMR800101): the file server
 // (stubs/IServer), BAT_SERVER, SMTP (Debian's aiosmtpd), SEND to ixmenu's own receiver, CSV files, folders,
 // the registry and WMI, and the commands a time job refuses. Same class as ixtime_test: one run at a time.
-[Collection( "port 65400" )]
+[Collection( "port 65400 and I/TMP" )]
 public partial class ixtime_test
 {
     static readonly string TMP = new ixtime::ii_z_l( "TIME" ).get_tmp_path_s( "/" );
