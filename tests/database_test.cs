@@ -10,7 +10,7 @@ using ii_program_list_l = ixtime::ii_program_list_l;
 
 // ii_sql_l on each database the machine runs (.ci/db makes system SALES on 127.0.0.1). The licensed .I
 // file is not read: each test starts behind ii_z_mt_l.option_b's check, with the state it leaves. A refused
-// statement writes I/TMP/_TRACE.TXT, as ixtime_test's do: one of them at a time.
+// statement writes I/TMP/_TRACE.TXT, as ixtime_test's and ixmenu_test's do: one at a time.
 [Collection( "port 65400 and I/TMP" )]
 public class database_test
 {

@@ -6,7 +6,9 @@ using System.Windows.Forms;
 using Xunit;
 
 // ixmenu's jobs: its window runs programs (file mode, data entry, list boxes, the menu and its log-in) and
-// copies, pastes, prints and scrolls. The windows are made in this process (window.cs), one at a time.
+// copies, pastes, prints and scrolls. The windows are made in this process (window.cs), one at a time, and
+// write I/TMP/_TRACE.TXT as ixtime_test's programs do.
+[Collection( "port 65400 and I/TMP" )]
 public partial class ixmenu_test
 {
     // --- files and the test system SALES (.ci/db): the state a successful ii_z_mt_l.option_b leaves (database_test.cs)
