@@ -13,12 +13,13 @@ public partial class ixmenu_test
 {
     // --- files and the test system SALES (.ci/db): the state a successful ii_z_mt_l.option_b leaves (database_test.cs)
 
-    static string file( string text_si )
+    // a program file named *_EN.TXT makes ixmenu read IXLANGENU.TXT
+    static string file( string text_si, string name_si = "P.TXT" )
     {
         string dir = Path.Combine( Path.GetTempPath(), "ixmenu_" + Guid.NewGuid().ToString( "N" ) );
         Directory.CreateDirectory( dir );
-        File.WriteAllText( Path.Combine( dir, "P.TXT" ), text_si );
-        return Path.Combine( dir, "P.TXT" );
+        File.WriteAllText( Path.Combine( dir, name_si ), text_si );
+        return Path.Combine( dir, name_si );
     }
 
     static ii_z_l behind_option_b()
@@ -107,14 +108,14 @@ public partial class ixmenu_test
     const string ITEMS = SALES + "=EXIT{+1};\nPROGRAM=INPUT,A,?_M?T6_ITEM_TABLE\nDATA={K}ITEM_CODE{4}Code\nDATA=ITEM_NAME{20}Name\n"
         + "DATA=ITEM_QTY{3,0,+}{(1,500)}{}{1 TO 500}Qty\nDATA=ITEM_KIND{1}{A,B,C}Kind\n";
 
-    static window items()
+    static window items( string name_si = "P.TXT" )
     {
         dbo( "CREATE TABLE IF NOT EXISTS " + M + "T6_ITEM_TABLE(" + z_columns_s + ", ITEM_CODE CHAR(4) NOT NULL, ITEM_NAME VARCHAR(20) DEFAULT ' ' NOT NULL,"
                 + " ITEM_QTY DECIMAL(3) DEFAULT 0 NOT NULL, ITEM_KIND CHAR(1) DEFAULT ' ' NOT NULL, CONSTRAINT T6_ITEM_TABLE0 PRIMARY KEY(ITEM_CODE))",
             "GRANT SELECT, INSERT, UPDATE ON " + M + "T6_ITEM_TABLE TO I_SALES_R_I_ZZZZ, I_SALES_R_O_ZZZZ",
             "DELETE FROM " + M + "T6_ITEM_TABLE",
             "INSERT INTO " + M + "T6_ITEM_TABLE(ITEM_CODE,ITEM_NAME,ITEM_QTY,ITEM_KIND) VALUES('A001','WIDGET',10,'A'),('A002','BOLT',20,'B')" );
-        return new window( behind_option_b(), file( ITEMS ), "ZZZZZZ_ABORT=NO" );
+        return new window( behind_option_b(), file( ITEMS, name_si ), "ZZZZZZ_ABORT=NO" );
     }
 
     static string item_s( string code_si )
@@ -145,6 +146,15 @@ public partial class ixmenu_test
             w.type( "2" ).type( "A003" ).type( "NUT" ).key( Keys.Return ).type( "5" ).key( Keys.Return ).type( "A" ).key( Keys.Return );
             Assert.Equal( "NUT|5|A|ADD|-|-|ZZZZ000000", item_s( "A003" ) );
             Assert.StartsWith( "追加済み", w.line( 9 ) );
+            Assert.Equal( "", w.errors() );
+        }
+        // code 1 in English: the question goes through edit_b as it stands in IXLANGENU.TXT
+        using ( window w = items( "P_EN.TXT" ) )
+        {
+            w.type( "1" );
+            Assert.Equal( new object[] { "1", "Cancel this row" }, w.mt.listbox_n.data_a.ToArray() );     // the list box asks
+            w.type( "1" ).key( Keys.Return );
+            Assert.Equal( "WIDGET|10|A|-|-|CANCEL|ZZZZ000000", item_s( "A001" ) );
             Assert.Equal( "", w.errors() );
         }
     }
