@@ -28,7 +28,7 @@ public partial class ixmenu_test
             + "=IF_FILE_NOT{" + d + "E.TXT}SET{W_END+='-'};" ) );
         for ( int i = 0; 50 > i && !File.Exists( d + "E.TXT" ); i++ ) Thread.Sleep( 100 );
         Assert.True( File.Exists( d + "E.TXT" ), "EXE did not start its program" );
-        Assert.Equal( "COMMAND{exit 3}", begin( "=COMMAND{exit 3};" ) );
+        Assert.Equal( "COMMAND{exit 3}", begin( "=IF_FILE{" + d + "NONE.TXT}NOP{};\n=COMMAND{exit 3};" ) );    // no earlier error reported
         Assert.Equal( "PROCESS{/no/such/program}{x} is not right (Cannot find the specified file)", begin( "=EXE{/no/such/program}{x};" ) );
         Assert.Equal( "PROCESS{/no/such/program}{x} is not right (Cannot find the specified file)", begin( "=EXE_WAIT{/no/such/program}{x};" ) );
     }

@@ -1522,6 +1522,7 @@ public class ii_z_l
 
     public int command( string command_si )
     {
+        err_s = "";
         System.Diagnostics.ProcessStartInfo ProcessStartInfo_n = ( 'W' == os_c )
             ? new System.Diagnostics.ProcessStartInfo( "cmd", "/c " + command_si )
             : new System.Diagnostics.ProcessStartInfo( "/bin/sh", "-c '" + replace_s( command_si, "'", "'\\''" ) + "'" );
