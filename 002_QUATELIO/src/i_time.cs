@@ -143,7 +143,7 @@ internal class ixtime_l
 			err_v();
 			return;
 		}
-		work_s = "SELECT ZZZZZZ_MENU3,ZZZZZZ_MENU FROM "+z_mt_n.sql_n.m_real_dbo_zzzzzz_s()+"_I_MENU_TABLE WHERE ZZZZZZ_LANG='"+sql_quote_s(z_n.lang_system_s)+"' AND ZZZZZZ_MENU0='"+sql_quote_s(menu0_s)+"' AND  ZZZZZZ_MENU1='"+sql_quote_s(menu1_s)+"' AND  ZZZZZZ_MENU2='"+sql_quote_s(menu2_s)+"' AND  ZZZZZZ_MENU3"+(sw_menu3_b ? step_s+"='"+sql_quote_s(menu3_s)+"' " : ">'00'") + (z_n.equal_b(opt_s, "TRACE") ? "" : " AND ZZZZZZ_TEST IN(' '" + (z_n.equal_b(z_n.test_s, "TEST") ? ",'TEST')" : ")")) + " AND Z_CANCEL=' '";
+		work_s = "SELECT ZZZZZZ_MENU3,ZZZZZZ_MENU FROM "+z_mt_n.sql_n.m_real_dbo_zzzzzz_s()+"_I_MENU_TABLE WHERE ZZZZZZ_LANG='"+sql_quote_s(z_n.lang_system_s)+"' AND ZZZZZZ_MENU0='"+sql_quote_s(menu0_s)+"' AND  ZZZZZZ_MENU1='"+sql_quote_s(menu1_s)+"' AND  ZZZZZZ_MENU2='"+sql_quote_s(menu2_s)+"' AND  ZZZZZZ_MENU3"+(sw_menu3_b ? step_s+"='"+sql_quote_s(menu3_s)+"' " : ">'00'") + (z_n.equal_b(opt_s, "TRACE") ? "" : " AND ZZZZZZ_TEST IN(' '" + (z_n.equal_b(z_n.test_s, "TEST") ? ",'TEST')" : ")")) + " AND Z_CANCEL=' ' ORDER BY 1";
 		if(0    != z_mt_n.sql_n.sql_dbo_zzzz(menu_a, work_s)) {	err_v();	return;	}
 		if(0    == z_n.db_record_cnt)                         {	z_n.err_s = "JOB NOT FOUND(" + z_n.job_s + ")";	err_v();	return;	}
 		z_mt_n.program_list_n.add_last_v();
