@@ -59,8 +59,35 @@ public class database_test
         Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "ROLLBACK WORK" ) );
         Assert.Equal( "B", etc_s( mt, key ) );
 
+        // another log-in in a transaction closes the connection, and the transaction with it: the next BEGIN begins one
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "BEGIN TRANSACTION" ) );
+        mt.sql_n.sql( mt.sql_n.sql_a, "SQL", "REAL", "INP", "ZZZZ", "SELECT ZZZZZZ_ETC FROM " + etc, "", "", "" );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "BEGIN TRANSACTION" ) );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "UPDATE " + etc + " SET ZZZZZZ_ETC='D' WHERE ZZZZZZ_KEY1='ZZZZZZ_T' AND ZZZZZZ_KEY2='" + key + "'" ) );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "ROLLBACK WORK" ) );
+        Assert.Equal( "B", etc_s( mt, key ) );
+
         Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "DELETE FROM " + etc + " WHERE ZZZZZZ_KEY1='ZZZZZZ_T' AND ZZZZZZ_KEY2='" + key + "'" ) );
         mt.sql_n.sql_close_v( z.COMMIT, 0 );
+    }
+
+    // the connection ends inside a transaction (the statement ends its own session): COMMIT cannot keep the row
+    [Theory]
+    [InlineData( "P15", "SELECT pg_terminate_backend(pg_backend_pid())" )]
+    [InlineData( "MYSQL", "KILL CONNECTION_ID()" )]
+    [InlineData( "X", "SELECT pg_terminate_backend(pg_backend_pid())" )]
+    public void a_commit_that_fails_is_reported( string db_soft_si, string end_si )
+    {
+        ii_z_mt_l mt = behind_option_b( db_soft_si );
+        string etc = mt.sql_n.m_real_dbo_zzzzzz_s() + "_ETC_TABLE", key = "T" + Guid.NewGuid().ToString( "N" ).Substring( 0, 20 );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "BEGIN TRANSACTION" ) );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "INSERT INTO " + etc + "(ZZZZZZ_KEY1, ZZZZZZ_KEY2, ZZZZZZ_ETC) VALUES('ZZZZZZ_T', '" + key + "', 'A')" ) );
+        mt.sql_n.sql_dbo_zzzz( end_si );
+        Assert.Equal( 5, mt.sql_n.sql_dbo_zzzz( "COMMIT WORK" ) );
+        Assert.NotEqual( "", mt.z_n.err_s );
+        mt.sql_n.sql_close_v( mt.z_n.COMMIT, 0 );
+        Assert.Null( etc_s( mt, key ) );
+        mt.sql_n.sql_close_v( mt.z_n.COMMIT, 0 );
     }
 
     [Theory]
@@ -73,7 +100,12 @@ public class database_test
     public void a_refused_statement_comes_back_with_the_database_code( string db_soft_si, string code_si, string kind_si )
     {
         ii_z_mt_l mt = behind_option_b( db_soft_si );
-        Assert.Equal( 5, mt.sql_n.sql_dbo_zzzz( "SELECT ZZZZZZ_X FROM " + mt.sql_n.m_real_dbo_zzzzzz_s() + "_NO_SUCH_TABLE" ) );
+        string sql = "SELECT ZZZZZZ_X FROM " + mt.sql_n.m_real_dbo_zzzzzz_s() + "_NO_SUCH_TABLE", password = mt.z_n.password_real_s;
+        // a refused log-in leaves no connection behind: the next statement logs in anew and reaches the database
+        mt.z_n.password_real_s = ixtime::ii_password_l.pwddb_s( "not_the_password", "_PASSWORD_REAL", mt.z_n, "IN" );
+        Assert.Equal( 5, mt.sql_n.sql_dbo_zzzz( sql ) );
+        mt.z_n.password_real_s = password;
+        Assert.Equal( 5, mt.sql_n.sql_dbo_zzzz( sql ) );
         Assert.Equal( code_si, mt.z_n.db_error_s );
         Assert.Equal( kind_si, mt.z_n.db_i_error_s );
         Assert.NotEqual( "", mt.z_n.err_s );

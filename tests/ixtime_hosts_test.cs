@@ -54,6 +54,15 @@ public partial class ixtime_test
                 Directory.Delete( root, true );
                 foreach ( string f in Directory.GetFiles( TMP, name + "*" ) ) File.Delete( f );
             }
+        // a server that ends the connection in the middle of a file: the part that came is not kept as the file
+        TcpListener listener = new TcpListener( System.Net.IPAddress.Loopback, 65400 );
+        listener.Start();
+        Thread peer = new Thread( () => { using ( Socket s = listener.AcceptSocket() ) { byte[] b = new byte[1100]; s.Receive( b ); s.Send( System.Text.Encoding.ASCII.GetBytes( "0a,b" ) ); s.Receive( b ); } } );
+        peer.Start();
+        Assert.Contains( "( program error )", rule( "=SERVER_GET{TMP}{" + name + "};\n=BODY{got};" ) );
+        Assert.False( File.Exists( TMP + name ) );
+        peer.Join();
+        listener.Stop();
         Assert.Equal( "ERROR Connect(localhost)", rule( "=SERVER_GET{TMP}{" + name + "};" ) );
     }
 
@@ -124,6 +133,9 @@ public partial class ixtime_test
         Assert.Equal( "\uFEFFTIMR1,1.50\nTIMR2,2.00\n", System.Text.Encoding.UTF8.GetString( File.ReadAllBytes( Directory.GetFiles( TMP, "TIMR800101*.CSV" )[0] ) ) );
         Assert.Equal( "ERROR (NULL) or ADD or OT", rule( "=SQL_FILE{.CSV}{NEW}{UTF-8}{SELECT 1};" ) );
         Assert.Equal( "ERROR INSERT_FILE{} Table data name \"W_NONE\" is not found", rule( "=INSERT_FILE{TT}{W_KEY,W_NONE}{TIMR.CSV}{UTF-8};" ) );
+        // an empty name skips its field of the file
+        Assert.Equal( "TIMR3=3", rule( "=WRITE1_OPEN{TIMR.CSV}{OT}{UTF-8};WRITE1{'x','TIMR3',3};WRITE1_CLOSE{};\n=INSERT_FILE{TT}{,W_KEY,W2N}{TIMR.CSV}{UTF-8};\n"
+            + "=SQL1{SELECT W_KEY, W2N FROM TT WHERE W_KEY='TIMR3'};SQL1_NEXT{W_KEY,W2N};\n=BODY{?W_KEY?=?W2N?};SQL{DELETE FROM TT WHERE W_KEY='TIMR3'};" ) );
     }
 
     [Fact]

@@ -193,6 +193,7 @@ public partial class ixtime_test
     [InlineData( "=SET{_SYSTEM='X'};", "ERROR \"SET{_SYSTEM=...}\" is not right" )]
     [InlineData( "=SET{W2A=10};\n=COMPUTE{W2A=W2A/4, W2A+=1, W0B=W2A*-3};\n=BODY{?W2A? ?W0B?};", "3.5 -10" )]
     [InlineData( "=SET{WA='x'};\n=COMPUTE{W0B=WA+1};", "ERROR [x] NOT NUMERIC" )]
+    [InlineData( "=SET{WFA=1.5};\n=COMPUTE{WFA=WFA*3, WFA+=0.25};\n=BODY{?WFA?};", "4.75" )]
     [InlineData( "=SPLIT_CHAR{WS}{a, b ,,c}{,};\n=BODY{?WS1?/?WS2?/?WS3?/?WS4?};", "a/b//c" )]
     [InlineData( "=SPLIT_CHAR{}{a}{,};", "ERROR  OPERAND1 IS NULL" )]
     public void values_set_compute_and_split_char( string program_s, string result_s )
@@ -202,14 +203,17 @@ public partial class ixtime_test
 
     [Theory]
     [InlineData( "=SQL{INSERT INTO TT(W_KEY, W2N) VALUES('TIMR1', 1), ('TIMR2', 2.5)};\n=SQL1{SELECT W_KEY, W2N FROM TT WHERE W_KEY LIKE 'TIMR%' ORDER BY 1};\n=L:SQL1_NEXT{W_KEY,W2N}JUMP{E};\n=BODY{?W_KEY?=?W2N?};BACK{L};\n=E:BODY{end};", "TIMR1=1|TIMR2=2.5|end" )]
+    [InlineData( "=GRANT_PERMISSION{TT}{VIEW}{ZZZZ}{};\n=BODY{granted};", "granted" )]
     [InlineData( "=SQL1_NEXT{WA};", "ERROR \"SQL1_NEXT{\" is not right" )]
     [InlineData( "=SQL1{SELECT W_X FROM TT};", "ERROR (8)42703: column \"w_x\" does not exist" )]
     [InlineData( "=SET{W_KEY='TIMR3', W2N=5};\n=PROGRAM{TT}{W_KEY}{W2N}{2};\n=SET{W2N=7};\n=PROGRAM{TT}{W_KEY}{W2N}{3};\n=SET{W2N=0};\n=PROGRAM{TT}{W_KEY}{W2N}{0};\n=BODY{?W2N?};\n=PROGRAM{TT}{W_KEY}{}{1};\n=PROGRAM{TT}{W_KEY}{W2N}{0};\n=BODY{[?W2N?]};", "7|[0]" )]
     [InlineData( "=SET{W_KEY='TIMR3', W2N=5};\n=PROGRAM{TT}{W_KEY}{W2N}{2};\n=PROGRAM{TT}{W_KEY}{W2N}{2};", "ERROR DATA COUNT[1]" )]
     [InlineData( "=SET{WA='x,y'};\n=WRITE1_OPEN{TIMR.CSV}{OT}{UTF-8};\n=WRITE1{'a',WA,3};\n=WRITE1_CLOSE{};\n=READ1_OPEN{TIMR.CSV}{UTF-8};\n=READ1_NEXT{WR1,WR2,WR3};\n=BODY{?WR1?/?WR2?/?WR3?};\n=READ1_NEXT{WR1}JUMP{E};\n=BODY{more};\n=E:READ1_CLOSE{};", "a/x,y/3" )]
+    [InlineData( "=WRITE1_OPEN{TIMR_FULL.TXT}{OT}{UTF-8};\n=WRITE1{'a'};\n=WRITE1_CLOSE{};\n=BODY{closed};", "ERROR WRITE?(<TMP>/TIMR_FULL.TXT) is not right (Disk full. Path <TMP>/TIMR_FULL.TXT)" )]
     [InlineData( "=READ1_OPEN{TIMR_NONE.CSV}{UTF-8};", "ERROR READ?_OPEN{<TMP>/TIMR_NONE.CSV} is not right (Could not find file \"<TMP>/TIMR_NONE.CSV\")" )]
     public void data_sql1_program_and_files( string program_s, string result_s )
     {
+        Process.Start( "ln", "-sf /dev/full " + TMP + "TIMR_FULL.TXT" ).WaitForExit();   // a file on a full disk
         Assert.Equal( result_s, rule( program_s ) );
     }
 }

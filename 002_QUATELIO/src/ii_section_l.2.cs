@@ -46,9 +46,9 @@ public partial class ii_section_l{
             l_c = edit_c;
             if (z_n.equal_b(l_x, 'F')){
                 l_dou = z_n.to_double_o(l.s, 1, 0);
-                return 5;
             }
-            i_cnd = z_n.to_decimal_d(l.s, l_x, z_n.decimal_d(0), 1);
+            else
+                i_cnd = z_n.to_decimal_d(l.s, l_x, z_n.decimal_d(0), 1);
             if (!z_n.return_b)
                 return 5;
             if (!edit_word_b(l, ",}"))

@@ -1980,7 +1980,7 @@ public partial class ii_section_l
                         command_l.s = opt1_s;
                         z_mt_n.set_password_v(command_l);
                         rtn_i = z_n.command(z_n.replace_s(z_n.replace_s(command_l.s, '\r', ' '), '\n', ' '));
-                        if (rtn_i != 0 && "" == z_n.err_s) z_n.err_s = "COMMAND{" + command_l.s + "}";
+                        if (rtn_i != 0 && "" == z_n.err_s) z_n.err_s = "COMMAND{" + opt1_s + "}";
 
                         goto_i = GOTO_RETURN;
 
@@ -2506,20 +2506,18 @@ public partial class ii_section_l
                         }
                         z_mt_n.program_n.read1_n.close_v();
 
-                        if (!z_mt_n.program_n.write1_n.open_b(z_n.server_file_path_s() + z_n.dir_s + "BIN" + z_n.dir_s + z_n.server_name_s + "_" + z_n.system_s + ".I", "", "UTF-8,W"))
-                        {
-                            goto_i = GOTO_NEXT;
-
-                            continue;
-                        }
-
                         opt1_s = z_n.pad_end_s(opt1_s, 64);
                         if (z_n.equal_b(ii_password_l.pwd64_s(opt1_s, z_n), "OK"))
                         {
-                            z_mt_n.program_n.write1_n.write_b(z_n.lang_s + "\t" + z_n.server_name_s + "\t" + z_n.system_s + "\t" + z_n.db_soft_s + "\t" + z_n.setup_s + "\t" + z_n.instance_s + "\t" + z_n.system_name_s + "\t" + z_n.password_real_s + "\t" + z_n.password_test_s + "\t" + z_n.password_link_s + "\t" + ii_password_l.pwd32set_s(opt1_s, z_n));
-                        }
+                            if (!z_mt_n.program_n.write1_n.open_b(z_n.server_file_path_s() + z_n.dir_s + "BIN" + z_n.dir_s + z_n.server_name_s + "_" + z_n.system_s + ".I", "", "UTF-8,W"))
+                            {
+                                goto_i = GOTO_NEXT;
 
-                        z_mt_n.program_n.write1_n.close_v();
+                                continue;
+                            }
+                            z_mt_n.program_n.write1_n.write_b(z_n.lang_s + "\t" + z_n.server_name_s + "\t" + z_n.system_s + "\t" + z_n.db_soft_s + "\t" + z_n.setup_s + "\t" + z_n.instance_s + "\t" + z_n.system_name_s + "\t" + z_n.password_real_s + "\t" + z_n.password_test_s + "\t" + z_n.password_link_s + "\t" + ii_password_l.pwd32set_s(opt1_s, z_n));
+                            z_mt_n.program_n.write1_n.close_v();
+                        }
 
                         goto_i = GOTO_NEXT;
 
@@ -2562,7 +2560,7 @@ public partial class ii_section_l
 
                         z_mt_n.program_n.write1_n.close_v();
 
-                        goto_i = GOTO_SECTION_LOOP;
+                        goto_i = z_n.return_b ? GOTO_SECTION_LOOP : GOTO_RETURN_ERROR;
 
                         continue;
                     case "WRITE2":
@@ -2603,7 +2601,7 @@ public partial class ii_section_l
 
                         z_mt_n.program_n.write2_n.close_v();
 
-                        goto_i = GOTO_SECTION_LOOP;
+                        goto_i = z_n.return_b ? GOTO_SECTION_LOOP : GOTO_RETURN_ERROR;
 
                         continue;
                     case "SERIALPORT1_CLOSE":
@@ -4042,7 +4040,7 @@ public partial class ii_section_l
                         for (int name_i = 0; name_i < z_n.count(name_sx); name_i++)
                         {
                             string column_s = z_n.dot_string_s(name_sx[name_i]);
-                            if (z_n.equal_b(column_s, "")) z_n.add_v(edit_a, " ");
+                            if (z_n.equal_b(column_s, "")) z_n.add_v(edit_a, "");
                             else
                             {
                                 for (i_i = 0; ; i_i += 2)
@@ -4156,6 +4154,8 @@ public partial class ii_section_l
                                 string value_s = z_n.count(values_a) <= i_i ? "" : (string)z_n.get_n(values_a, i_i);
                                 switch ((string)z_n.get_n(edit_a, i_i))
                                 {
+                                    case "":
+                                        continue;
                                     case " ":
                                         value_s = z_mt_n.sql_char_s(value_s);
                                         break;

@@ -30,8 +30,8 @@ using System.IO.Ports;
             try{
                 char[] l_cs;
                 l_cs = new char[i_ii];
-                SerialPort_n.Read(l_cs, 0, i_ii);
-                data_s = new string(l_cs);
+                int l_i = SerialPort_n.Read(l_cs, 0, i_ii);
+                data_s = new string(l_cs, 0, l_i);
             }
             catch (System.Exception l_e){
                 z_n.err_s = "serialport(" + file_s + ")" + l_e.Message;

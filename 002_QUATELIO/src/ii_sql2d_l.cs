@@ -73,7 +73,6 @@ public class ii_sql2d_l {
         user_id_s = user_id_si;
 
 	    if (OFF == sw_sql) {
-	      sw_sql = ON;
 	      connection_s = connection0_s+"User ID="+user_id_s+";Password="+passwd_si+";";
           exception_s = "ConnectionString";
 	      Connection_n.ConnectionString = connection_s;
@@ -82,6 +81,7 @@ public class ii_sql2d_l {
           exception_s = "CreateComand()";
 	      Command_n = Connection_n.CreateCommand();
    	      Command_n.CommandTimeout = z_n.timeout_sql;
+	      sw_sql = ON;
 	    }
 
         if (z_n.starts_with_b(command_si, "FILE")) {
@@ -231,6 +231,7 @@ public class ii_sql2d_l {
 
     private int fin() {
       write_n.close_v();
+      if (!z_n.return_b) rc = 5;
       z_n.sql_limit = 0;
 
     	try {
@@ -280,7 +281,7 @@ public class ii_sql2d_l {
 		    Transaction_n.Rollback();
 		  }
 		}
-		catch(Exception e_ni) {}
+		catch(Exception e_ni) { z_n.err_s = z_n.message_s(e_ni); rc = 5; }
 
         sw_transaction = 0;
       }
@@ -296,5 +297,6 @@ public class ii_sql2d_l {
 		catch(Exception e_ni) {}
 	  }
       sw_sql = OFF;
+      sw_transaction = 0;
 	}
 }

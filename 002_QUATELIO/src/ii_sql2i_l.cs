@@ -82,7 +82,6 @@ public class ii_sql2i_l
             user_id_s = user_id_si;
             if (OFF == sw_sql)
             {
-                sw_sql = ON;
                 connection_s = connection0_s + "User ID=" + user_id_si +
                     ";Password=" + z_mt_n.sql_char_s(passwd_si) + ";";
                 exception_s = "ConnectionString";
@@ -92,6 +91,7 @@ public class ii_sql2i_l
                 exception_s = "CreateComand()";
                 Command_n = Connection_n.CreateCommand();
                 Command_n.CommandTimeout = z_n.timeout_sql;
+                sw_sql = ON;
             }
             if (z_n.starts_with_b(command_si, "FILE"))
             {
@@ -288,6 +288,7 @@ public class ii_sql2i_l
     private int fin()
     {
         write_n.close_v();
+        if (!z_n.return_b) rc = 5;
         z_n.sql_limit = 0;
         try
         {
@@ -337,6 +338,8 @@ public class ii_sql2i_l
             }
             catch (System.Exception e)
             {
+                z_n.err_s = z_n.message_s(e);
+                rc = 5;
             }
             sw_transaction = 0;
         }
@@ -357,5 +360,6 @@ public class ii_sql2i_l
             }
         }
         sw_sql = OFF;
+        sw_transaction = 0;
     }
 }

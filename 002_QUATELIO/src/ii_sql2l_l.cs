@@ -83,7 +83,6 @@ public class ii_sql2l_l
             user_id_s = user_id_si;
             if (OFF == sw_sql)
             {
-                sw_sql = ON;
                 connection_s = connection0_s + "User ID=" + user_id_si +
                     ";Password=" + passwd_si + ";";
                 exception_s = "ConnectionString";
@@ -93,6 +92,7 @@ public class ii_sql2l_l
                 exception_s = "CreateComand()";
                 Command_n = Connection_n.CreateCommand();
                 Command_n.CommandTimeout = z_n.timeout_sql;
+                sw_sql = ON;
             }
             if (z_n.starts_with_b(command_si, "FILE"))
             {
@@ -289,6 +289,7 @@ public class ii_sql2l_l
     private int fin()
     {
         write_n.close_v();
+        if (!z_n.return_b) rc = 5;
         z_n.sql_limit = 0;
         try
         {
@@ -341,6 +342,8 @@ public class ii_sql2l_l
             }
             catch (System.Exception e)
             {
+                z_n.err_s = z_n.message_s(e);
+                rc = 5;
             }
             sw_transaction = 0;
         }
@@ -361,5 +364,6 @@ public class ii_sql2l_l
             }
         }
         sw_sql = OFF;
+        sw_transaction = 0;
     }
 }

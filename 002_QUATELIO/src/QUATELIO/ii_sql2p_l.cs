@@ -70,7 +70,6 @@ public class ii_sql2p_l
             user_id_s = user_id_si;
             if ( OFF == sw_sql )
             {
-                sw_sql = ON;
                 connection_s = connection0_s + "User ID=" + z_n.to_lower_s( user_id_si ) + ";" + "Password=" + passwd_si + ";";
                 exception_s = "ConnectionString";
                 Connection_n.ConnectionString = connection_s;
@@ -79,6 +78,7 @@ public class ii_sql2p_l
                 exception_s = "CreateComand()";
                 Command_n = Connection_n.CreateCommand();
                 Command_n.CommandTimeout = z_n.timeout_sql;
+                sw_sql = ON;
             }
 
             if ( z_n.starts_with_b( command_si, "FILE" ) )
@@ -279,6 +279,7 @@ public class ii_sql2p_l
     private int fin()
     {
         write_n.close_v();
+        if ( ! z_n.return_b ) rc = 5;
         z_n.sql_limit = 0;
 
         try { DataReader_n.Close(); } catch ( System.Exception ) { }
@@ -328,7 +329,7 @@ public class ii_sql2p_l
                     Transaction_n.Rollback();
                 }
             }
-            catch ( System.Exception ) { }
+            catch ( System.Exception e_ni ) { z_n.err_s = z_n.message_s( e_ni ); return_i = 5; }
             sw_transaction = 0;
         }
 
@@ -345,6 +346,7 @@ public class ii_sql2p_l
         transaction( commit_ii );
         if ( OFF != sw_sql ) try { Connection_n.Close(); } catch ( System.Exception ) { }
         sw_sql = OFF;
+        sw_transaction = 0;
 
     } // close_()
 

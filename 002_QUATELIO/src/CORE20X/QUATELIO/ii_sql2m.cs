@@ -94,10 +94,9 @@ public class ii_sql2m_l
 
             if(OFF == sw_sql)
             {
-                sw_sql = ON;
 
                 connection_s = connection0_s
-                               + "User ID="  + user_id_s 
+                               + "User ID="  + z_mt_n.sql_char_s(user_id_s)
                                + ";Password=" + z_mt_n.sql_char_s(passwd_si) + ";";
 
                 exception_s = "ConnectionString";
@@ -109,6 +108,7 @@ public class ii_sql2m_l
                 exception_s = "CreateComand()";
                 Command_n   = Connection_n.CreateCommand();
                 Command_n.CommandTimeout = z_n.timeout_sql;
+                sw_sql = ON;
             }
                               
             if(true == z_n.starts_with_b(command_si ,"FILE"))
@@ -344,6 +344,7 @@ public class ii_sql2m_l
     {
         
         write_n.close_v();
+        if(!z_n.return_b) rc = 5;
         z_n.sql_limit = 0;
 
         try
@@ -410,6 +411,8 @@ public class ii_sql2m_l
             }
             catch(Exception e_ni)
             {
+                z_n.err_s = z_n.message_s(e_ni);
+                rc = 5;
             }
             sw_transaction = 0;
         }
@@ -431,6 +434,7 @@ public class ii_sql2m_l
             }
         }
         sw_sql  = OFF;
+        sw_transaction = 0;
         return;
     }
 }

@@ -93,10 +93,9 @@ public class ii_sql2o_l
 
             if(OFF == sw_sql)
             {
-                sw_sql = ON;
                 //确定连接
                 connection_s = connection0_s
-                               + "User ID="  + user_id_si 
+                               + "User ID="  + z_mt_n.sql_char_s(user_id_si)
                                + ";Password=" + z_mt_n.sql_char_s(passwd_si) + ";";
 
                 exception_s = "ConnectionString";
@@ -107,6 +106,7 @@ public class ii_sql2o_l
                 exception_s = "CreateComand()";
                 Command_n   = Connection_n.CreateCommand();
                 Command_n.CommandTimeout = z_n.timeout_sql;
+                sw_sql = ON;
             }
 
             if(true == z_n.starts_with_b(command_si ,"FILE"))
@@ -343,6 +343,7 @@ public class ii_sql2o_l
     {
         
         write_n.close_v();
+        if(!z_n.return_b) rc = 5;
         z_n.sql_limit = 0;
 
         try
@@ -417,6 +418,8 @@ public class ii_sql2o_l
             }
             catch(Exception e_ni)
             {
+                z_n.err_s = z_n.message_s(e_ni);
+                rc = 5;
             }
             sw_transaction = 0;
         }
@@ -438,6 +441,7 @@ public class ii_sql2o_l
             }
         }
         sw_sql  = OFF;
+        sw_transaction = 0;
         return;
     }
 }

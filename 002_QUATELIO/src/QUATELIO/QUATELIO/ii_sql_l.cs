@@ -1207,7 +1207,7 @@ public class ii_sql_l
     }
     private string get_grant_s(string kind_si, string grant_si)
     {
-        return z_n.equal_b(kind_si, "", "TABLE") ? z_mt_n.db_n.grant_add_s + grant_si : !(z_n.equal_b(kind_si, "SELECT") || z_n.equal_b(kind_si, "VIEW")) ? z_mt_n.db_n.grant_add_s + "SELECT" : "EXECUTE";
+        return z_n.equal_b(kind_si, "", "TABLE") ? z_mt_n.db_n.grant_add_s + grant_si : (z_n.equal_b(kind_si, "SELECT") || z_n.equal_b(kind_si, "VIEW")) ? z_mt_n.db_n.grant_add_s + "SELECT" : "EXECUTE";
     }
     public int grant_all(string table_si, string kind_si, string public_si, string usr_si, int sw_ii_revoke)
     {

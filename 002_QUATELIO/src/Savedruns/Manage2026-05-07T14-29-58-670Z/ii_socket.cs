@@ -168,7 +168,7 @@ public class ii_socket_l
         return_i = 1;
         break;
       }
-      if ('0' != buffer2_i[0])
+      if (0 == recv_i || '0' != buffer2_i[0])
       {
         if (1 < recv_i)
           z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
@@ -231,7 +231,7 @@ public class ii_socket_l
         break;
       }
 
-      if ('0' != buffer2_i[0])
+      if (0 == recv_i || '0' != buffer2_i[0])
       {
         if (1 < recv_i)
           z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
@@ -419,7 +419,7 @@ public class ii_socket_l
           break;
         }
 
-        if ('0' != buffer2_i[0])
+        if (0 == recv_i || '0' != buffer2_i[0])
         {
           if (1 < recv_i)
             z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
@@ -473,7 +473,7 @@ public class ii_socket_l
           break;
         }
 
-        if ('0' != buffer2_i[0])
+        if (0 == recv_i || '0' != buffer2_i[0])
         {
           if (1 < recv_i)
             z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);

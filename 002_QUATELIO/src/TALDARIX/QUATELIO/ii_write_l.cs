@@ -85,6 +85,7 @@ public class ii_write_l
 
     public void close_v()
     {
+        z_n.return_b = true;
         try
         {
             if ( null != StreamWriter_n )
@@ -93,7 +94,7 @@ public class ii_write_l
                 StreamWriter_n = null;
             }
         }
-        catch ( System.Exception ) { }
+        catch ( System.Exception e_ni ) { z_n.err_s = "WRITE?(" + file_s + ") is not right (" + z_n.message_s( e_ni ) + ")"; z_n.return_b = false; }
         try
         {
             if ( null != FileStream_n )

@@ -1878,7 +1878,7 @@ public partial class ii_section_l
                     z_mt_n.set_password_v(command_n);
                     true_i = z_n.command(z_n.replace_s(z_n.replace_s(command_n.s, '\r', ' '), '\n', ' '));
                     if (true_i != 0 && "" == z_n.err_s)
-                        z_n.err_s = "COMMAND{" + command_n.s + "}";
+                        z_n.err_s = "COMMAND{" + opt1_s + "}";
                     if (z_n.equal_b(z_n.main_program_s, "MENU"))
                         z_mt_n.form_n.repaint_v();
                     step_i = STEP_RESULT;
@@ -2392,7 +2392,7 @@ public partial class ii_section_l
                         continue;
                     }
                     z_mt_n.program_n.write1_n.close_v();
-                    step_i = STEP_NEXT;
+                    step_i = z_n.return_b ? STEP_NEXT : STEP_FAIL;
                     continue;
 
                 case "WRITE2":
@@ -2420,7 +2420,7 @@ public partial class ii_section_l
                         continue;
                     }
                     z_mt_n.program_n.write2_n.close_v();
-                    step_i = STEP_NEXT;
+                    step_i = z_n.return_b ? STEP_NEXT : STEP_FAIL;
                     continue;
 
                 case "SERIALPORT1_CLOSE":
@@ -3573,7 +3573,7 @@ public partial class ii_section_l
                     {
                         column_s = z_n.dot_string_s(result_sx[k]);
                         if (z_n.equal_b(column_s, ""))
-                            z_n.add_v(type_a, " ");
+                            z_n.add_v(type_a, "");
                         else
                         {
                             for (i = 0; ; i += 2)
@@ -3666,6 +3666,8 @@ public partial class ii_section_l
                             value_s = z_n.count(csv_a) <= i ? "" : (string)z_n.get_n(csv_a, i);
                             switch ((string)z_n.get_n(type_a, i))
                             {
+                            case "":
+                                continue;
                             case " ":
                                 value_s = z_mt_n.sql_char_s(value_s);
                                 break;
