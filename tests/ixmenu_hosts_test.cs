@@ -33,13 +33,14 @@ public partial class ixmenu_test
         Assert.Equal( "PROCESS{/no/such/program}{x} is not right (Cannot find the specified file)", begin( "=EXE_WAIT{/no/such/program}{x};" ) );
     }
 
-    // a file-mode program started as the setup program is (LANG TIMEOUTS FILE), whose option file SET{_SYSTEM} names
+    // a file-mode program started as the setup program is (LANG TIMEOUTS FILE), whose option file SET{_SYSTEM} names;
+    // _EXE_PARAMETER1 and 2 are the TIMEOUTS' pieces
     [Fact]
     public void exe_i_starts_ixmenu_on_the_job_with_the_option_file_which_reports_it_is_not_there()
     {
         display.ensure();
         string dir = Path.GetDirectoryName( file( "" ) ), mark = "T7=" + Guid.NewGuid().ToString( "N" ), abort = behind_option_b().get_tmp_path_s( "/" ) + "ZZZZZZ_ABORT.TXT";
-        File.WriteAllText( Path.Combine( dir, "P.TXT" ), "PROGRAM=NOT\nBEGIN\n=SET{_SERVER_NAME='LOCALHOST'};\n=SET{_SYSTEM='SALES'};\n=EXE_I{TSIX010101}{ZZZZZZ_ABORT=NO " + mark + "};\n=EXIT{_END};\n" );
+        File.WriteAllText( Path.Combine( dir, "P.TXT" ), "PROGRAM=NOT\nBEGIN\n=SET{_SERVER_NAME='LOCALHOST'};\n=SET{_SYSTEM='SALES'};\n=WRITE1_OPEN{OUT.TXT}{OT}{UTF-8};WRITE1{'?_EXE_PARAMETER1?,?_EXE_PARAMETER2?'};WRITE1_CLOSE{};\n=EXE_I{TSIX010101}{ZZZZZZ_ABORT=NO " + mark + "};\n=EXIT{_END};\n" );
         File.Delete( abort );
         string[] child = null;
         Thread watch = new Thread( () =>
@@ -56,6 +57,7 @@ public partial class ixmenu_test
         Assert.StartsWith( "READ?_OPEN{" + run.bin_s( "LOCALHOST_SALES.I" ) + "} is not right", File.ReadAllText( abort ).Trim( '\uFEFF' ) );
         for ( int i = 0; 100 > i && Directory.GetDirectories( "/proc" ).Any( p => { try { return File.ReadAllText( p + "/cmdline" ).TrimEnd( '\0' ).EndsWith( mark ); } catch ( Exception ) { return false; } } ); i++ ) Thread.Sleep( 100 );
         File.Delete( abort );                                            // the child has ended: nothing more of it comes into the next test
+        Assert.Equal( "30,600", File.ReadAllText( Path.Combine( dir, "OUT.TXT" ) ).Trim( '\uFEFF', '\n' ) );
     }
 
     [Fact]
@@ -71,9 +73,17 @@ public partial class ixmenu_test
         Assert.StartsWith( "MAKE_DIR{" + d + "S.CSV/D} is not right", begin( "=MAKE_DIR{" + d + "S.CSV/D};" ) );
     }
 
+    // the Return that TIMER presses, and the one of a message that RECEIVE took, come through the window's own thread as a key's
     [Fact]
-    public void receive_takes_a_sent_message_into_the_receive_values_unless_its_setup_key_differs()
+    public void timer_and_receive_press_return_in_the_windows_thread_and_receive_takes_a_sent_message_unless_its_setup_key_differs()
     {
+        using ( window w = new window( new ii_z_l( "MENU" ), file( "PROGRAM=NOT\nBEGIN\n=TIMER{1};\nDATA=W_A{1}\nDATA=W_B{1}\n" ), "ZZZZZZ_ABORT=NO" ) )
+        {
+            Thread.Sleep( 2000 );
+            Assert.Equal( "W_A", w.now.name_s );                         // the window's thread has been busy all the time
+            for ( int i = 0; 100 > i && "W_A" == w.now.name_s; i++ ) window.pump();
+            Assert.Equal( "W_B", w.now.name_s );
+        }
         string got = "DATA=W_END{1}\n=SET{W_GOT='?_RECEIVE_SW?|?_RECEIVE_LANG?|?_RECEIVE_SYSTEM?|?_RECEIVE_JOB?|?_RECEIVE_COMPUTER_NAME?|?_RECEIVE?'};\nDATA=W_GOT{80}\n";
         using ( window w = new window( behind_option_b(), file( "PROGRAM=NOT\nBEGIN\n=RECEIVE_BEEP{32};\n" + got ), "ZZZZZZ_ABORT=NO" ) )
         {
@@ -86,6 +96,8 @@ public partial class ixmenu_test
             Assert.Equal( "W_END", w.now.name_s );
             z.setup_s = w.z.setup_s;
             Assert.Equal( 0, new ii_socket_l().send( "32", "", "hello", z ) );
+            Thread.Sleep( 2000 );
+            Assert.Equal( "W_END", w.now.name_s );
             for ( int i = 0; 300 > i && "W_END" == w.now.name_s; i++ ) window.pump();
             Assert.Equal( "1|JA|SALES|TSND010101|" + Environment.MachineName.ToUpper() + "|hello", w.now.data_s );
         }
@@ -94,22 +106,28 @@ public partial class ixmenu_test
     }
 
     // LocalMachine of Mono's registry is /etc/mono/registry: the setup program (I_SERVER/SET_I.TXT, setup mode without
-    // a key: WRITE_SYSTEM alone asks for one) reads a value the test wrote and writes it anew; outside setup it reads only
+    // a key: WRITE_SYSTEM alone asks for one) reads a value the test wrote and writes it anew; outside setup it reads only.
+    // WRITE_SYSTEM with a key that fails the check leaves no option file beside the system's .CFG
     [Fact]
-    public void registry_read_and_written_by_the_setup_program_through_monos_registry()
+    public void the_setup_program_reads_and_writes_monos_registry_and_a_wrong_key_writes_no_option_file()
     {
         display.ensure();
         bool made = !Directory.Exists( "/etc/mono/registry" );
-        string dir = Path.GetDirectoryName( file( "" ) );
+        string dir = Path.GetDirectoryName( file( "" ) ), system = "T15" + Guid.NewGuid().ToString( "N" ).Substring( 0, 8 ).ToUpper();
+        string bin = new ii_z_l( "MENU" ).server_file_path_s() + "/BIN/LOCALHOST_" + system;
         try
         {
             using ( RegistryKey key = Registry.LocalMachine.CreateSubKey( @"SOFTWARE\I11_TEST" ) ) { key.SetValue( "NAME", "before" ); key.Flush(); }
             Directory.CreateDirectory( Path.Combine( dir, "I_SERVER" ) );
+            Directory.CreateDirectory( Path.GetDirectoryName( bin ) );
+            File.WriteAllText( bin + ".CFG", "" );
             File.WriteAllText( Path.Combine( dir, "I_SERVER", "SET_I.TXT" ), "* SET_I.TXT TALVONOR\nPROGRAM=NOT\nWORK=W_A{40}\nBEGIN\n=SET{_REGISTRY='SOFTWARE\\I11_TEST'+'NAME'};\n"
                 + "=SET{W_A='?_REGISTRY?'};\n=SET{_REGISTRY_WRITE='NAME'+'after'};\n=SET{_REGISTRY='SOFTWARE\\I11_TEST'+'NAME'};\n"
-                + "=WRITE1_OPEN{OUT.TXT}{OT}{UTF-8};WRITE1{'?W_A?,?_REGISTRY?'};WRITE1_CLOSE{};\n=EXIT{_END};\n" );
+                + "=WRITE1_OPEN{OUT.TXT}{OT}{UTF-8};WRITE1{'?W_A?,?_REGISTRY?'};WRITE1_CLOSE{};\n"
+                + "=SET{_SERVER_NAME='LOCALHOST'};\n=SET{_SYSTEM='" + system + "'};\n=WRITE_SYSTEM{NOT-THE-KEY};\n=EXIT{_END};\n" );
             Assert.Equal( 0, run.exe_in( dir, "ixmenu.exe", "JA", "30/600", "I_SERVER/SET_I.TXT", "ZZZZZZ_ABORT=NO" ) );
             Assert.Equal( "before,after", File.ReadAllText( Path.Combine( dir, "OUT.TXT" ) ).Trim( '\uFEFF', '\n' ) );
+            Assert.False( File.Exists( bin + ".I" ), "WRITE_SYSTEM with a wrong key left " + bin + ".I" );
             Assert.Equal( "Object reference not set to an instance of an object", begin( "=SET{_REGISTRY='SOFTWARE\\I11_TEST'+'NONE'};" ) );
             Assert.Equal( "NOT SETUP", begin( "=SET{_REGISTRY_WRITE='NAME'+'x'};" ) );
         }
@@ -117,6 +135,8 @@ public partial class ixmenu_test
         {
             if ( made ) Directory.Delete( "/etc/mono/registry", true );
             else Registry.LocalMachine.DeleteSubKeyTree( @"SOFTWARE\I11_TEST", false );
+            File.Delete( bin + ".CFG" );
+            File.Delete( bin + ".I" );
         }
     }
 }

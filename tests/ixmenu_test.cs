@@ -164,7 +164,7 @@ public partial class ixmenu_test
     {
         using ( window w = items() )
         {
-            w.key( Keys.Down ).key( Keys.Down ).type( "2" ).type( "A009" ).type( "X" ).key( Keys.Return ).type( "999" ).key( Keys.Return );
+            w.key( Keys.Down ).key( Keys.Down ).type( "2" ).type( "A009" ).type( "XY" ).key( Keys.Back ).key( Keys.Return ).type( "999" ).key( Keys.Return );
             Assert.Equal( "ITEM_QTY", w.now.name_s );                   // the range (1,500)
             Assert.Contains( "1 TO 500", w.line( 2 ) );
             w.key( Keys.Back ).key( Keys.Back ).key( Keys.Back ).type( "9" ).key( Keys.Return ).type( "D" ).key( Keys.Return );

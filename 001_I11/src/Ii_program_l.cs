@@ -1475,7 +1475,7 @@ public partial class ii_program_l
                 {
                     s_s = "";
                     displayIndex = displayHelper.to_int(displayHelper.substring_s(y_s, 14), '-', 0, 1);
-                    if (!displayHelper.return_b)
+                    if (displayHelper.return_b)
                         if (0 < displayIndex && null != displayHelper.parameter_sx && displayIndex - 1 < displayHelper.count(displayHelper.parameter_sx))
                             s_s = displayHelper.parameter_sx[displayIndex - 1];
                     IDATA = IDATA_MODULE;

@@ -47,6 +47,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 		z_mt_n.program_list_n=new ii_program_list_l(z_n,z_mt_n);
 		Timer_n.Elapsed+=new System.Timers.ElapsedEventHandler(on_timer_v);
 		Timer_udp_n.Elapsed+=new System.Timers.ElapsedEventHandler(on_timer_udp_v);
+		Timer_n.SynchronizingObject=Timer_udp_n.SynchronizingObject=form_n;
 		x_scroll_n=new ii_scroll_l('X',z_mt_n,z_n);
 		y_scroll_n=new ii_scroll_l('Y',z_mt_n,z_n);
 		read_n=new ii_read_l(z_n);

@@ -637,7 +637,7 @@ public class ii_keyboard_l {
             }
             if(!control_bi){
                 unicode--;
-                form-=z_n.form_length((char)z_n.get_n(key_a,unicode));
+                form-=form_old=z_n.form_length((char)z_n.get_n(key_a,unicode));
                 if(z_n.is_surrogate_b((char)z_n.get_n(key_a,unicode)))
                     if(0<unicode)
                         unicode--;

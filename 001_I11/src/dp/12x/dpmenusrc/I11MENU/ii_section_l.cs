@@ -2340,18 +2340,18 @@ public partial class ii_section_l
                         continue;
                     }
                     z_mt_n.program_n.read1_n.close_v();
-                    if
-                    (
-                        !z_mt_n.program_n.write1_n.open_b(
-                      z_n.server_file_path_s()
-                    + z_n.dir_s + "BIN" + z_n.dir_s + z_n.server_name_s + "_" + z_n.system_s + ".I", "", "UTF-8,W"))
-                    {
-                        step_i = STEP_SKIP;
-                        continue;
-                    }
                     opt1_s = z_n.pad_end_s(opt1_s, 64);
                     if (z_n.equal_b(ii_password_l.pwd64_s(opt1_s, z_n), "OK"))
                     {
+                        if
+                        (
+                            !z_mt_n.program_n.write1_n.open_b(
+                          z_n.server_file_path_s()
+                        + z_n.dir_s + "BIN" + z_n.dir_s + z_n.server_name_s + "_" + z_n.system_s + ".I", "", "UTF-8,W"))
+                        {
+                            step_i = STEP_SKIP;
+                            continue;
+                        }
                         z_mt_n.program_n.write1_n.write_b(
                       z_n.lang_s + "\t" + z_n.server_name_s + "\t" + z_n.system_s + "\t" + z_n.db_soft_s + "\t"
                     + z_n.setup_s + "\t"
@@ -2362,8 +2362,8 @@ public partial class ii_section_l
                     + z_n.password_link_s + "\t"
                     + ii_password_l.pwd32set_s(opt1_s, z_n)
                         );
+                        z_mt_n.program_n.write1_n.close_v();
                     }
-                    z_mt_n.program_n.write1_n.close_v();
                     step_i = STEP_SKIP;
                     continue;
 
