@@ -51,6 +51,7 @@ public partial class ixtime_test
             finally
             {
                 server.Kill();
+                server.WaitForExit();
                 Directory.Delete( root, true );
                 foreach ( string f in Directory.GetFiles( TMP, name + "*" ) ) File.Delete( f );
             }
