@@ -90,6 +90,25 @@ public class database_test
         mt.sql_n.sql_close_v( mt.z_n.COMMIT, 0 );
     }
 
+    // DB2 and HiRDB through their stand-ins, whose databases hold no system tables: another log-in in a transaction
+    // ends it with the connection, so the next BEGIN begins one that COMMIT ends; a COMMIT whose connection ended is reported
+    [Theory]
+    [InlineData( "I" )]
+    [InlineData( "H" )]
+    public void db2_and_hirdb_end_a_transaction_with_its_connection_and_report_a_commit_that_fails( string db_soft_si )
+    {
+        ii_z_mt_l mt = behind_option_b( db_soft_si );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "BEGIN TRANSACTION" ) );
+        mt.sql_n.sql( mt.sql_n.sql_a, "SQL", "REAL", "INP", "ZZZZ", "SELECT 1", "", "", "" );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "BEGIN TRANSACTION" ) );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "COMMIT WORK" ) );
+        Assert.Equal( 0, mt.sql_n.sql_dbo_zzzz( "BEGIN TRANSACTION" ) );
+        mt.sql_n.sql_dbo_zzzz( "SELECT pg_terminate_backend(pg_backend_pid())" );
+        Assert.Equal( 5, mt.sql_n.sql_dbo_zzzz( "COMMIT WORK" ) );
+        Assert.NotEqual( "", mt.z_n.err_s );
+        mt.sql_n.sql_close_v( mt.z_n.COMMIT, 0 );
+    }
+
     [Theory]
     [InlineData( "P15", "P42P01", "NOT_EXIST" )]
     [InlineData( "MYSQL", "L1146", "NOT_EXIST" )]

@@ -29,6 +29,12 @@ public partial class ixmenu_test
         for ( int i = 0; 50 > i && !File.Exists( d + "E.TXT" ); i++ ) Thread.Sleep( 100 );
         Assert.True( File.Exists( d + "E.TXT" ), "EXE did not start its program" );
         Assert.Equal( "COMMAND{exit 3}", begin( "=IF_FILE{" + d + "NONE.TXT}NOP{};\n=COMMAND{exit 3};" ) );    // no earlier error reported
+        // job ZZZZ010540 on the database's own host: the error shows *REAL*, not the password it stands for
+        ii_z_l z = behind_option_b();
+        z.server_name_s = Environment.MachineName.ToUpper();
+        z.password_real_s = ii_password_l.pwddb_s( "sales_real", "_PASSWORD_REAL", z, "IN" );
+        using ( window w = new window( z, file( "PROGRAM=NOT\nBEGIN\n=SET{_SYSTEM='SALES'};\n=SET{_DB_SOFT='P15'};\n=SET{_JOB='ZZZZ010540'};\n=COMMAND{exit 3 *REAL*};\n" ), "ZZZZZZ_ABORT=NO" ) )
+            Assert.StartsWith( "COMMAND{exit 3 *REAL*} [BEGIN]", w.errors().Trim( '\uFEFF' ) );
         Assert.Equal( "PROCESS{/no/such/program}{x} is not right (Cannot find the specified file)", begin( "=EXE{/no/such/program}{x};" ) );
         Assert.Equal( "PROCESS{/no/such/program}{x} is not right (Cannot find the specified file)", begin( "=EXE_WAIT{/no/such/program}{x};" ) );
     }

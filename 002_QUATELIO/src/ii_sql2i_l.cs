@@ -82,7 +82,7 @@ public class ii_sql2i_l
             user_id_s = user_id_si;
             if (OFF == sw_sql)
             {
-                connection_s = connection0_s + "User ID=" + user_id_si +
+                connection_s = connection0_s + "User ID=" + z_mt_n.sql_char_s(user_id_si) +
                     ";Password=" + z_mt_n.sql_char_s(passwd_si) + ";";
                 exception_s = "ConnectionString";
                 Connection_n.ConnectionString = connection_s;

@@ -24,7 +24,7 @@ namespace IBM.Data.DB2
             }
         }
 
-        // "Server=host[:port];Database=name;Connect Timeout=s;User ID=user;Password='pass';"
+        // "Server=host[:port];Database=name;Connect Timeout=s;User ID='user';Password='pass';"
         // in Npgsql's words (Npgsql takes a connect timeout of at most 1024 s).
         private static string npgsql_s( string connection_si )
         {
