@@ -57,17 +57,17 @@ public partial class ii_section_l
         const int SPLIT_SCAN = 1;
         const int SPLIT_STORE = 2;
 
-        ii_zz_l zz = new ii_zz_l();
+        ii_zz_l type_c_n = new ii_zz_l();
         ArrayList sql_a = new ArrayList();
         ArrayList csv_a = new ArrayList();
         ArrayList type_a = new ArrayList();
         ArrayList label_a = new ArrayList();
         ArrayList label_pos_a = new ArrayList();
         ArrayList values_a;
-        char[] char2_s;
+        char[] type_cx;
         bool sw_label_b = false;
         bool sw_pass_b = false;
-        bool z2_b = false;
+        bool not_b = false;
         bool fail_b;
         bool found_b;
         int i = 0;
@@ -82,7 +82,7 @@ public partial class ii_section_l
         int sql1_p = 0;
         int column_i = 0;
         int set_sw_i = 0;
-        int len1_i = 0;
+        int type_side_i = 0;
         int cnt_i = 0;
         int repeat_i = 0;
         int greater_i = 0;
@@ -105,7 +105,7 @@ public partial class ii_section_l
         string select_s = "";
         string peri1_s = "";
         string unit_s = "";
-        string str1_s = "";
+        string match_op_s = "";
         string s3_s = "";
         string column_s = "";
         string value_s = "";
@@ -123,9 +123,9 @@ public partial class ii_section_l
         object reg_value_o;
         int if_skip_i = NOT_SKIP_NORMAL;
 
-        char2_s = new char[2];
-        char2_s[0] = ' ';
-        char2_s[1] = ' ';
+        type_cx = new char[2];
+        type_cx[0] = ' ';
+        type_cx[1] = ' ';
         for (i = 1; i < 7; i++)
         {
             z_mt_n.program_n.text_sx[i] = "";
@@ -138,7 +138,7 @@ public partial class ii_section_l
         ii_zz_l result_data_n = new ii_zz_l();
         ii_zz_l program_data_n = new ii_zz_l();
         ii_zz_l opt1_n = new ii_zz_l();
-        ii_zz_l w_search_n;
+        ii_zz_l op_n;
         ii_zz_l command_n;
         ii_zz_l edit_n;
         ii_zz_l table_n;
@@ -453,12 +453,12 @@ public partial class ii_section_l
                                 step_i = ERR_STOP;
                                 break;
                             }
-                            if (!set_data_b(c1_n, zz, c1_n.s))
+                            if (!set_data_b(c1_n, type_c_n, c1_n.s))
                             {
                                 step_i = ERR_STOP;
                                 break;
                             }
-                            char2_s[0] = zz.c;
+                            type_cx[0] = type_c_n.c;
                             if ('+' == edit_c)
                             {
                                 program_data_n.s += c1_n.s;
@@ -1206,31 +1206,31 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    z2_b = false;
+                    not_b = false;
                     if (z_n.length(edit_s) > edit + 2 && '!' == z_n.get_c(edit_s, edit) && '=' != z_n.get_c(edit_s, edit + 1))
                     {
                         edit++;
-                        z2_b = true;
+                        not_b = true;
                     }
                     if (!edit_word_b(c1_n, "=><!/%"))
                     {
                         step_i = ERR_STOP;
                         continue;
                     }
-                    if (z2_b)
+                    if (not_b)
                         c1_n.s = "!" + c1_n.s;
                     if_phase_i = IF_LEFT;
                     for (; ; )
                     {
                         if (IF_LEFT >= if_phase_i)
                         {
-                            if (!set_data_b(result_data_n, zz, c1_n.s))
+                            if (!set_data_b(result_data_n, type_c_n, c1_n.s))
                             {
                                 step_i = ERR_STOP;
                                 break;
                             }
-                            char2_s[0] = zz.c;
-                            len1_i = 0;
+                            type_cx[0] = type_c_n.c;
+                            type_side_i = 0;
                             if (z_n.length(c1_n.s) > 1)
                             {
                                 if ('$' == z_n.get_c(c1_n.s, 0))
@@ -1238,13 +1238,13 @@ public partial class ii_section_l
                                 else
                                     i1 = 0;
                                 if (z_n.equal_b(z_n.get_c(c1_n.s, i1), '#', '!', '@'))
-                                    len1_i = 1;
+                                    type_side_i = 1;
                             }
                         }
                         greater_i = 0;
                         equal_i = 0;
                         less_i = 0;
-                        str1_s = "";
+                        match_op_s = "";
                         if ('!' == edit_c)
                         {
                             if (edit_left_b("<"))
@@ -1254,9 +1254,9 @@ public partial class ii_section_l
                             else if (edit_left_b("="))
                                 greater_i = less_i = 1;
                             else if (edit_left_b("/"))
-                                str1_s = "/";
+                                match_op_s = "/";
                             else if (edit_left_b("%"))
-                                str1_s = "%";
+                                match_op_s = "%";
                             else
                             {
                                 step_i = ERR_STOP;
@@ -1268,12 +1268,12 @@ public partial class ii_section_l
                         else if ('/' == edit_c)
                         {
                             equal_i = 1;
-                            str1_s = "/";
+                            match_op_s = "/";
                         }
                         else if ('%' == edit_c)
                         {
                             equal_i = 1;
-                            str1_s = "%";
+                            match_op_s = "%";
                         }
                         else if ('<' == edit_c)
                         {
@@ -1296,33 +1296,33 @@ public partial class ii_section_l
                             step_i = ERR_STOP;
                             break;
                         }
-                        if (!set_data_b(program_data_n, zz, c1_n.s))
+                        if (!set_data_b(program_data_n, type_c_n, c1_n.s))
                         {
                             step_i = ERR_STOP;
                             break;
                         }
-                        char2_s[1] = zz.c;
-                        if (z_n.equal_b(str1_s, ""))
+                        type_cx[1] = type_c_n.c;
+                        if (z_n.equal_b(match_op_s, ""))
                         {
-                            w_search_n = new ii_zz_l();
-                            w_search_n.s = opt1_n.s;
-                            true_i = z_n.compare(w_search_n, result_data_n.s, char2_s[len1_i], greater_i, equal_i, less_i, program_data_n.s);
-                            opt1_n.s = w_search_n.s;
+                            op_n = new ii_zz_l();
+                            op_n.s = opt1_n.s;
+                            true_i = z_n.compare(op_n, result_data_n.s, type_cx[type_side_i], greater_i, equal_i, less_i, program_data_n.s);
+                            opt1_n.s = op_n.s;
                         }
                         else
                         {
-                            if (z_n.equal_b(str1_s, "/"))
+                            if (z_n.equal_b(match_op_s, "/"))
                                 true_i = z_n.starts_with_b(result_data_n.s, program_data_n.s) ? 0 : 1;
                             else
                                 true_i = z_n.ends_with_b(result_data_n.s, program_data_n.s) ? 0 : 1;
                             if (0 == equal_i)
                                 true_i = 0 == true_i ? 1 : 0;
-                            opt1_n.s = (0 == equal_i ? "!" : "") + str1_s;
+                            opt1_n.s = (0 == equal_i ? "!" : "") + match_op_s;
                         }
                         z_mt_n.trace_v
                         (
                           0, ""
-                        + char2_s[len1_i] + "\"" + z_n.replace_s(result_data_n.s, "\"", "\"\"") + "\""
+                        + type_cx[type_side_i] + "\"" + z_n.replace_s(result_data_n.s, "\"", "\"\"") + "\""
                         + opt1_n.s
                         + (0 == true_i ? "(True)" : "(False)")
                         + "\"" + z_n.replace_s(program_data_n.s, "\"", "\"\"") + "\""
@@ -1344,18 +1344,18 @@ public partial class ii_section_l
                             step_i = STEP_IF_END;
                             break;
                         }
-                        z2_b = false;
+                        not_b = false;
                         if (z_n.length(edit_s) > edit + 2 && '!' == z_n.get_c(edit_s, edit) && '=' != z_n.get_c(edit_s, edit + 1))
                         {
                             edit++;
-                            z2_b = true;
+                            not_b = true;
                         }
                         if (!edit_word_b(c1_n, "=><!/%"))
                         {
                             step_i = ERR_STOP;
                             break;
                         }
-                        if (z2_b)
+                        if (not_b)
                             c1_n.s = "!" + c1_n.s;
                         if_phase_i = z_n.equal_b(c1_n.s, "") ? IF_RIGHT : IF_LEFT;
                     }
@@ -2069,9 +2069,9 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (z_mt_n.program_n.set_data_b(result_data_n, zz, opt1_s, 1))
+                    if (z_mt_n.program_n.set_data_b(result_data_n, type_c_n, opt1_s, 1))
                     {
-                        char2_s[0] = zz.c;
+                        type_cx[0] = type_c_n.c;
                         if_skip_i = NOT_SKIP_IF;
                     }
                     else
@@ -2445,12 +2445,12 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (!set_data_b(result_data_n, zz, opt1_s))
+                    if (!set_data_b(result_data_n, type_c_n, opt1_s))
                     {
                         step_i = ERR_STOP;
                         continue;
                     }
-                    char2_s[0] = zz.c;
+                    type_cx[0] = type_c_n.c;
                     z_mt_n.program_n.serialport1_n.write_b(result_data_n.s);
                     step_i = STEP_NEXT;
                     continue;
@@ -2477,12 +2477,12 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (!set_data_b(result_data_n, zz, opt1_s))
+                    if (!set_data_b(result_data_n, type_c_n, opt1_s))
                     {
                         step_i = ERR_STOP;
                         continue;
                     }
-                    char2_s[0] = zz.c;
+                    type_cx[0] = type_c_n.c;
                     z_mt_n.program_n.serialport2_n.write_b(result_data_n.s);
                     step_i = STEP_NEXT;
                     continue;
@@ -3280,7 +3280,7 @@ public partial class ii_section_l
                     i = 0;
                     if (z_n.equal_b(opt3_s, ""))
                         opt3_s = "80";
-                    if (!set_data_b(c1_n, zz, opt3_s))
+                    if (!set_data_b(c1_n, type_c_n, opt3_s))
                     {
                         step_i = STEP_FAIL;
                         continue;
