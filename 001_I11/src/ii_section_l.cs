@@ -99,14 +99,14 @@ public partial class ii_section_l
         string names_s = "";
         string req_start_line_s = "";
         string set_message_s = "";
-        string s1_s = "";
-        string s2_s = "";
+        string server_file_s = "";
+        string server_dir_s = "";
         string insert_s = "";
         string select_s = "";
         string peri1_s = "";
         string unit_s = "";
         string match_op_s = "";
-        string s3_s = "";
+        string sep_s = "";
         string column_s = "";
         string value_s = "";
         string err_text_s = "";
@@ -2504,8 +2504,8 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    s2_s = "";
-                    s1_s = opt1_s;
+                    server_dir_s = "";
+                    server_file_s = opt1_s;
                     step_i = STEP_SERVER;
                     continue;
 
@@ -2968,8 +2968,8 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    s2_s = opt1_s;
-                    s1_s = z_n.replace_s(z_n.replace_s(opt2_s, '\r', ' '), '\n', ' ');
+                    server_dir_s = opt1_s;
+                    server_file_s = z_n.replace_s(z_n.replace_s(opt2_s, '\r', ' '), '\n', ' ');
                     step_i = STEP_SERVER;
                     continue;
 
@@ -2990,8 +2990,8 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    s2_s = opt1_s;
-                    s1_s = opt2_s;
+                    server_dir_s = opt1_s;
+                    server_file_s = opt2_s;
                     step_i = STEP_SERVER;
                     continue;
 
@@ -3891,7 +3891,7 @@ public partial class ii_section_l
                     }
                     temp_sx = z_n.split_sx(opt2_s, ',');
                     values_a = z_n.split_comma_a(opt3_s);
-                    s3_s = " ";
+                    sep_s = " ";
                     if (z_n.count(temp_sx) != z_n.count(values_a))
                     {
                         z_n.err_s = "name_count=" + z_n.count(temp_sx) + ",values_count=" + z_n.count(values_a);
@@ -3912,8 +3912,8 @@ public partial class ii_section_l
                     {
                         for (i = 0; i < z_n.count(temp_sx); i++)
                         {
-                            c1_n.s = c1_n.s + s3_s + z_n.dot_string_s(temp_sx[i]) + "=" + z_n.get_n(values_a, i);
-                            s3_s = ",";
+                            c1_n.s = c1_n.s + sep_s + z_n.dot_string_s(temp_sx[i]) + "=" + z_n.get_n(values_a, i);
+                            sep_s = ",";
                         }
                         c1_n.s += " FROM ";
                         if ('M' == z_n.db_c)
@@ -3924,8 +3924,8 @@ public partial class ii_section_l
                     {
                         for (i = 0; i < z_n.count(temp_sx); i++)
                         {
-                            c1_n.s = c1_n.s + s3_s + z_n.dot_string_s(temp_sx[i]) + "=(SELECT " + z_n.get_n(values_a, i) + " FROM " + opt4_s + ")";
-                            s3_s = ",";
+                            c1_n.s = c1_n.s + sep_s + z_n.dot_string_s(temp_sx[i]) + "=(SELECT " + z_n.get_n(values_a, i) + " FROM " + opt4_s + ")";
+                            sep_s = ",";
                         }
                     }
                     c1_n.s = c1_n.s
@@ -4133,20 +4133,20 @@ public partial class ii_section_l
             }
             else if (STEP_SERVER >= step_i)
             {
-                if (-1 != z_n.index(s2_s, ' '))
+                if (-1 != z_n.index(server_dir_s, ' '))
                 {
-                    z_n.err_s = "Space is found [" + s2_s + "]";
+                    z_n.err_s = "Space is found [" + server_dir_s + "]";
                     step_i = STEP_FAIL;
                 }
-                else if (!z_n.dot_dot_check_b(s2_s))
+                else if (!z_n.dot_dot_check_b(server_dir_s))
                     step_i = STEP_FAIL;
-                else if (!z_n.dot_dot_check_b(s1_s))
+                else if (!z_n.dot_dot_check_b(server_file_s))
                     step_i = STEP_FAIL;
                 else
                 {
-                    if (z_n.equal_b(s2_s, ""))
-                        s2_s = "TMP";
-                    if (0 != z_mt_n.socket_n.client(cmd2_s, s2_s, s1_s, z_n, z_mt_n))
+                    if (z_n.equal_b(server_dir_s, ""))
+                        server_dir_s = "TMP";
+                    if (0 != z_mt_n.socket_n.client(cmd2_s, server_dir_s, server_file_s, z_n, z_mt_n))
                         step_i = STEP_FAIL;
                     else
                         step_i = STEP_SKIP;
