@@ -103,7 +103,7 @@ public partial class ii_section_l
         string server_dir_s = "";
         string insert_s = "";
         string select_s = "";
-        string peri1_s = "";
+        string attr_s = "";
         string unit_s = "";
         string match_op_s = "";
         string sep_s = "";
@@ -383,7 +383,7 @@ public partial class ii_section_l
                     {
                         if (SET_NAME >= set_phase_i)
                         {
-                            peri1_s = "";
+                            attr_s = "";
                             if (-1 != (reserve_i = z_n.index(RESERV_SX, z_n.to_upper_s(result_data_n.s))))
                             {
                                 set_phase_i = SET_PLUS;
@@ -401,7 +401,7 @@ public partial class ii_section_l
                             }
                             if (!z_n.equal_b(result_data_n.s, "") && -1 != (i = z_n.index(result_data_n.s, '@', 1)))
                             {
-                                peri1_s = z_n.substring_s(result_data_n.s, i);
+                                attr_s = z_n.substring_s(result_data_n.s, i);
                                 unit_s = z_n.substring_s(result_data_n.s, 0, i);
                             }
                             else
@@ -423,7 +423,7 @@ public partial class ii_section_l
                                     && !z_n.equal_b(z_mt_n.program_n.now_kind_s, "DATA", "START", "SQL")
                                     && !z_n.starts_with_b(z_mt_n.program_n.now_kind_s, "STOP")
                                     && !z_n.equal_b(kind_si, "COLOR")
-                                    && z_n.equal_b(peri1_s, "")
+                                    && z_n.equal_b(attr_s, "")
                                 )
                             {
                                 z_n.err_s = "\"" + w_data_n.name_s + "\" is not right(SET{...=)";
@@ -722,7 +722,7 @@ public partial class ii_section_l
                             program_data_n.s += c1_n.s;
                             if (-1 == reserve_i)
                             {
-                                if (z_n.equal_b(peri1_s, ""))
+                                if (z_n.equal_b(attr_s, ""))
                                 {
                                     if (0 != w_data_set_b(program_data_n.s) && z_n.SW_OFF == set_sw_i)
                                     {
@@ -733,7 +733,7 @@ public partial class ii_section_l
                                     continue;
                                 }
                                 opt1_n.s = program_data_n.s;
-                                switch (z_n.to_upper_s(peri1_s))
+                                switch (z_n.to_upper_s(attr_s))
                                 {
 
                                 case "@MARK2":
@@ -860,7 +860,7 @@ public partial class ii_section_l
 
                                 default:
 
-                                    z_n.err_s = "\".." + peri1_s + "\" is not right";
+                                    z_n.err_s = "\".." + attr_s + "\" is not right";
                                     fail_b = true;
                                     break;
                                 }
@@ -1173,7 +1173,7 @@ public partial class ii_section_l
                         }
                         if (SET_TRACE >= set_phase_i)
                         {
-                            z_mt_n.trace_v(0, result_data_n.s + z_n.to_upper_s(peri1_s) + "=\""
+                            z_mt_n.trace_v(0, result_data_n.s + z_n.to_upper_s(attr_s) + "=\""
                                 + (-1 != z_n.index(z_n.to_upper_s(result_data_n.s), "PASSWORD") ? "*****" : opt1_n.s) + "\"");
                         }
                         if (SET_NEXT >= set_phase_i)
