@@ -97,7 +97,7 @@ public partial class ii_section_l
         int step_i;
         string values_s = "";
         string names_s = "";
-        string req_start_line_s = "";
+        string section_s = "";
         string set_message_s = "";
         string server_file_s = "";
         string server_dir_s = "";
@@ -145,13 +145,13 @@ public partial class ii_section_l
 
         prog_cmd = 0;
         if (z_n.equal_b(kind_si, "CLICK"))
-            req_start_line_s = data_ni.click_s;
+            section_s = data_ni.click_s;
         else if (z_n.equal_b(kind_si, "INPUT"))
-            req_start_line_s = data_ni.input_s;
+            section_s = data_ni.input_s;
         else
-            req_start_line_s = data_ni.section1_s + data_ni.section2_s;
+            section_s = data_ni.section1_s + data_ni.section2_s;
 
-        if (z_n.equal_b(req_start_line_s, ""))
+        if (z_n.equal_b(section_s, ""))
             step_i = END_NORMAL;
         else
         {
@@ -186,21 +186,21 @@ public partial class ii_section_l
                         i = i1 = x = 0;
                         for (; i1 < z_n.prog_n.i; i++, i1++, x++)
                         {
-                            if ('$' == z_n.get_c(req_start_line_s, i) && i + 1 < z_n.length(req_start_line_s))
+                            if ('$' == z_n.get_c(section_s, i) && i + 1 < z_n.length(section_s))
                             {
-                                if ('$' == z_n.get_c(req_start_line_s, i + 1))
+                                if ('$' == z_n.get_c(section_s, i + 1))
                                 {
                                     i++;
                                     i1 += counter_len_old_0 - 1;
                                     x += counter_len_0 - 1;
                                 }
-                                else if ('-' == z_n.get_c(req_start_line_s, i + 1))
+                                else if ('-' == z_n.get_c(section_s, i + 1))
                                 {
                                     i++;
                                     i1 += counter_len_old_m - 1;
                                     x += counter_len_m - 1;
                                 }
-                                else if ('+' == z_n.get_c(req_start_line_s, i + 1))
+                                else if ('+' == z_n.get_c(section_s, i + 1))
                                 {
                                     i++;
                                     i1 += counter_len_old_p - 1;
@@ -211,7 +211,7 @@ public partial class ii_section_l
                         z_n.prog_n.i = x;
                         sw_label_b = false;
                     }
-                    z_n.prog_s_n.s = z_n.replace_s(z_n.replace_s(z_n.replace_s(req_start_line_s, "$$", "" + counter), "$-", "" + (counter - 1)), "$+", "" + (counter + 1));
+                    z_n.prog_s_n.s = z_n.replace_s(z_n.replace_s(z_n.replace_s(section_s, "$$", "" + counter), "$-", "" + (counter - 1)), "$+", "" + (counter + 1));
                     counter_len_old_0 = counter_len_0;
                     counter_len_old_m = counter_len_m;
                     counter_len_old_p = counter_len_p;
