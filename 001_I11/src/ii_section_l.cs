@@ -79,7 +79,7 @@ public partial class ii_section_l
         int reserve_i = 0;
         int quote_i = 0;
         int flag_i = 0;
-        int sql1_p = 0;
+        int sql_i = 0;
         int column_i = 0;
         int set_sw_i = 0;
         int type_side_i = 0;
@@ -1591,7 +1591,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    sql1_p = 1;
+                    sql_i = 1;
                     sql_a = z_mt_n.program_n.sql1_a;
                     step_i = STEP_SQL_OPEN;
                     continue;
@@ -1717,13 +1717,13 @@ public partial class ii_section_l
                         + "AND X1.Z_CANCEL=' ' ORDER BY 2,3,4";
                     }
                     opt1_s = opt1_n.s;
-                    sql1_p = 1;
+                    sql_i = 1;
                     sql_a = z_mt_n.program_n.sql1_a;
-                    z_mt_n.program_n.sw_sql_ix[sql1_p] = 1;
-                    z_mt_n.program_n.sql_cnt_ix[sql1_p] = 0;
+                    z_mt_n.program_n.sw_sql_ix[sql_i] = 1;
+                    z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
                     true_i = z_mt_n.sql_n.sql_dbo_zzzz(sql_a, opt1_s);
-                    z_mt_n.program_n.sql_record_cnt_ix[sql1_p] = z_n.db_record_cnt;
-                    z_mt_n.program_n.sql_column_cnt_ix[sql1_p] = z_n.db_column_cnt;
+                    z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
+                    z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -1740,8 +1740,8 @@ public partial class ii_section_l
                         step_i = ERR_BRACE;
                         continue;
                     }
-                    sql1_p = 1;
-                    z_mt_n.program_n.sql_cnt_ix[sql1_p] = 0;
+                    sql_i = 1;
+                    z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
                     step_i = STEP_NEXT;
                     continue;
 
@@ -1758,7 +1758,7 @@ public partial class ii_section_l
                         step_i = ERR_BRACE;
                         continue;
                     }
-                    sql1_p = 1;
+                    sql_i = 1;
                     sql_a = z_mt_n.program_n.sql1_a;
                     step_i = STEP_SQL_FETCH;
                     continue;
@@ -1775,7 +1775,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    sql1_p = 2;
+                    sql_i = 2;
                     sql_a = z_mt_n.program_n.sql2_a;
                     step_i = STEP_SQL_OPEN;
                     continue;
@@ -1793,8 +1793,8 @@ public partial class ii_section_l
                         step_i = ERR_BRACE;
                         continue;
                     }
-                    sql1_p = 2;
-                    z_mt_n.program_n.sql_cnt_ix[sql1_p] = 0;
+                    sql_i = 2;
+                    z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
                     step_i = STEP_NEXT;
                     continue;
 
@@ -1810,7 +1810,7 @@ public partial class ii_section_l
                         step_i = ERR_BRACE;
                         continue;
                     }
-                    sql1_p = 2;
+                    sql_i = 2;
                     sql_a = z_mt_n.program_n.sql2_a;
                     step_i = STEP_SQL_FETCH;
                     continue;
@@ -2611,12 +2611,12 @@ public partial class ii_section_l
                         continue;
                     }
                     sql_a = z_mt_n.program_n.sql3_a;
-                    sql1_p = 4;
+                    sql_i = 4;
                     if (z_n.equal_b(cmd2_s, "SQL_REPEAT"))
-                        sql1_p = 5;
-                    z_mt_n.program_n.sql_record_cnt_ix[sql1_p] = z_n.db_record_cnt;
-                    z_mt_n.program_n.sql_column_cnt_ix[sql1_p] = z_n.db_column_cnt;
-                    z_mt_n.program_n.sql_cnt_ix[sql1_p] = 0;
+                        sql_i = 5;
+                    z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
+                    z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
+                    z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
                     edit_s = opt1_s;
                     edit = 0;
                     repeat_i = 1;
@@ -4154,13 +4154,13 @@ public partial class ii_section_l
             }
             else if (STEP_SQL_OPEN >= step_i)
             {
-                z_mt_n.program_n.sw_sql_ix[sql1_p] = 1;
+                z_mt_n.program_n.sw_sql_ix[sql_i] = 1;
                 z_n.sql_limit = z_mt_n.program_n.sql_limit_org;
                 z_mt_n.program_n.sql_limit_org = 0;
-                z_mt_n.program_n.sql_cnt_ix[sql1_p] = 0;
+                z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
                 true_i = z_mt_n.sql_n.sql_usr(sql_a, opt1_s, usr_s);
-                z_mt_n.program_n.sql_record_cnt_ix[sql1_p] = z_n.db_record_cnt;
-                z_mt_n.program_n.sql_column_cnt_ix[sql1_p] = z_n.db_column_cnt;
+                z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
+                z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
                 step_i = STEP_RESULT;
             }
             else if (STEP_SQL_FETCH >= step_i)
@@ -4168,7 +4168,7 @@ public partial class ii_section_l
                 column_i = 0;
                 for (; ; )
                 {
-                    if (z_n.count(sql_a) <= z_mt_n.program_n.sql_cnt_ix[sql1_p])
+                    if (z_n.count(sql_a) <= z_mt_n.program_n.sql_cnt_ix[sql_i])
                     {
                         if (z_n.equal_b(z_n.main_program_s, "MENU"))
                             z_n.err_s = (string)z_n.get_n(z_n.lang_a, z_mt_n.txt_not_found);
@@ -4194,10 +4194,10 @@ public partial class ii_section_l
                         }
                     }
                     column_i++;
-                    if (z_n.count(sql_a) <= z_mt_n.program_n.sql_cnt_ix[sql1_p] || column_i > z_mt_n.program_n.sql_column_cnt_ix[sql1_p])
+                    if (z_n.count(sql_a) <= z_mt_n.program_n.sql_cnt_ix[sql_i] || column_i > z_mt_n.program_n.sql_column_cnt_ix[sql_i])
                         program_data_n.s = "";
                     else
-                        program_data_n.s = (string)z_n.get_n(sql_a, z_mt_n.program_n.sql_cnt_ix[sql1_p]++);
+                        program_data_n.s = (string)z_n.get_n(sql_a, z_mt_n.program_n.sql_cnt_ix[sql_i]++);
                     if (!z_n.equal_b(c1_n.s, "") && 0 != w_data_set_b(program_data_n.s))
                     {
                         step_i = ERR_STOP;
@@ -4209,8 +4209,8 @@ public partial class ii_section_l
                 }
                 if (fail_b)
                     continue;
-                if (column_i < z_mt_n.program_n.sql_column_cnt_ix[sql1_p])
-                    z_mt_n.program_n.sql_cnt_ix[sql1_p] += z_mt_n.program_n.sql_column_cnt_ix[sql1_p] - column_i;
+                if (column_i < z_mt_n.program_n.sql_column_cnt_ix[sql_i])
+                    z_mt_n.program_n.sql_cnt_ix[sql_i] += z_mt_n.program_n.sql_column_cnt_ix[sql_i] - column_i;
                 if (z_n.equal_b(cmd2_s, "SQL_REPEAT"))
                 {
                     edit = 0;
