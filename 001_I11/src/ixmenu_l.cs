@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using System.Media;
 
 public class ixmenu_l : Form
 {
@@ -11,12 +10,12 @@ public class ixmenu_l : Form
     String[] arg_sxi
   )
   {
-    ii_z_l i_zl = new ii_z_l(
+    ii_z_l z_n = new ii_z_l(
       "MENU"
     );
     if (ii_version_l.version_b(
       arg_sxi,
-      i_zl
+      z_n
     ))
     {
       ;
@@ -28,7 +27,7 @@ public class ixmenu_l : Form
         Application.Run(
           new ixmenu_l(
             arg_sxi,
-            i_zl
+            z_n
           )
         );
       }
@@ -71,13 +70,13 @@ public class ixmenu_l : Form
       "$this.Icon"
     );
 
-    ScreenControl ip_c = new ScreenControl(
+    ScreenControl screen_n = new ScreenControl(
       arg_sxi,
       z_ni,
       this
     );
-    ip_c.Dock             = DockStyle.Fill;
+    screen_n.Dock             = DockStyle.Fill;
     BackColor = Color.FromArgb(z_ni.N_COLOR,z_ni.N_COLOR,z_ni.N_COLOR);
-    Controls.Add(ip_c);
+    Controls.Add(screen_n);
   }
 }
