@@ -391,8 +391,6 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 		z_mt_n.sw_keyboard=2;
 		z_mt_n.program_n.keyboard_n.caret_v(0);
 
-		Keys Keys_s=Keys.None;
-		Keys_s=e_ni.KeyCode;
 		control_b=e_ni.Control;
 		shift_b=e_ni.Shift;
 		alt_b=e_ni.Alt;
@@ -420,7 +418,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 			}
 		}
 
-		key_down_v(Keys_s,shift_b,control_b,alt_b); caret_set_v();
+		key_down_v(e_ni.KeyCode,shift_b,control_b,alt_b); caret_set_v();
 	}
 	private void key_down_v(Keys Keys_ni,bool shift_bi,bool control_bi,bool alt_bi)
 	{
