@@ -587,35 +587,35 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 	{
 		if(z_mt_n.program_n == null || !z_n.equal_b(z_mt_n.program_n.now_kind_s,"DATA","START")) return;
 		
-		int wk_icaret=0,wk_i=0,wk2_i=0;
+		int caret_i=0,wk_i=0,wk2_i=0;
 		if(1 == z_mt_n.program_n.sw_y_scroll) {
-		    wk_icaret=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.scroll_y_line_top;
-		    if(0 > wk_icaret) wk_icaret=0;
-		    if(z_mt_n.program_n.scroll_y_offset > wk_icaret) {
+		    caret_i=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.scroll_y_line_top;
+		    if(0 > caret_i) caret_i=0;
+		    if(z_mt_n.program_n.scroll_y_offset > caret_i) {
 		       wk2_i=1;
-		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=wk_icaret;
-		       y_scroll_n.set_value_v(wk_icaret);
+		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=caret_i;
+		       y_scroll_n.set_value_v(caret_i);
 		    } else {
-		      wk_icaret=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.form_y_max;
-		      if(z_mt_n.program_n.scroll_y_offset < wk_icaret) {
+		      caret_i=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.form_y_max;
+		      if(z_mt_n.program_n.scroll_y_offset < caret_i) {
 		       wk2_i=1;
-		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=wk_icaret;
-		       y_scroll_n.set_value_v(wk_icaret);
+		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=caret_i;
+		       y_scroll_n.set_value_v(caret_i);
                       }
 		    }
 		}
 		if(1 == z_mt_n.program_n.sw_x_scroll) {
-		    wk_icaret=z_mt_n.program_n.keyboard_n.caret_column()-1;
-		    if(z_mt_n.program_n.scroll_x_offset > wk_icaret) {
-			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) wk_icaret=0;
+		    caret_i=z_mt_n.program_n.keyboard_n.caret_column()-1;
+		    if(z_mt_n.program_n.scroll_x_offset > caret_i) {
+			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) caret_i=0;
 			wk2_i=1;
-			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=wk_icaret);
+			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=caret_i);
 		    } else {
-		      wk_icaret=z_mt_n.program_n.keyboard_n.caret_column_end_b()-1-z_mt_n.program_n.form_x_max;
-		      if(z_mt_n.program_n.scroll_x_offset < wk_icaret) {
-			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) wk_icaret=0;
+		      caret_i=z_mt_n.program_n.keyboard_n.caret_column_end_b()-1-z_mt_n.program_n.form_x_max;
+		      if(z_mt_n.program_n.scroll_x_offset < caret_i) {
+			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) caret_i=0;
 			wk2_i=1;
-			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=wk_icaret);
+			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=caret_i);
 		      }
 		    }
 		}
