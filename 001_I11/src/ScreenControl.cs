@@ -639,11 +639,11 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 		}
 		if(0 != y_ii) {
 		    point.Y+=y_ii*z_n.Y_HIGH*(shift_bi ? 1 : 10);
-		    int x=z_n.Y_HIGH+z_n.Y_HIGH - z_mt_n.y_window_size;
-		    if(point.Y < x) point.Y=x;
+		    int y=z_n.Y_HIGH+z_n.Y_HIGH - z_mt_n.y_window_size;
+		    if(point.Y < y) point.Y=y;
 		    else {
-		    	x=z_mt_n.y_desktop_size() - z_n.Y_HIGH-z_n.Y_HIGH;
-		    	if(point.Y > x) point.Y=x;
+		    	y=z_mt_n.y_desktop_size() - z_n.Y_HIGH-z_n.Y_HIGH;
+		    	if(point.Y > y) point.Y=y;
 		    }
 		}
 		try {
