@@ -1087,14 +1087,14 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 			if(1 == z_n.sw_beep) z_n.sw_beep=0;
 			Timer_n.Stop();Timer_n.Close();
 		} else {
-			Timer_n.Interval=(double)z_n.timer;
+			Timer_n.Interval=z_n.timer;
 			Timer_n.AutoReset=true;
 			Timer_n.Start();
 		}
 	}
 	public void timer_udp_v()
 	{
-		Timer_udp_n.Interval=(double)1;
+		Timer_udp_n.Interval=1;
 		Timer_udp_n.AutoReset=true;
 		Timer_udp_n.Start();
 	}
