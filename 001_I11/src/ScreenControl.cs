@@ -1,14 +1,6 @@
 using System;
-using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using System.ComponentModel;
-using System.Threading;
-using System.Runtime.InteropServices;
-using MySql.Data.MySqlClient;
-using FirebirdSql.Data.FirebirdClient;
-using Npgsql;
-using IBM.Data.DB2;
 
 public class ScreenControl : System.Windows.Forms.ScrollableControl
 {
