@@ -1,14 +1,6 @@
 using System;
-using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
-using System.ComponentModel;
-using System.Threading;
-using System.Runtime.InteropServices;
-using MySql.Data.MySqlClient;
-using FirebirdSql.Data.FirebirdClient;
-using Npgsql;
-using IBM.Data.DB2;
 
 public class ScreenControl : System.Windows.Forms.ScrollableControl
 {
@@ -391,8 +383,6 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 		z_mt_n.sw_keyboard=2;
 		z_mt_n.program_n.keyboard_n.caret_v(0);
 
-		Keys Keys_s=Keys.None;
-		Keys_s=e_ni.KeyCode;
 		control_b=e_ni.Control;
 		shift_b=e_ni.Shift;
 		alt_b=e_ni.Alt;
@@ -420,7 +410,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 			}
 		}
 
-		key_down_v(Keys_s,shift_b,control_b,alt_b); caret_set_v();
+		key_down_v(e_ni.KeyCode,shift_b,control_b,alt_b); caret_set_v();
 	}
 	private void key_down_v(Keys Keys_ni,bool shift_bi,bool control_bi,bool alt_bi)
 	{
@@ -589,35 +579,35 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 	{
 		if(z_mt_n.program_n == null || !z_n.equal_b(z_mt_n.program_n.now_kind_s,"DATA","START")) return;
 		
-		int wk_icaret=0,wk_i=0,wk2_i=0;
+		int caret_i=0,wk_i=0,wk2_i=0;
 		if(1 == z_mt_n.program_n.sw_y_scroll) {
-		    wk_icaret=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.scroll_y_line_top;
-		    if(0 > wk_icaret) wk_icaret=0;
-		    if(z_mt_n.program_n.scroll_y_offset > wk_icaret) {
+		    caret_i=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.scroll_y_line_top;
+		    if(0 > caret_i) caret_i=0;
+		    if(z_mt_n.program_n.scroll_y_offset > caret_i) {
 		       wk2_i=1;
-		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=wk_icaret;
-		       y_scroll_n.set_value_v(wk_icaret);
+		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=caret_i;
+		       y_scroll_n.set_value_v(caret_i);
 		    } else {
-		      wk_icaret=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.form_y_max;
-		      if(z_mt_n.program_n.scroll_y_offset < wk_icaret) {
+		      caret_i=z_mt_n.program_n.keyboard_n.caret_line()-z_mt_n.program_n.form_y_max;
+		      if(z_mt_n.program_n.scroll_y_offset < caret_i) {
 		       wk2_i=1;
-		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=wk_icaret;
-		       y_scroll_n.set_value_v(wk_icaret);
+		       z_mt_n.program_n.scroll_y_offset=z_mt_n.program_n.record_start_cnt=caret_i;
+		       y_scroll_n.set_value_v(caret_i);
                       }
 		    }
 		}
 		if(1 == z_mt_n.program_n.sw_x_scroll) {
-		    wk_icaret=z_mt_n.program_n.keyboard_n.caret_column()-1;
-		    if(z_mt_n.program_n.scroll_x_offset > wk_icaret) {
-			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) wk_icaret=0;
+		    caret_i=z_mt_n.program_n.keyboard_n.caret_column()-1;
+		    if(z_mt_n.program_n.scroll_x_offset > caret_i) {
+			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) caret_i=0;
 			wk2_i=1;
-			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=wk_icaret);
+			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=caret_i);
 		    } else {
-		      wk_icaret=z_mt_n.program_n.keyboard_n.caret_column_end_b()-1-z_mt_n.program_n.form_x_max;
-		      if(z_mt_n.program_n.scroll_x_offset < wk_icaret) {
-			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) wk_icaret=0;
+		      caret_i=z_mt_n.program_n.keyboard_n.caret_column_end_b()-1-z_mt_n.program_n.form_x_max;
+		      if(z_mt_n.program_n.scroll_x_offset < caret_i) {
+			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) caret_i=0;
 			wk2_i=1;
-			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=wk_icaret);
+			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=caret_i);
 		      }
 		    }
 		}
@@ -641,11 +631,11 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 		}
 		if(0 != y_ii) {
 		    point.Y+=y_ii*z_n.Y_HIGH*(shift_bi ? 1 : 10);
-		    int x=z_n.Y_HIGH+z_n.Y_HIGH - z_mt_n.y_window_size;
-		    if(point.Y < x) point.Y=x;
+		    int y=z_n.Y_HIGH+z_n.Y_HIGH - z_mt_n.y_window_size;
+		    if(point.Y < y) point.Y=y;
 		    else {
-		    	x=z_mt_n.y_desktop_size() - z_n.Y_HIGH-z_n.Y_HIGH;
-		    	if(point.Y > x) point.Y=x;
+		    	y=z_mt_n.y_desktop_size() - z_n.Y_HIGH-z_n.Y_HIGH;
+		    	if(point.Y > y) point.Y=y;
 		    }
 		}
 		try {
@@ -1089,14 +1079,14 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 			if(1 == z_n.sw_beep) z_n.sw_beep=0;
 			Timer_n.Stop();Timer_n.Close();
 		} else {
-			Timer_n.Interval=(double)z_n.timer;
+			Timer_n.Interval=z_n.timer;
 			Timer_n.AutoReset=true;
 			Timer_n.Start();
 		}
 	}
 	public void timer_udp_v()
 	{
-		Timer_udp_n.Interval=(double)1;
+		Timer_udp_n.Interval=1;
 		Timer_udp_n.AutoReset=true;
 		Timer_udp_n.Start();
 	}
