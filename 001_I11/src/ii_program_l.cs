@@ -23,7 +23,7 @@ public partial class ii_program_l
     // --- data_a index of the START item
     public readonly int START = 0;
 
-    // --- z.security_a indexes (MainMenu.lang_b adds ZZZZZZ_PERSON, then ZZZZZZ_PASSWORD)
+    // --- z.security_a indexes (ii_z_mt_l.lang_b adds ZZZZZZ_PERSON, then ZZZZZZ_PASSWORD)
     public readonly int PERSON = 0;
     public readonly int PASSWORD = 1;
 
@@ -389,7 +389,7 @@ public partial class ii_program_l
             login_password_s = parent_ni.login_password_s;
             sw_security_b = parent_ni.sw_security_b;
         }
-    } // program_l( z_n, z_mt_n, parent_n )
+    } // ii_program_l( z_n, z_mt_n, parent_n )
 
     // === set_data_b (3 arguments: "#NAME" that is not found gives "")
 
@@ -762,7 +762,7 @@ public partial class ii_program_l
 
     // === ii_program_l: プログラムの流れ (節の実行、BEGIN/END、SET/DATA の始まり、一覧の検索、登録、ログイン)
     //
-    // main_v (ii_program.cs) が呼ぶ。now_kind_s はいま実行している物:
+    // main_v (ii_program_l.main.cs) が呼ぶ。now_kind_s はいま実行している物:
     //   "BEGIN" "END" "SQL" "STOP_BEFORE" "STOP_AFTER" の節を実行している間はその名前
     //   (節の SET{} は STOP... と SQL の中でだけ DATA= 項目に入れられる)、入力は "SET" "START" "DATA" "JUDGE" "PASSWORD"。
     // 節が EXIT{+1} で次の PROGRAM= へ行く時 (sw_program == -2) は modori_prog に節の中の位置、
@@ -2077,4 +2077,4 @@ public partial class ii_program_l
         if ( 0 > offset_i ) offset_i = 0;
         scroll_x_value_v( offset_i );
     }
-} // program_l
+} // ii_program_l
