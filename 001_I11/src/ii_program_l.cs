@@ -482,7 +482,7 @@ public partial class ii_program_l
         set_data_type_c = ' ';
         if ( displayHelper.equal_b( name_s, "" ) || null == host.program_list_n ) return false;
         System.Collections.ArrayList program_a = host.program_list_n.a;
-        int program_i = displayHelper.index( program_a, (object)this );
+        int program_i = displayHelper.index( program_a, this );
         if ( -1 == program_i ) program_i = displayHelper.count( program_a );
         for ( program_i--; 0 <= program_i; program_i-- )
         {
@@ -620,7 +620,7 @@ public partial class ii_program_l
                 if ( 'K' != data_n.mark1_c ) continue;
                 if ( !displayHelper.equal_b( displayHelper.to_upper_s( host.alias_s( sya_n, at_n, ast_n, amp_n, data_n ) ), displayHelper.to_upper_s( alias_s ) ) ) continue;
                 string key_s = displayHelper.to_upper_s( displayHelper.dot_string_s( data_n.name_s ) );
-                if ( -1 != displayHelper.index( key_a, (object)key_s ) ) continue;
+                if ( -1 != displayHelper.index( key_a, key_s ) ) continue;
                 displayHelper.add_v( key_a, key_s );
                 where_s += and_s + alias_s + "." + key_s + "=" + host.sql_data_s( data_n, "" );
                 and_s = " AND ";
@@ -731,7 +731,7 @@ public partial class ii_program_l
     {
         string s = null == s_si ? "" : s_si;
         char color_c = 'N';
-        if ( 0 < displayHelper.length( s ) && -1 != displayHelper.index( displayHelper.lang_a, (object)s ) )
+        if ( 0 < displayHelper.length( s ) && -1 != displayHelper.index( displayHelper.lang_a, s ) )
         {
             if ( '2' == displayHelper.get_c( s, 0 ) ) color_c = 'R';
             s = displayHelper.substring_s( s, 1 );
@@ -1114,7 +1114,7 @@ public partial class ii_program_l
                 if ( 'K' != data_n.mark1_c ) continue;
                 if ( !table_item_b( data_n, sya_n, at_n, ast_n, amp_n ) ) continue;
                 key_s = displayHelper.to_upper_s( displayHelper.dot_string_s( data_n.name_s ) );
-                if ( -1 != displayHelper.index( key_a, (object)key_s ) ) continue;
+                if ( -1 != displayHelper.index( key_a, key_s ) ) continue;
                 displayHelper.add_v( key_a, key_s );
                 where_s += and_s + alias_si + key_s + "=" + host.sql_data_s( data_n, "" );
                 and_s = " AND ";
@@ -1348,7 +1348,7 @@ public partial class ii_program_l
                 if ( 'K' != data_n.mark1_c && ( ' ' != data_n.mark1_c || set_a == list_a ) ) continue;
                 if ( !table_item_b( data_n, sya_n, at_n, ast_n, amp_n ) ) continue;
                 column_s = displayHelper.to_upper_s( displayHelper.dot_string_s( data_n.name_s ) );
-                if ( -1 != displayHelper.index( column_a, (object)column_s ) ) continue;
+                if ( -1 != displayHelper.index( column_a, column_s ) ) continue;
                 displayHelper.add_v( column_a, column_s );
                 names_s += "," + column_s;
                 values_s += "," + host.sql_data_s( data_n, "" );
