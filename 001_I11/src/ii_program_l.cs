@@ -1776,7 +1776,7 @@ public partial class ii_program_l
             if ( displayHelper.equal_b( program_s, "INPUT" ) )
             {
                 // INPUT の左端 10 桁はそのレコードのメッセージ
-                data_n = (ii_data_l)displayHelper.get_n( data_a, 0 );
+                data_n = (ii_data_l)displayHelper.get_n( data_a, START );
                 msg_i = ( displayHelper.count( msg_a ) > record_i ) ? (int)displayHelper.get_n( msg_a, record_i ) : -1;
                 if ( -1 < msg_i && displayHelper.count( displayHelper.lang_a ) > msg_i )
                     display_v( displayHelper.substring_s( (string)displayHelper.get_n( displayHelper.lang_a, msg_i ), 1 ), line_i + data_n.line, 1 + column_i, 10, 'L' );
