@@ -1,12 +1,5 @@
 using System.Windows.Forms;
 
-
-
-using System.Security.Principal;
-
-using FirebirdSql.Data.FirebirdClient;
-using System.Security.Cryptography;
-
 //-------------------- 作業単位のプログラム --------------------
 public partial class ii_program_l
 {
