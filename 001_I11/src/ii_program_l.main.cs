@@ -442,9 +442,9 @@ public partial class ii_program_l
 							( string ) displayHelper.get_n( sql0_a, j ) : "" ;
 					if ( 0 != section( "SQL", SQL ) )
 						return ;
-					if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s, "2", "3" ) )
+					if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "2", "3" ) )
 						data_save_v( "DATA" ) ;
-					if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s, "1" ) && 0 != CONTROL_IX[C_1_TABLE] &&
+					if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "1" ) && 0 != CONTROL_IX[C_1_TABLE] &&
 						0 != host.sql_n.table_1( program_name_key_s, table_s ) )
 					{
 						if ( displayHelper.SW_ABORT == host.sw_err )
@@ -480,7 +480,7 @@ public partial class ii_program_l
 					continue ;
 				}
 				if ( ( displayHelper.equal_b( now_kind_s, "START" ) &&
-					displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s, "0" ) && displayHelper.SW_OFF == host.sw_err &&
+					displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "0" ) && displayHelper.SW_OFF == host.sw_err &&
 					displayHelper.equal_b( host.sw_exit, 0, 1, 2, 3 ) ||
 					displayHelper.sw_program == -2 ) &&
 					( displayHelper.sw_program < 0 || displayHelper.sw_program == displayHelper.count( host.program_list_n.a ) ) )
@@ -497,7 +497,7 @@ public partial class ii_program_l
 			if ( step <= END )
 			{
 				if ( data_key_cnt == now_cnt && displayHelper.equal_b( now_kind_s, "DATA" ) &&
-					displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s, "2", "" ) &&
+					displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "2", "" ) &&
 					CONTROL_IX[ControlTwo] == 0 && CONTROL_IX[C_2_KEY] == 0 &&
 					! displayHelper.equal_b( table_s, "" ) && ! displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( now_a, now_cnt ) ).mark2_c, 'O', 'N' ) )
 				{
@@ -541,7 +541,7 @@ public partial class ii_program_l
 				if ( displayHelper.equal_b( now_kind_s, "START" ) )
 				{
 					keyboard_cnt = -1 ;
-					if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s, "2", "3" ) )
+					if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "2", "3" ) )
 					{
 						if ( 0 != sw_y_scroll )
 							host.Screen.y_scroll_n.set_max_large_v( 0, 0 ) ;
@@ -553,7 +553,7 @@ public partial class ii_program_l
 						keyboard_start_cnt = -1 ;
 					}
 					else
-						if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s, "1" ) )
+						if ( displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "1" ) )
 						{
 							data_save_v( "DATA" ) ;
 							if ( 0 != sw_y_scroll )
@@ -621,22 +621,22 @@ public partial class ii_program_l
 					if ( CONTROL_IX[ControlTwo] == 0 )
 					{
 						now_n.check2_s = "2," + displayHelper.lang_find_s( "STOP_2" ) ;
-						( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s = "2" ;
+						( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s = "2" ;
 					}
 					else
 						if ( CONTROL_IX[C_3] == 0 )
 						{
 							now_n.check2_s = "3," + displayHelper.lang_find_s( "STOP_3" ) ;
-							( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s = "3" ;
+							( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s = "3" ;
 						}
 						else
 			 				if ( CONTROL_IX[C_1] == 0 )
 			 				{
 								now_n.check2_s = "1," + displayHelper.lang_find_s( "STOP_1" ) ;
-								( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s = "1" ;
+								( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s = "1" ;
 							}
 							else
-								( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s = "" ;
+								( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s = "" ;
 					now_n.data_s = "" ;
 					if ( CONTROL_IX[C_JUDGE] == 0 )
 					{
@@ -711,7 +711,7 @@ public partial class ii_program_l
 			{
 				if ( displayHelper.equal_b( host.program_c, 'J' ) )
 					host.sw_use_job = 1 ;
-				( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s = "" ;
+				( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s = "" ;
 
 				if ( displayHelper.equal_b( program_s, "INPUT" ) )
 					step = PERSONAL ;
@@ -776,7 +776,7 @@ public partial class ii_program_l
 				{
 					now_kind_s = "START" ;
 					now_a = data_a ;
-					now_cnt = 0 ;
+					now_cnt = START ;
 					if ( 0 != sw_y_scroll )
 						host.Screen.y_scroll_n.set_max_large_v( y_maximum, y_largechange ) ;
 					step = CANCEL ;
@@ -788,10 +788,10 @@ public partial class ii_program_l
 					data_cancel_v( "SET" ) ;
 					now_kind_s = "START" ;
 					now_a = data_a ;
-					now_cnt = 0 ;
+					now_cnt = START ;
 					if ( 0 != CONTROL_IX[ControlZero] )
 					{
-						( ( ii_data_l ) displayHelper.get_n( now_a, 0 ) ).check2_s = "0," + displayHelper.lang_find_s( "START_0" ) ;
+						( ( ii_data_l ) displayHelper.get_n( now_a, START ) ).check2_s = "0," + displayHelper.lang_find_s( "START_0" ) ;
 					}
 					page_s = "LINE" ;
 				}
@@ -838,7 +838,7 @@ public partial class ii_program_l
 				}
 				//-------------------- ThirdEye --------------------
 				else if ( ( ( ii_data_l ) displayHelper.get_n( now_a, now_cnt ) ).mark1_c == 'K' &&
-					displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).data_s, "3" ) )
+					displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "3" ) )
 				{
 					step = DATA ;
 				}
@@ -885,7 +885,7 @@ public partial class ii_program_l
 							{
 								displayHelper.set_v( msg_a, record_cnt, sw_msg ) ;
 								display_v( displayHelper.substring_s( ( string ) displayHelper.get_n( displayHelper.lang_a, sw_msg ), 1 ), line +
-									( ( ii_data_l ) displayHelper.get_n( data_a, 0 ) ).line, 1 + column, 10, 'L' ) ;
+									( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).line, 1 + column, 10, 'L' ) ;
 								sw_msg = -1 ;
 							}
 							else
