@@ -142,7 +142,7 @@ public partial class ii_program_l
 
 		//-------------------- KeepKeyValue --------------------
 
-		Keys key_tmp_ni ;
+		Keys advance_keys ;
 
 		if ( step == 0 )
 		switch( now_kind_s )
@@ -973,11 +973,11 @@ public partial class ii_program_l
 							host.sw_exit != 0	)	//ExitOfAreaChaser
 						{
 							host.sw_exit = 0 ;
-							key_tmp_ni = Keys.None ;
-							key_tmp_ni = Keys.Tab ;
+							advance_keys = Keys.None ;
+							advance_keys = Keys.Tab ;
 							if ( displayHelper.equal_b( now_kind_s, "DATA" ) && displayHelper.equal_b( program_s, "NOT" ) && sw_data_first_b )
 							{
-								key_tmp_ni = Keys.Return ;
+								advance_keys = Keys.Return ;
 								sw_data_first_b = false ;
 								keyboard_n.caret_v( 0 ) ;
 								host.form_n.repaint_v( ) ;
@@ -995,7 +995,7 @@ public partial class ii_program_l
 								}
 							}
 							else
-								if ( 0 != keyboard_n.key_down_v( key_tmp_ni, false, false ) )
+								if ( 0 != keyboard_n.key_down_v( advance_keys, false, false ) )
 							 	{
 									skip_cnt = -1 ;
 									return ;
