@@ -23,7 +23,7 @@ public partial class ii_program_l
     // --- data_a index of the START item
     public readonly int START = 0;
 
-    // --- z.security_a indexes (MainMenu.lang_b adds ZZZZZZ_PERSON, then ZZZZZZ_PASSWORD)
+    // --- z.security_a indexes (ii_z_mt_l.lang_b adds ZZZZZZ_PERSON, then ZZZZZZ_PASSWORD)
     public readonly int PERSON = 0;
     public readonly int PASSWORD = 1;
 
@@ -389,7 +389,7 @@ public partial class ii_program_l
             login_password_s = parent_ni.login_password_s;
             sw_security_b = parent_ni.sw_security_b;
         }
-    } // program_l( z_n, z_mt_n, parent_n )
+    } // ii_program_l( z_n, z_mt_n, parent_n )
 
     // === set_data_b (3 arguments: "#NAME" that is not found gives "")
 
@@ -482,7 +482,7 @@ public partial class ii_program_l
         set_data_type_c = ' ';
         if ( displayHelper.equal_b( name_s, "" ) || null == host.program_list_n ) return false;
         System.Collections.ArrayList program_a = host.program_list_n.a;
-        int program_i = displayHelper.index( program_a, (object)this );
+        int program_i = displayHelper.index( program_a, this );
         if ( -1 == program_i ) program_i = displayHelper.count( program_a );
         for ( program_i--; 0 <= program_i; program_i-- )
         {
@@ -620,7 +620,7 @@ public partial class ii_program_l
                 if ( 'K' != data_n.mark1_c ) continue;
                 if ( !displayHelper.equal_b( displayHelper.to_upper_s( host.alias_s( sya_n, at_n, ast_n, amp_n, data_n ) ), displayHelper.to_upper_s( alias_s ) ) ) continue;
                 string key_s = displayHelper.to_upper_s( displayHelper.dot_string_s( data_n.name_s ) );
-                if ( -1 != displayHelper.index( key_a, (object)key_s ) ) continue;
+                if ( -1 != displayHelper.index( key_a, key_s ) ) continue;
                 displayHelper.add_v( key_a, key_s );
                 where_s += and_s + alias_s + "." + key_s + "=" + host.sql_data_s( data_n, "" );
                 and_s = " AND ";
@@ -731,7 +731,7 @@ public partial class ii_program_l
     {
         string s = null == s_si ? "" : s_si;
         char color_c = 'N';
-        if ( 0 < displayHelper.length( s ) && -1 != displayHelper.index( displayHelper.lang_a, (object)s ) )
+        if ( 0 < displayHelper.length( s ) && -1 != displayHelper.index( displayHelper.lang_a, s ) )
         {
             if ( '2' == displayHelper.get_c( s, 0 ) ) color_c = 'R';
             s = displayHelper.substring_s( s, 1 );
@@ -762,7 +762,7 @@ public partial class ii_program_l
 
     // === ii_program_l: プログラムの流れ (節の実行、BEGIN/END、SET/DATA の始まり、一覧の検索、登録、ログイン)
     //
-    // main_v (ii_program.cs) が呼ぶ。now_kind_s はいま実行している物:
+    // main_v (ii_program_l.main.cs) が呼ぶ。now_kind_s はいま実行している物:
     //   "BEGIN" "END" "SQL" "STOP_BEFORE" "STOP_AFTER" の節を実行している間はその名前
     //   (節の SET{} は STOP... と SQL の中でだけ DATA= 項目に入れられる)、入力は "SET" "START" "DATA" "JUDGE" "PASSWORD"。
     // 節が EXIT{+1} で次の PROGRAM= へ行く時 (sw_program == -2) は modori_prog に節の中の位置、
@@ -1114,7 +1114,7 @@ public partial class ii_program_l
                 if ( 'K' != data_n.mark1_c ) continue;
                 if ( !table_item_b( data_n, sya_n, at_n, ast_n, amp_n ) ) continue;
                 key_s = displayHelper.to_upper_s( displayHelper.dot_string_s( data_n.name_s ) );
-                if ( -1 != displayHelper.index( key_a, (object)key_s ) ) continue;
+                if ( -1 != displayHelper.index( key_a, key_s ) ) continue;
                 displayHelper.add_v( key_a, key_s );
                 where_s += and_s + alias_si + key_s + "=" + host.sql_data_s( data_n, "" );
                 and_s = " AND ";
@@ -1348,7 +1348,7 @@ public partial class ii_program_l
                 if ( 'K' != data_n.mark1_c && ( ' ' != data_n.mark1_c || set_a == list_a ) ) continue;
                 if ( !table_item_b( data_n, sya_n, at_n, ast_n, amp_n ) ) continue;
                 column_s = displayHelper.to_upper_s( displayHelper.dot_string_s( data_n.name_s ) );
-                if ( -1 != displayHelper.index( column_a, (object)column_s ) ) continue;
+                if ( -1 != displayHelper.index( column_a, column_s ) ) continue;
                 displayHelper.add_v( column_a, column_s );
                 names_s += "," + column_s;
                 values_s += "," + host.sql_data_s( data_n, "" );
@@ -1776,7 +1776,7 @@ public partial class ii_program_l
             if ( displayHelper.equal_b( program_s, "INPUT" ) )
             {
                 // INPUT の左端 10 桁はそのレコードのメッセージ
-                data_n = (ii_data_l)displayHelper.get_n( data_a, 0 );
+                data_n = (ii_data_l)displayHelper.get_n( data_a, START );
                 msg_i = ( displayHelper.count( msg_a ) > record_i ) ? (int)displayHelper.get_n( msg_a, record_i ) : -1;
                 if ( -1 < msg_i && displayHelper.count( displayHelper.lang_a ) > msg_i )
                     display_v( displayHelper.substring_s( (string)displayHelper.get_n( displayHelper.lang_a, msg_i ), 1 ), line_i + data_n.line, 1 + column_i, 10, 'L' );
@@ -2077,4 +2077,4 @@ public partial class ii_program_l
         if ( 0 > offset_i ) offset_i = 0;
         scroll_x_value_v( offset_i );
     }
-} // program_l
+} // ii_program_l
