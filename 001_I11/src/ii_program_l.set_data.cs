@@ -1710,14 +1710,14 @@ public partial class ii_program_l
                             return false;
                         }
 
-                        ii_zz_l programKind_i = new ii_zz_l();
-                        ii_zz_l programKind_j = new ii_zz_l();
-                        ii_zz_l programKind_p = new ii_zz_l();
-                        ii_zz_l programKind_n = new ii_zz_l();
+                        ii_zz_l sya_n = new ii_zz_l();
+                        ii_zz_l at_n = new ii_zz_l();
+                        ii_zz_l ast_n = new ii_zz_l();
+                        ii_zz_l amp_n = new ii_zz_l();
 
-                        displayHelper.x_s = host.alias_s(programKind_i, programKind_j, programKind_p, programKind_n, (ii_data_l)displayHelper.get_n(data_a, displayIndex));
+                        displayHelper.x_s = host.alias_s(sya_n, at_n, ast_n, amp_n, (ii_data_l)displayHelper.get_n(data_a, displayIndex));
 
-                        if (programKind_p.i != 0 || programKind_n.i == 0 || programKind_j.i != 0 || 0 != programKind_i.i)
+                        if (ast_n.i != 0 || amp_n.i == 0 || at_n.i != 0 || 0 != sya_n.i)
                         {
                             s_s = "";
                             IDATA = IDATA_MODULE;
