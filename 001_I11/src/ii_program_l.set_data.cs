@@ -10,7 +10,7 @@ public partial class ii_program_l
         s_ni.s = "";
         type_c_ni.c = ' ';
         ii_data_l data_n;
-        ii_zz_l start_ni, length_ni, pos_ni, pos1_i1, pos2_i2;
+        ii_zz_l start_ni, length_ni, pos_ni, word_n, delim_n;
         ii_zz_l x_ni;
         int data_length_i;
         int bracket_i;
@@ -28,8 +28,8 @@ public partial class ii_program_l
         data_length_i = 1;
         string x_s = "";
         pos_ni = new ii_zz_l();
-        pos1_i1 = new ii_zz_l();
-        pos2_i2 = new ii_zz_l();
+        word_n = new ii_zz_l();
+        delim_n = new ii_zz_l();
 
         data_n = new ii_data_l();
 
@@ -79,9 +79,9 @@ public partial class ii_program_l
                     pos_ni.i = 0;
                     break;
                 }
-                if (!displayHelper.word_b(pos1_i1, pos_ni, pos2_i2, s_si, ";]", 1))
+                if (!displayHelper.word_b(word_n, pos_ni, delim_n, s_si, ";]", 1))
                     return false;
-                if (';' == pos2_i2.c)
+                if (';' == delim_n.c)
                 {
                     while (true)
                         if (displayHelper.length(s_si) > pos_ni.i && ' ' > displayHelper.get_c(s_si, pos_ni.i))
@@ -94,18 +94,18 @@ public partial class ii_program_l
                         pos_ni.i++;
                     }
                 }
-                if (!compute_b(start_ni, pos1_i1.s))
+                if (!compute_b(start_ni, word_n.s))
                     return false;
                 if (0 == start_ni.i)
                 {
-                    displayHelper.err_s = "\"(" + pos1_i1.s + ")=0\" is not right(Zero,Position)";
+                    displayHelper.err_s = "\"(" + word_n.s + ")=0\" is not right(Zero,Position)";
                     return false;
                 }
-                if (';' == pos2_i2.c)
+                if (';' == delim_n.c)
                 {
-                    if (!displayHelper.word_b(pos1_i1, pos_ni, pos2_i2, s_si, "]", 1))
+                    if (!displayHelper.word_b(word_n, pos_ni, delim_n, s_si, "]", 1))
                         return false;
-                    if (!compute_b(length_ni, pos1_i1.s))
+                    if (!compute_b(length_ni, word_n.s))
                         return false;
                 }
                 IDATA = IDATA_NORMAL;
@@ -1083,8 +1083,8 @@ public partial class ii_program_l
                     case "_T":
                         if (displayHelper.equal_b(table_alias_s, ""))
                             return set_data_err_b(s_si);
-                        host.edit_b(pos1_i1, table_alias_s);
-                        s_s = pos1_i1.s;
+                        host.edit_b(word_n, table_alias_s);
+                        s_s = word_n.s;
                         IDATA = IDATA_MODULE;
                         break;
                     case "_TT":
@@ -1094,8 +1094,8 @@ public partial class ii_program_l
                     case "_TABLE":
                         if (displayHelper.equal_b(table_s, ""))
                             return set_data_err_b(s_si);
-                        host.edit_b(pos1_i1, table_s);
-                        s_s = pos1_i1.s;
+                        host.edit_b(word_n, table_s);
+                        s_s = word_n.s;
                         IDATA = IDATA_MODULE;
                         break;
                     case "_TIMEOUT_CONNECT":
