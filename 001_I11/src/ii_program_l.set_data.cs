@@ -37,7 +37,7 @@ public partial class ii_program_l
         string column_alias0_s = "";
         string column_alias1_s = "";
         string column_alias_x_s = "";
-        string column_tmp = "";
+        string column_alias_x2_s = "";
 
         if (displayHelper.equal_b(s_si, ""))
         {
@@ -1331,7 +1331,7 @@ public partial class ii_program_l
                             if (++displayIndex < displayHelper.length(y_s))
                                 if ('E' == displayHelper.get_c(y_s, displayIndex))
                                 {
-                                    column_tmp = "=";
+                                    column_alias_x2_s = "=";
                                     displayIndex++;
                                 }
                         }
@@ -1341,12 +1341,12 @@ public partial class ii_program_l
                             if (++displayIndex < displayHelper.length(y_s))
                                 if ('E' == displayHelper.get_c(y_s, displayIndex))
                                 {
-                                    column_tmp = "=";
+                                    column_alias_x2_s = "=";
                                     displayIndex++;
                                 }
                                 else if ('G' == displayHelper.get_c(y_s, displayIndex))
                                 {
-                                    column_tmp = ">";
+                                    column_alias_x2_s = ">";
                                     displayIndex++;
                                 }
                         }
@@ -1395,7 +1395,7 @@ public partial class ii_program_l
                         dot_s = displayHelper.substring_s(tmp1_s, 1 <= p_kind_i ? ++p_kind_i : 0);
                     else
                         dot_s = "";
-                    s_s = dot_s + column_alias_x_s + column_tmp + tmp2_s;
+                    s_s = dot_s + column_alias_x_s + column_alias_x2_s + tmp2_s;
                     IDATA = IDATA_MODULE + 1;
                     break;
 
