@@ -161,8 +161,7 @@ public partial class ii_program_l
         {
             if (displayHelper.length(y_s) > 2)
             {
-                int i_cap = -1;
-                if ((displayIndex = displayHelper.index(y_s, '@', 1)) != i_cap)
+                if ((displayIndex = displayHelper.index(y_s, '@', 1)) != -1)
                 {
                     x_s = displayHelper.to_upper_s(displayHelper.substring_s(y_s, displayIndex));
                     y_s = displayHelper.to_upper_s(displayHelper.substring_s(y_s, 0, displayIndex));
