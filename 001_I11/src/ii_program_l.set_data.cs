@@ -64,7 +64,7 @@ public partial class ii_program_l
         int IDATA_MODULE = 6;
         int IDATA_SWITCH = 5;
 
-        int IDATA = 0;
+        int IDATA = IDATA_NOT_GET;
 
         pos_ni.i = bracket_i = displayHelper.index(s_si, '[');
         if (IDATA_NOT_GET < bracket_i)
@@ -113,7 +113,7 @@ public partial class ii_program_l
             }
         }
 
-        if (0 == IDATA)
+        if (IDATA_NOT_GET == IDATA)
         {
             code_i = 0;
             while (true)
@@ -1052,7 +1052,7 @@ public partial class ii_program_l
                         IDATA = IDATA_SWITCH;
                         break;
                     case "_START":
-                        s_s = ((ii_data_l)displayHelper.get_n(data_a, 0)).data_s;
+                        s_s = ((ii_data_l)displayHelper.get_n(data_a, START)).data_s;
                         IDATA = IDATA_MODULE;
                         break;
                     case "_STRING_0_9":
