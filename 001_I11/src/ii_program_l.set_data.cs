@@ -1,8 +1,3 @@
-using System;
-
-using System.Runtime.InteropServices;
-using System.Windows.Forms;
-
 public partial class ii_program_l
 {
     public bool set_data_b(ii_zz_l s_ni, ii_zz_l type_c_ni, string s_si, int sw_ii)
