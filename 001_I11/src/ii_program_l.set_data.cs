@@ -1,8 +1,3 @@
-using System;
-
-using System.Runtime.InteropServices;
-using System.Windows.Forms;
-
 public partial class ii_program_l
 {
     public bool set_data_b(ii_zz_l s_ni, ii_zz_l type_c_ni, string s_si, int sw_ii)
@@ -10,7 +5,7 @@ public partial class ii_program_l
         s_ni.s = "";
         type_c_ni.c = ' ';
         ii_data_l data_n;
-        ii_zz_l start_ni, length_ni, pos_ni, pos1_i1, pos2_i2;
+        ii_zz_l start_ni, length_ni, pos_ni, word_n, delim_n;
         ii_zz_l x_ni;
         int data_length_i;
         int bracket_i;
@@ -28,8 +23,8 @@ public partial class ii_program_l
         data_length_i = 1;
         string x_s = "";
         pos_ni = new ii_zz_l();
-        pos1_i1 = new ii_zz_l();
-        pos2_i2 = new ii_zz_l();
+        word_n = new ii_zz_l();
+        delim_n = new ii_zz_l();
 
         data_n = new ii_data_l();
 
@@ -37,7 +32,7 @@ public partial class ii_program_l
         string column_alias0_s = "";
         string column_alias1_s = "";
         string column_alias_x_s = "";
-        string column_tmp = "";
+        string column_alias_x2_s = "";
 
         if (displayHelper.equal_b(s_si, ""))
         {
@@ -64,7 +59,7 @@ public partial class ii_program_l
         int IDATA_MODULE = 6;
         int IDATA_SWITCH = 5;
 
-        int IDATA = 0;
+        int IDATA = IDATA_NOT_GET;
 
         pos_ni.i = bracket_i = displayHelper.index(s_si, '[');
         if (IDATA_NOT_GET < bracket_i)
@@ -79,9 +74,9 @@ public partial class ii_program_l
                     pos_ni.i = 0;
                     break;
                 }
-                if (!displayHelper.word_b(pos1_i1, pos_ni, pos2_i2, s_si, ";]", 1))
+                if (!displayHelper.word_b(word_n, pos_ni, delim_n, s_si, ";]", 1))
                     return false;
-                if (';' == pos2_i2.c)
+                if (';' == delim_n.c)
                 {
                     while (true)
                         if (displayHelper.length(s_si) > pos_ni.i && ' ' > displayHelper.get_c(s_si, pos_ni.i))
@@ -94,18 +89,18 @@ public partial class ii_program_l
                         pos_ni.i++;
                     }
                 }
-                if (!compute_b(start_ni, pos1_i1.s))
+                if (!compute_b(start_ni, word_n.s))
                     return false;
                 if (0 == start_ni.i)
                 {
-                    displayHelper.err_s = "\"(" + pos1_i1.s + ")=0\" is not right(Zero,Position)";
+                    displayHelper.err_s = "\"(" + word_n.s + ")=0\" is not right(Zero,Position)";
                     return false;
                 }
-                if (';' == pos2_i2.c)
+                if (';' == delim_n.c)
                 {
-                    if (!displayHelper.word_b(pos1_i1, pos_ni, pos2_i2, s_si, "]", 1))
+                    if (!displayHelper.word_b(word_n, pos_ni, delim_n, s_si, "]", 1))
                         return false;
-                    if (!compute_b(length_ni, pos1_i1.s))
+                    if (!compute_b(length_ni, word_n.s))
                         return false;
                 }
                 IDATA = IDATA_NORMAL;
@@ -113,7 +108,7 @@ public partial class ii_program_l
             }
         }
 
-        if (0 == IDATA)
+        if (IDATA_NOT_GET == IDATA)
         {
             code_i = 0;
             while (true)
@@ -161,8 +156,7 @@ public partial class ii_program_l
         {
             if (displayHelper.length(y_s) > 2)
             {
-                int i_cap = -1;
-                if ((displayIndex = displayHelper.index(y_s, '@', 1)) != i_cap)
+                if ((displayIndex = displayHelper.index(y_s, '@', 1)) != -1)
                 {
                     x_s = displayHelper.to_upper_s(displayHelper.substring_s(y_s, displayIndex));
                     y_s = displayHelper.to_upper_s(displayHelper.substring_s(y_s, 0, displayIndex));
@@ -1053,7 +1047,7 @@ public partial class ii_program_l
                         IDATA = IDATA_SWITCH;
                         break;
                     case "_START":
-                        s_s = ((ii_data_l)displayHelper.get_n(data_a, 0)).data_s;
+                        s_s = ((ii_data_l)displayHelper.get_n(data_a, START)).data_s;
                         IDATA = IDATA_MODULE;
                         break;
                     case "_STRING_0_9":
@@ -1083,8 +1077,8 @@ public partial class ii_program_l
                     case "_T":
                         if (displayHelper.equal_b(table_alias_s, ""))
                             return set_data_err_b(s_si);
-                        host.edit_b(pos1_i1, table_alias_s);
-                        s_s = pos1_i1.s;
+                        host.edit_b(word_n, table_alias_s);
+                        s_s = word_n.s;
                         IDATA = IDATA_MODULE;
                         break;
                     case "_TT":
@@ -1094,8 +1088,8 @@ public partial class ii_program_l
                     case "_TABLE":
                         if (displayHelper.equal_b(table_s, ""))
                             return set_data_err_b(s_si);
-                        host.edit_b(pos1_i1, table_s);
-                        s_s = pos1_i1.s;
+                        host.edit_b(word_n, table_s);
+                        s_s = word_n.s;
                         IDATA = IDATA_MODULE;
                         break;
                     case "_TIMEOUT_CONNECT":
@@ -1331,7 +1325,7 @@ public partial class ii_program_l
                             if (++displayIndex < displayHelper.length(y_s))
                                 if ('E' == displayHelper.get_c(y_s, displayIndex))
                                 {
-                                    column_tmp = "=";
+                                    column_alias_x2_s = "=";
                                     displayIndex++;
                                 }
                         }
@@ -1341,12 +1335,12 @@ public partial class ii_program_l
                             if (++displayIndex < displayHelper.length(y_s))
                                 if ('E' == displayHelper.get_c(y_s, displayIndex))
                                 {
-                                    column_tmp = "=";
+                                    column_alias_x2_s = "=";
                                     displayIndex++;
                                 }
                                 else if ('G' == displayHelper.get_c(y_s, displayIndex))
                                 {
-                                    column_tmp = ">";
+                                    column_alias_x2_s = ">";
                                     displayIndex++;
                                 }
                         }
@@ -1395,7 +1389,7 @@ public partial class ii_program_l
                         dot_s = displayHelper.substring_s(tmp1_s, 1 <= p_kind_i ? ++p_kind_i : 0);
                     else
                         dot_s = "";
-                    s_s = dot_s + column_alias_x_s + column_tmp + tmp2_s;
+                    s_s = dot_s + column_alias_x_s + column_alias_x2_s + tmp2_s;
                     IDATA = IDATA_MODULE + 1;
                     break;
 
@@ -1710,14 +1704,14 @@ public partial class ii_program_l
                             return false;
                         }
 
-                        ii_zz_l programKind_i = new ii_zz_l();
-                        ii_zz_l programKind_j = new ii_zz_l();
-                        ii_zz_l programKind_p = new ii_zz_l();
-                        ii_zz_l programKind_n = new ii_zz_l();
+                        ii_zz_l sya_n = new ii_zz_l();
+                        ii_zz_l at_n = new ii_zz_l();
+                        ii_zz_l ast_n = new ii_zz_l();
+                        ii_zz_l amp_n = new ii_zz_l();
 
-                        displayHelper.x_s = host.alias_s(programKind_i, programKind_j, programKind_p, programKind_n, (ii_data_l)displayHelper.get_n(data_a, displayIndex));
+                        displayHelper.x_s = host.alias_s(sya_n, at_n, ast_n, amp_n, (ii_data_l)displayHelper.get_n(data_a, displayIndex));
 
-                        if (programKind_p.i != 0 || programKind_n.i == 0 || programKind_j.i != 0 || 0 != programKind_i.i)
+                        if (ast_n.i != 0 || amp_n.i == 0 || at_n.i != 0 || 0 != sya_n.i)
                         {
                             s_s = "";
                             IDATA = IDATA_MODULE;
