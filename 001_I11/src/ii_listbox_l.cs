@@ -1,6 +1,5 @@
 using System;
 using System.Collections; // ArrayList
-using System.ComponentModel; // Container
 using System.Drawing; // Size
 using System.Windows.Forms;
 
@@ -242,8 +241,8 @@ public class ii_listbox_l : Form
 					break;
 				}
 			}
-			string[] hairetuss = z_n.split_sx(zzs.s,',');
-			for(i=0;i<z_n.count(hairetuss);i++) z_n.add_v(data_a,z_n.trim_s(hairetuss[i])); //offset = 1
+			string[] items_sx = z_n.split_sx(zzs.s,',');
+			for(i=0;i<z_n.count(items_sx);i++) z_n.add_v(data_a,z_n.trim_s(items_sx[i])); //offset = 1
 			break;
 		}
 		//count

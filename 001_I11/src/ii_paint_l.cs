@@ -1,5 +1,4 @@
 using System.Collections;
-using System.ComponentModel; //Container
 using System.Drawing;
 using System.Windows.Forms;
 
