@@ -1,7 +1,6 @@
     using System;
     using System.Collections;
     using System.Windows.Forms;
-    using Renderer = System.Windows.Forms.TextRenderer;
     using System.Drawing;
     public partial class ii_z_mt_l {
         private void set_v( ii_z_l z_ni ) {
@@ -90,7 +89,7 @@
       form_y_desktop = Session.Y_MAX;
       Screen = sc_ni;
       form_n = form_ni;
-      Session.Font_n = new Font(Session.font_org_s,(float) font_org_i);
+      Session.Font_n = new Font(Session.font_org_s,font_org_i);
       Session.font_s = Session.font_org_s;
       Session.Brush_nx = new Brush[11];
       Session.Brush_nx[WHITE] = new SolidBrush(Color.FromArgb(255,255,255));
@@ -124,10 +123,10 @@
      public int y_desktop_size() {
       return SystemInformation.PrimaryMonitorMaximizedWindowSize.Height;
      }
-     public bool text_renderer_b( Graphics Graphics_ni , string s_si , int x_ii , int y_ii , Font Font_ni , Color Color_Color_ni , Brush Brush_ni , float left_fi , float top_fi , int len_ii ) {
-      return text_renderer_b( 0 , Graphics_ni ,  s_si ,  x_ii ,  y_ii ,  Font_ni , Color_Color_ni , Brush_ni , left_fi , top_fi , len_ii , Session.X_WIDTH , Session.Y_HIGH );
+     public bool text_renderer_b( Graphics Graphics_ni , string s_si , int x_ii , int y_ii , Font Font_ni , Color Color_ni , Brush Brush_ni , float left_fi , float top_fi , int len_ii ) {
+      return text_renderer_b( 0 , Graphics_ni ,  s_si ,  x_ii ,  y_ii ,  Font_ni , Color_ni , Brush_ni , left_fi , top_fi , len_ii , Session.X_WIDTH , Session.Y_HIGH );
      }
-     public bool text_renderer_b( int printer_ii , Graphics Graphics_ni , string s_si , int x_ii , int y_ii , Font Font_ni , Color Color_Color_ni , Brush Brush_ni , float left_fi , float top_fi , int len_ii , int xx_ii , int yy_ii ) {
+     public bool text_renderer_b( int printer_ii , Graphics Graphics_ni , string s_si , int x_ii , int y_ii , Font Font_ni , Color Color_ni , Brush Brush_ni , float left_fi , float top_fi , int len_ii , int xx_ii , int yy_ii ) {
       int length;
       float xText = ( x_ii - 1 ) * xx_ii + left_fi;
       float yTop = ( y_ii - 1 ) * yy_ii + top_fi;
@@ -146,7 +145,7 @@
       fill_rect_geta_v( Graphics_ni , Brush_ni , fillLeft , yTop , fillWidth , yy_ii - 1 );
       if ( Session.equal_b( s_si , "" ) ) return true;
       else {
-       if ( sw_font_fix && 0 == printer_ii ) return text_renderer2_b( Graphics_ni , s_si , xText , yText , Font_ni , Color_Color_ni );
+       if ( sw_font_fix && 0 == printer_ii ) return text_renderer2_b( Graphics_ni , s_si , xText , yText , Font_ni , Color_ni );
        else {
         int pos = 0 , offset = 0;
         for ( length = 1 ; Session.length( s_si ) > pos ; pos += length , length = 1 ) {
@@ -158,7 +157,7 @@
           offset = ( xx_ii - font_width( chunk ) ) / 2;
           if ( 0 > offset ) offset = 0;
          };
-         if ( 0 == printer_ii ) result = text_renderer2_b( Graphics_ni , chunk , xText + offset , yText , Font_ni , Color_Color_ni );
+         if ( 0 == printer_ii ) result = text_renderer2_b( Graphics_ni , chunk , xText + offset , yText , Font_ni , Color_ni );
          else {
           draw_string_geta_v( Graphics_ni , chunk , Font_ni , Brushes.Black , xText + offset , yText );
          };
@@ -168,10 +167,10 @@
        };
       };
      }
-     public bool text_renderer2_b( Graphics Graphics_ni , string s_si , float x_left_text_fi , float y_top_text_fi , Font Font_ni , Color Color_Color_ni ) {
+     public bool text_renderer2_b( Graphics Graphics_ni , string s_si , float x_left_text_fi , float y_top_text_fi , Font Font_ni , Color Color_ni ) {
       try {
-       if ( 'W' != Session.os_c ) Graphics_ni.DrawString( s_si , Font_ni , ( Color.Black == Color_Color_ni ? Brushes.Black : Brushes.White ) , x_left_text_fi , y_top_text_fi + geta_font_high , StringFormat_n );
-       else Renderer.DrawText( Graphics_ni , s_si , Font_ni , new Point( (int) x_left_text_fi , (int) ( y_top_text_fi + geta_font_high ) ) , Color_Color_ni , TextFormatFlags.NoPrefix );
+       if ( 'W' != Session.os_c ) Graphics_ni.DrawString( s_si , Font_ni , ( Color.Black == Color_ni ? Brushes.Black : Brushes.White ) , x_left_text_fi , y_top_text_fi + geta_font_high , StringFormat_n );
+       else TextRenderer.DrawText( Graphics_ni , s_si , Font_ni , new Point( (int) x_left_text_fi , (int) ( y_top_text_fi + geta_font_high ) ) , Color_ni , TextFormatFlags.NoPrefix );
        return true;
       }
       catch ( System.Exception ) {
@@ -223,7 +222,7 @@
          if ( 0 < Session.count( fontParts ) && ! Session.equal_b( Session.trim_s( fontParts[0] ) , "" ) ) Session.font_org_s = Session.trim_s( fontParts[0] );
          if ( 1 < Session.count( fontParts ) && ! Session.equal_b( Session.trim_s( fontParts[1] ) , "" ) ) font_org_i = Session.to_int( Session.trim_s( fontParts[1] ) );
          if ( 2 < Session.count( fontParts ) && ! Session.equal_b( Session.trim_s( fontParts[2] ) , "" ) ) geta_font_high = Session.to_int( Session.trim_s( fontParts[2] ) );
-         Session.Font_n = new Font(Session.font_org_s,(float) font_org_i);
+         Session.Font_n = new Font(Session.font_org_s,font_org_i);
          Session.font_s = Session.font_org_s;
         };
         Session.add_v( Session.security_a , new ii_data_l( "ZZZZZZ_PERSON" , "" , "S" , 2 , 0 , 8 , 8 , 1 , Session ) );
@@ -800,8 +799,7 @@
       sw_use_job = 0;
       if ( Session.equal_b( Session.test_s , "TEST" ) ) return 0;
       where = " WHERE ZZZZZZ_YEAR_MONTH=" + Db.sql_yyyymm_s + " AND ZZZZZZ_JOB=" + sql_char_s( Session.job_s ) + " AND ZZZZZZ_COMPUTER=" + sql_char_s( Session.computer_s ) + " AND ZZZZZZ_PERSON='" + ( Session.equal_b( Session.person_s , "" ) ? "?" : sql_string_s( Session.person_s ) ) + "'";
-      int expected = 0;
-      if ( expected != sql_n.sql_dbo_zzzz( "INSERT INTO  " + table + "(Z_ADD,ZZZZZZ_YEAR_MONTH,ZZZZZZ_JOB,ZZZZZZ_COMPUTER,ZZZZZZ_PERSON,ZZZZZZ_USE)SELECT " + Db.now17_s + "," + Db.sql_yyyymm_s + "," + sql_char_s( Session.job_s ) + "," + sql_char_s( Session.computer_s ) + ",'" + ( Session.equal_b( Session.person_s , "" ) ? "?" : sql_string_s( Session.person_s ) ) + "',0 " + Session.replace_s( Db.from_dual_s , "*" , Session.system_s + Session.substring_s( Session.real_test_s , 0 , 1 ) ) + ( 'L' == Session.db_c ? "" : " WHERE NOT EXISTS(SELECT ZZZZZZ_YEAR_MONTH FROM " + table + where + ")" ) ) ) return 5;
+      if ( 0 != sql_n.sql_dbo_zzzz( "INSERT INTO  " + table + "(Z_ADD,ZZZZZZ_YEAR_MONTH,ZZZZZZ_JOB,ZZZZZZ_COMPUTER,ZZZZZZ_PERSON,ZZZZZZ_USE)SELECT " + Db.now17_s + "," + Db.sql_yyyymm_s + "," + sql_char_s( Session.job_s ) + "," + sql_char_s( Session.computer_s ) + ",'" + ( Session.equal_b( Session.person_s , "" ) ? "?" : sql_string_s( Session.person_s ) ) + "',0 " + Session.replace_s( Db.from_dual_s , "*" , Session.system_s + Session.substring_s( Session.real_test_s , 0 , 1 ) ) + ( 'L' == Session.db_c ? "" : " WHERE NOT EXISTS(SELECT ZZZZZZ_YEAR_MONTH FROM " + table + where + ")" ) ) ) return 5;
       else if ( 0 != sql_n.sql_dbo_zzzz( "UPDATE " + table + " SET ZZZZZZ_USE=ZZZZZZ_USE+1,Z_CANCEL=' '" + where ) ) return 5;
       else return 0;
      }
