@@ -401,22 +401,22 @@
       };
       return true;
      }
-     public bool check_permission_b( string permission_si , string op_s ) {
+     public bool check_permission_b( string permission_si , string op_si ) {
       if ( ! Session.equal_b( Session.menu_permission_s , "ZZZZ" ) ) {
-       Session.err_s = "(" + op_s + ") _MENU_PERMISSION!='ZZZZ'";
+       Session.err_s = "(" + op_si + ") _MENU_PERMISSION!='ZZZZ'";
        return false;
       };
       if ( 4 != Session.length( permission_si ) ) {
-       Session.err_s = "(" + op_s + ") @LENGTH!=4 (" + permission_si + ")";
+       Session.err_s = "(" + op_si + ") @LENGTH!=4 (" + permission_si + ")";
        return false;
       };
       if ( Session.equal_b( Session.main_program_s , "MENU" ) ) {
        if ( Session.equal_b( Session.menu_security_s , "X" ) ) {
-        Session.err_s = "(" + op_s + ") _MENU_SECURITY='X'";
+        Session.err_s = "(" + op_si + ") _MENU_SECURITY='X'";
         return false;
        };
        if ( ! Session.equal_b( permission_si , "ZZZZ" ) ) if ( ! Session.equal_b( Session.person_permission_s , "ZZZZ" , permission_si ) ) {
-        Session.err_s = "(" + op_s + ") _PERSON_PERMISSION!='" + permission_si + "'";
+        Session.err_s = "(" + op_si + ") _PERSON_PERMISSION!='" + permission_si + "'";
         return false;
        };
       };
