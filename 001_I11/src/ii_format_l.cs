@@ -130,7 +130,7 @@ class ii_format_l
                 if (0 != z_mt_n.program_n.line_default && i >=
                                          z_mt_n.program_n.line_default)
                 {
-                    z_mt_n.program_n.line_occurs = (int)
+                    z_mt_n.program_n.line_occurs =
                                               z_mt_n.program_n.line_default;
                     if (0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_HIGH])
                         z_mt_n.program_n.form_y_max = z_mt_n.program_n.line_occurs
@@ -198,11 +198,11 @@ class ii_format_l
                             !z_n.equal_b( z_mt_n.program_n.program_s, "NOT"))
                         {
                             if (0 == z_mt_n.program_n.line_default)
-                                z_mt_n.program_n.line_occurs = (int)
+                                z_mt_n.program_n.line_occurs =
                                                   (z_mt_n.program_n.line_occurs +
                                                 line_p - y);
                             else
-                                z_mt_n.program_n.form_y_max = (int)
+                                z_mt_n.program_n.form_y_max =
                                                   (z_mt_n.program_n.form_y_max -
                                                 line_p + y);
                             line_p = y;
@@ -214,7 +214,7 @@ class ii_format_l
                     {
                         set0_data_n = set_data_n;
                         n = z_n.form_length( set_data_n.title_s);
-                        x = (int)(z_mt_n.program_n.form_column_offset +
+                        x = (z_mt_n.program_n.form_column_offset +
                                   set_data_n.column);
                         if (x < 1) x = 1;
                         if (x + n > z_mt_n.program_n.form_right_max + 1)
@@ -222,7 +222,7 @@ class ii_format_l
                         for (i = line_p; 0 <= i; i--) if (x >= n_x_nextx[i]) break;
                         if (0 > i)
                         {
-                            i = (int)(line_p);
+                            i = line_p;
                             x = z_mt_n.program_n.form_right_max + 1;
                             for (j = line_p; 0 <= j; j--)
                                 if (x > n_x_nextx[j])
@@ -234,7 +234,7 @@ class ii_format_l
                         if (z_mt_n.program_n.form_right_max + 1 >= x + n)
                         {
                             n_x_nextx[i] = x + n + 1;
-                            if (line_p - i > y) y = (int)(line_p - i);
+                            if (line_p - i > y) y = line_p - i;
                         }
                     }
                     p++;
@@ -290,9 +290,9 @@ class ii_format_l
                     set_data_n = (ii_data_l)z_n.get_n( z_mt_n.program_n.data_a, p);
                     if (0 == p)
                     {
-                        z_mt_n.program_n.click_data_top = (int)(line_max +
+                        z_mt_n.program_n.click_data_top = (line_max +
                                     line_p + 1);
-                        z_mt_n.program_n.click_data_bottom = (int)(line_max +
+                        z_mt_n.program_n.click_data_bottom = (line_max +
                                     line_p + 2 +
                                     z_mt_n.program_n.line_occurs);
                     }
@@ -307,19 +307,19 @@ class ii_format_l
                                 sx = "********** ";
                             sx = sx + '*';
                         }
-                        else sx = z_n.pad_end_s("", (int)set_data_n.length0, 'K' ==
+                        else sx = z_n.pad_end_s("", set_data_n.length0, 'K' ==
                                              set_data_n.mark1_c ? '+' : '*' ==
                                              set_data_n.mark1_c ? '*' : '-');
                         z_mt_n.program_n.scroll_y_line_top = line_max +
                                                    line_p + 2;
-                        z_mt_n.program_n.paint_list_n.add_v( sx, (int)(line_max +
+                        z_mt_n.program_n.paint_list_n.add_v( sx, (line_max +
                                           line_p + 1), z_mt_n.program_n.form_column_offset + set_data_n.column,
                                           set_data_n.length0, z_n.font_s, z_n.Font_n,
                                           z_n.Brush_nx[z_mt_n.BACKCOLOR], z_n, z_mt_n);
                         if (z_mt_n.program_n.column_max <
                             z_mt_n.program_n.form_column_offset + set_data_n.column +
                             set_data_n.length0)
-                            z_mt_n.program_n.column_max = (int)
+                            z_mt_n.program_n.column_max =
                                                           (z_mt_n.program_n.form_column_offset +
                                                         set_data_n.column +
                                                         set_data_n.length0);
@@ -330,18 +330,18 @@ class ii_format_l
                                 sx = "========== ";
                             sx = sx + '#';
                         }
-                        else sx = z_n.pad_end_s("", (int)set_data_n.length0, 'O' ==
+                        else sx = z_n.pad_end_s("", set_data_n.length0, 'O' ==
                                              set_data_n.mark2_c ||
                                              z_n.equal_b(z_mt_n.program_n.program_s,
                                                          "OUTPUT") ? '=' : '#');
-                        z_mt_n.program_n.paint_list_n.add_v( sx, (int)(line_max +
+                        z_mt_n.program_n.paint_list_n.add_v( sx, (line_max +
                                        z_mt_n.program_n.line_occurs +
                                        line_p + 2), z_mt_n.program_n.form_column_offset +
                                        set_data_n.column, set_data_n.length0,
                                        z_n.font_s, z_n.Font_n,
                                        z_n.Brush_nx[z_mt_n.BACKCOLOR], z_n, z_mt_n);
                         n = z_n.form_length( set_data_n.title_s);
-                        x = (int)(z_mt_n.program_n.form_column_offset +
+                        x = (z_mt_n.program_n.form_column_offset +
                                   set_data_n.column);
                         if (x < 1) x = 1;
                         if (x + n > z_mt_n.program_n.form_right_max + 1)
@@ -349,7 +349,7 @@ class ii_format_l
                         for (i = line_p; 0 <= i; i--) if (x >= n_x_nextx[i]) break;
                         if (0 > i)
                         {
-                            i = (int)(line_p);
+                            i = line_p;
                             x = z_mt_n.program_n.form_right_max + 1;
                             for (j = line_p; 0 <= j; j--)
                                 if (x > n_x_nextx[j])
@@ -368,8 +368,8 @@ class ii_format_l
                             n_x_nextx[i] = x + n + 1;
 
                         }
-                        if (z_mt_n.program_n.scroll_x_line_top > (int)(line_max + i - 1))
-                            z_mt_n.program_n.scroll_x_line_top = (int)(line_max + i - 1);
+                        if (z_mt_n.program_n.scroll_x_line_top > line_max + i - 1)
+                            z_mt_n.program_n.scroll_x_line_top = line_max + i - 1;
                     }
                     p = p + 1;
                 }
@@ -385,7 +385,7 @@ class ii_format_l
                         set_data_n = (ii_data_l)z_n.get_n( z_mt_n.program_n.data_a, p);
                         if (set_data_n.length0 != 0 && 'N' != set_data_n.mark2_c)
                         {
-                            z_mt_n.program_n.scroll_cnt_max = (int)p;
+                            z_mt_n.program_n.scroll_cnt_max = p;
                             if (z_n.X_MAX >= z_mt_n.program_n.column_max -
                                              (z_mt_n.program_n.form_column_offset +
                                               set_data_n.column)) break;
@@ -402,13 +402,13 @@ class ii_format_l
                     }
                     else
                     {
-                        z_mt_n.program_n.column_offset = (int)(set0_data_n.column +
+                        z_mt_n.program_n.column_offset = (set0_data_n.column +
                                                  set0_data_n.length0 +
                                                  set0_data_n.filler);
-                        z_mt_n.program_n.column_offset = (int)(
+                        z_mt_n.program_n.column_offset = (
                             z_mt_n.program_n.column_offset + 1);
-                        z_mt_n.program_n.column_occurs = (int)((
-                            z_n.X_MAX) / (long)z_mt_n.program_n.column_offset);
+                        z_mt_n.program_n.column_occurs =
+                            z_n.X_MAX / z_mt_n.program_n.column_offset;
                         n_x_col_next = z_mt_n.program_n.column_occurs;
                         if (0 == z_mt_n.program_n.column_occurs)
                             z_mt_n.program_n.column_occurs = 1;
@@ -416,7 +416,7 @@ class ii_format_l
                 }
                 n_x_col = 1;
                 if (0 < (n_x_col_next = n_x_col_next - 1))
-                    z_mt_n.program_n.form_column_offset = (int)(
+                    z_mt_n.program_n.form_column_offset = (
                              z_mt_n.program_n.form_column_offset +
                              z_mt_n.program_n.column_offset);
                 else
@@ -447,8 +447,8 @@ class ii_format_l
                     p = 0;
                     set_data_n = (ii_data_l)z_n.get_n( z_mt_n.program_n.data_a, 0);
                     z_mt_n.program_n.line_occurs = 1;
-                    z_mt_n.program_n.column_offset = (int)(
-                              z_mt_n.program_n.form_column_offset = (int)(0));
+                    z_mt_n.program_n.column_offset =
+                              z_mt_n.program_n.form_column_offset = 0;
                     z_mt_n.program_n.column_occurs = 1;
                     if (z_n.equal_b(z_mt_n.program_n.program_s, "NOT"))
                     {
@@ -457,12 +457,12 @@ class ii_format_l
                     }
                     else
                     {
-                        z_mt_n.program_n.line_start = (int)(line_m + 5);
+                        z_mt_n.program_n.line_start = line_m + 5;
                     }
-                    z_mt_n.program_n.click_data_top = (int)(
+                    z_mt_n.program_n.click_data_top = (
                                           z_mt_n.program_n.line_start -
                                           1);
-                    line_max = (int)(z_mt_n.program_n.line_start);
+                    line_max = z_mt_n.program_n.line_start;
                     if (z_n.equal_b(z_mt_n.program_n.program_s, "INPUT") ||
                         0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero])
                         set_data_n.title_s = "";
@@ -474,7 +474,7 @@ class ii_format_l
                 if (1 == n_x_col && !z_n.equal_b(z_mt_n.program_n.program_s, "NOT"))
                 {
                     sx = z_n.pad_end_s("", z_n.X_MAX, '=');
-                    z_mt_n.program_n.paint_list_n.add_v( sx, (int)(line_max -
+                    z_mt_n.program_n.paint_list_n.add_v( sx, (line_max -
                            1), 1, z_n.X_MAX, z_n.font_s, z_n.Font_n,
                            z_n.Brush_nx[z_mt_n.BACKCOLOR], z_n, z_mt_n);
                 }
@@ -579,9 +579,9 @@ class ii_format_l
                             set_data_n.line = n_x_line_next;
                             set_data_n.column = x_next + 1;
 
-                            x_next = (int)(x_next + set_data_n.length0 +
+                            x_next = (x_next + set_data_n.length0 +
                                                  set_data_n.filler + 1);
-                            if (1 == n_x_col && !z_n.equal_b( sx2, "")) z_mt_n.program_n.paint_list_n.add_v( sx2, (int)(line_max + p2),
+                            if (1 == n_x_col && !z_n.equal_b( sx2, "")) z_mt_n.program_n.paint_list_n.add_v( sx2, line_max + p2,
                                              x_title, n + 1, z_n.font_s,
                                              z_n.Font_n, z_n.Brush_nx[z_mt_n.BACKCOLOR],
                                                             z_n, z_mt_n);
@@ -609,7 +609,7 @@ class ii_format_l
                 {
                     if (z_n.Y_MAX <= z_mt_n.program_n.line_start + n_x_line_next)
                     {
-                        z_mt_n.program_n.line_max = (int)(
+                        z_mt_n.program_n.line_max = (
                                                 z_mt_n.program_n.line_start +
                                                 n_x_line_next);
                         height = z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_HIGH] == 0
@@ -617,14 +617,14 @@ class ii_format_l
                         if (z_mt_n.program_n.line_max > height)
                         {
                             z_mt_n.program_n.form_y_max = height;
-                            z_mt_n.program_n.scroll_y_line_top = (int)(
+                            z_mt_n.program_n.scroll_y_line_top = (
                                 z_mt_n.program_n.line_start);
                             z_mt_n.program_n.sw_y_scroll = 1;
                         }
                         else
                         {
                             if (0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_HIGH])
-                                z_mt_n.program_n.form_y_max = (int)(
+                                z_mt_n.program_n.form_y_max = (
                                                         z_mt_n.program_n.line_max + 1
                                                                );
                             if (sw_resize == false) sw_resize = true;
@@ -632,7 +632,7 @@ class ii_format_l
                     }
                     else
                     {
-                        z_mt_n.program_n.scroll_y_line_top = (int)(
+                        z_mt_n.program_n.scroll_y_line_top = (
                                                     z_mt_n.program_n.line_start);
                     }
                     line_max = line_max + n_x_line_next + 2;
@@ -643,28 +643,28 @@ class ii_format_l
                             z_mt_n.program_n.form_y_max - 1)
                         {
                             if (z_mt_n.program_n.line_default == 0 ||
-                                (long)z_mt_n.program_n.line_occurs <
+                                z_mt_n.program_n.line_occurs <
                                 z_mt_n.program_n.line_default)
                             {
                                 z_mt_n.program_n.line_occurs =
-                                    (int)(z_mt_n.program_n.line_occurs + 1);
+                                    z_mt_n.program_n.line_occurs + 1;
                                 sx = z_n.pad_end_s("", z_n.X_MAX, '-');
                                 n_x_line = 1;
                                 continue;
                             }
                         }
-                        z_mt_n.program_n.line_offset = (int)(n_x_line_next + 2);
+                        z_mt_n.program_n.line_offset = n_x_line_next + 2;
                         sx = z_n.pad_end_s("", z_n.X_MAX, '=');
-                        z_mt_n.program_n.paint_list_n.add_v( sx, (int)(line_max - 1),
+                        z_mt_n.program_n.paint_list_n.add_v( sx, line_max - 1,
                                       1, z_n.X_MAX, z_n.font_s, z_n.Font_n,
                                       z_n.Brush_nx[z_mt_n.BACKCOLOR], z_n, z_mt_n);
-                        z_mt_n.program_n.click_data_bottom = (int)(line_max - 1);
+                        z_mt_n.program_n.click_data_bottom = line_max - 1;
 
                         if (z_mt_n.program_n.form_y_max !=
-                            (long)(z_mt_n.program_n.click_data_bottom + 1))
+                            z_mt_n.program_n.click_data_bottom + 1)
                             if (0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_HIGH])
                             {
-                                z_mt_n.program_n.form_y_max = (int)(
+                                z_mt_n.program_n.form_y_max = (
                                        z_mt_n.program_n.click_data_bottom + 1);
                                 if (sw_resize == false) sw_resize = true;
                             }
@@ -673,7 +673,7 @@ class ii_format_l
                     else
                         if (0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_HIGH])
                         {
-                            z_mt_n.program_n.form_y_max = (int)(z_mt_n.program_n.line_start +
+                            z_mt_n.program_n.form_y_max = (z_mt_n.program_n.line_start +
                                                     n_x_line_next);
                             if (sw_resize == false) sw_resize = true;
                         }
