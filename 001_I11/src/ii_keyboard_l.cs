@@ -1,10 +1,9 @@
 using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Drawing.Imaging;
 public class ii_keyboard_l {
     //============ 変数宣言
-    ii_z_l z_n;              //【DisplayHelper】共通処理
+    ii_z_l z_n;              //【ii_z_l】共通処理
     ii_z_mt_l z_mt_n;                //【ii_z_mt_l】メニュー
     ii_data_l data_n;               //【ii_data_l】入力中の項目
     int form_old;                   //【int】カーソル位置の文字の画面上の幅
