@@ -83,7 +83,7 @@ public class ii_keyboard_l {
             for(i=0;i<z_n.count(w_a);i++){
                 I_n.c=(char)z_n.get_n(w_a,i);
                 if(0!=check_key_s(
-                    I_n,get_type_s(i),i,data_n))
+                    I_n,get_type_c(i),i,data_n))
                         return false;
                 z_n.set_v(w_a,i,I_n.c);
             } 
@@ -136,7 +136,7 @@ public class ii_keyboard_l {
 
         return true;
     }
-    char get_type_s(int i_ii) {
+    char get_type_c(int i_ii) {
         if(i_ii<z_n.length(type_s))
             return z_n.get_c(type_s,i_ii);
         else
@@ -183,7 +183,7 @@ public class ii_keyboard_l {
             }
 
             //============ 検査
-            if(0!=check_key_s(I_t,get_type_s(unicode_0),unicode_0,data_n))
+            if(0!=check_key_s(I_t,get_type_c(unicode_0),unicode_0,data_n))
                 break;
             w_a=new ArrayList(key_a);
             if(sw_insert_b && 0!=form_old){
@@ -642,7 +642,7 @@ public class ii_keyboard_l {
                         unicode--;
                 goto case Keys.Delete;
             }
-            if(z_n.find_char_b(get_type_s(unicode),"MN"))
+            if(z_n.find_char_b(get_type_c(unicode),"MN"))
                 if('_'==(char)z_n.get_n(w_a,unicode)
                     || z_n.is_digit_b((char)z_n.get_n(w_a,unicode)))
                     break;
@@ -661,7 +661,7 @@ public class ii_keyboard_l {
         case Keys.Delete:
             if(0==form_old)
                 break;
-            if(z_n.find_char_b(get_type_s(unicode),"MN"))
+            if(z_n.find_char_b(get_type_c(unicode),"MN"))
                 if(unicode==0 && z_n.count(w_a)>1 && (
                         '_'==(char)z_n.get_n(w_a,1) ||
                         z_n.is_digit_b((char)z_n.get_n(w_a,1))))
@@ -1156,7 +1156,7 @@ public class ii_keyboard_l {
         sw_insert_b=false;
         type_s=z_n.equal_b(data_n.type1_s," ","")?
             (z_n.equal_b(kind_si,"SET")?"/":"S"):data_n.type1_s;
-        set_key_s(data_n.data_s,0,sw_caret_keep_ii);
+        set_key_v(data_n.data_s,0,sw_caret_keep_ii);
         if(z_n.equal_b(type_s,"+","-","D","T","E"))
             display_v();
         z_mt_n.sw_on_keyboard=z_n.SW_ON;
@@ -1175,7 +1175,7 @@ public class ii_keyboard_l {
     }
 
     //============ key_aのセット
-    public void set_key_s(string s_si,int unicode_ii,int sw_caret_keep_ii) {
+    public void set_key_v(string s_si,int unicode_ii,int sw_caret_keep_ii) {
         z_n.clear_v(key_a);
         int i;       //【int】汎用変数
         if(!z_n.equal_b(type_s,"D","T","E") ||
