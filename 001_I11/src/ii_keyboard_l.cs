@@ -78,14 +78,14 @@ public class ii_keyboard_l {
     //============ 文字種の修正の確認
     bool check_change_type_all_b() {    //O=修正
         int i;
-        ii_zz_l I_n=new ii_zz_l();
+        ii_zz_l c_n=new ii_zz_l();
         if(1<z_n.length(type_s))
             for(i=0;i<z_n.count(w_a);i++){
-                I_n.c=(char)z_n.get_n(w_a,i);
+                c_n.c=(char)z_n.get_n(w_a,i);
                 if(0!=check_key_s(
-                    I_n,get_type_c(i),i,data_n))
+                    c_n,get_type_c(i),i,data_n))
                         return false;
-                z_n.set_v(w_a,i,I_n.c);
+                z_n.set_v(w_a,i,c_n.c);
             } 
         return true;
     }
@@ -166,8 +166,8 @@ public class ii_keyboard_l {
             }
 
         int sw_2=9;
-        ii_zz_l I_t=new ii_zz_l();
-        I_t.c=c_ci;
+        ii_zz_l c_n=new ii_zz_l();
+        c_n.c=c_ci;
         for(;;){
             //============ 状態変数(内部)
             int j;            //【int】汎用変数
@@ -183,17 +183,17 @@ public class ii_keyboard_l {
             }
 
             //============ 検査
-            if(0!=check_key_s(I_t,get_type_c(unicode_0),unicode_0,data_n))
+            if(0!=check_key_s(c_n,get_type_c(unicode_0),unicode_0,data_n))
                 break;
             w_a=new ArrayList(key_a);
             if(sw_insert_b && 0!=form_old){
                 //============ Insert ON
-                z_n.insert_v(w_a,unicode_0,I_t.c);
+                z_n.insert_v(w_a,unicode_0,c_n.c);
                 if(1==sw_surrogate)
                     z_n.insert_v(w_a,unicode_0,surrogate_c);
                 if(!check_length_b())
                     break;
-                form_0+=z_n.form_length(I_t.c);
+                form_0+=z_n.form_length(c_n.c);
                 unicode_0++;
                 if(1==sw_surrogate)
                     unicode_0++;
@@ -204,7 +204,7 @@ public class ii_keyboard_l {
                     break;
                 if(unicode_0<z_n.count(w_a)){
                     //============ 1文字置換
-                    z_n.insert_v(w_a,unicode_0,I_t.c);
+                    z_n.insert_v(w_a,unicode_0,c_n.c);
                     if(z_n.count(w_a)>data_n.length0){
                         j=unicode_0+1;
                         if(z_n.SURROGATE==z_n.kind_code((char)z_n.get_n(w_a,j)))
@@ -218,7 +218,7 @@ public class ii_keyboard_l {
                                 break;
                     }
                 } else
-                    z_n.add_v(w_a,I_t.c);
+                    z_n.add_v(w_a,c_n.c);
                 //合成後の文字
                 string x_l="";
                 for(j=unicode_0;-1<j;j--){
@@ -236,7 +236,7 @@ public class ii_keyboard_l {
                 //============ 文字連結
                 if(1==sw_surrogate)
                     z_n.add_v(w_a,surrogate_c);
-                z_n.add_v(w_a,I_t.c);
+                z_n.add_v(w_a,c_n.c);
                 sw_2=0;
             } else {
                 //============ 文字置換
@@ -264,7 +264,7 @@ public class ii_keyboard_l {
                     kind_next=z_n.HALF;
                 //============ 置き換え
                 z_n.set_v(w_a,pos_l++,
-                    z_n.SURROGATE==kind_l?surrogate_c:I_t.c);
+                    z_n.SURROGATE==kind_l?surrogate_c:c_n.c);
                 if(z_n.HALF==kind_l){
                     //============ 半角
                     if(z_n.HALF==kind_old){
@@ -315,10 +315,10 @@ public class ii_keyboard_l {
                     if(z_n.HALF==kind_old){
                         //【{c}先:半】
                         if(-1==kind_next){
-                            z_n.add_v(w_a,I_t.c);
+                            z_n.add_v(w_a,c_n.c);
                             sw_2=1;
                         } else {
-                            z_n.set_v(w_a,pos_l++,I_t.c);
+                            z_n.set_v(w_a,pos_l++,c_n.c);
                             if(z_n.HALF==kind_next){
                                 sw_2=1;
                             } else
@@ -340,15 +340,15 @@ public class ii_keyboard_l {
                     if(z_n.FULL==kind_old){
                         //【{c}先:全】
                         if(-1==kind_next){
-                            z_n.add_v(w_a,I_t.c);
+                            z_n.add_v(w_a,c_n.c);
                             sw_2=1;
                         } else {
-                            z_n.insert_v(w_a,pos_l++,I_t.c);
+                            z_n.insert_v(w_a,pos_l++,c_n.c);
                             sw_2=1;
                         }
                     } else {
                         //【{c}先:該当しない】既存を置き換える
-                        z_n.set_v(w_a,pos_l,I_t.c);
+                        z_n.set_v(w_a,pos_l,c_n.c);
                         sw_2=0;
                     }
                 }
@@ -367,10 +367,10 @@ public class ii_keyboard_l {
         if(1==sw_2||0==sw_2){
             if(!check_length_b())
                 sw_2=9;
-            else if(form_0+z_n.form_length(I_t.c)<data_n.length0){
+            else if(form_0+z_n.form_length(c_n.c)<data_n.length0){
                 //============ 継続
                 unicode_0+=sw_surrogate+1;
-                form_0+=z_n.form_length(I_t.c);
+                form_0+=z_n.form_length(c_n.c);
                 return_l=2;
             } else {
                 //途中での確認
@@ -389,7 +389,7 @@ public class ii_keyboard_l {
         }
 
         if(!(9==sw_2)){
-            form_length+=z_n.form_length(I_t.c)-form_old;
+            form_length+=z_n.form_length(c_n.c)-form_old;
             key_a=new ArrayList(w_a);
             form=form_0;
             unicode=unicode_0;
