@@ -904,10 +904,10 @@ public class ii_keyboard_l {
         }
 
         // To string after normalization
-        int i_3=z_n.length(z_n.to_string_s(a_ai));
+        int length_i=z_n.length(z_n.to_string_s(a_ai));
 
         //6・7・8・P1〜P3
-        if(z_n.equal_b(type_s,"-") && 0<i_3 && '-'==(char)z_n.get_n(a_ai,0)){
+        if(z_n.equal_b(type_s,"-") && 0<length_i && '-'==(char)z_n.get_n(a_ai,0)){
             bool sw_b=false;    //【bool】0以外の数字があるか
             for(int i=0;i<z_n.count(a_ai);i++){
                 char c=(char)z_n.get_n(a_ai,i);
@@ -935,7 +935,7 @@ public class ii_keyboard_l {
                 return false;
             return true;
         }
-        if(data_n.length2>i_3 && !z_n.equal_b(type_s,"+","-","F"))
+        if(data_n.length2>length_i && !z_n.equal_b(type_s,"+","-","F"))
             return false;
 
         if(!z_n.equal_b(type_s,"D","T","E"))
@@ -945,16 +945,16 @@ public class ii_keyboard_l {
         // 日時を取得する
         if(z_n.equal_b(type_s,"D") ||
             17>data_n.length1 && z_n.equal_b(type_s,"E")){
-            if(!z_n.equal_b(i_3,0,2,4,8))
+            if(!z_n.equal_b(length_i,0,2,4,8))
                 return false;
             v=z_mt_n.sql_n.sql_date_s();
         } else {
-            if(!z_n.equal_b(i_3,0,2,4,8,12,14,17))
+            if(!z_n.equal_b(length_i,0,2,4,8,12,14,17))
                 return false;
             v=z_mt_n.sql_n.sql_time_s();
         }
 
-        if(0==i_3){
+        if(0==length_i){
             //============ 空欄
             if(z_n.equal_b(type_s,"D","T")){
                 if(0==data_n.length2)
@@ -970,10 +970,10 @@ public class ii_keyboard_l {
             for(int j_3=0;8>j_3;j_3=j_3+1) {
                 today_c8[j_3]=z_n.get_c(v,j_3);
             }
-            if(2==i_3)
+            if(2==length_i)
                 k=0;
             else
-                if(4==i_3){
+                if(4==length_i){
                     if(!z_n.equal_b(z_n.date_ymd_s,"D")){
                         l=0;
                         k=2;
@@ -981,7 +981,7 @@ public class ii_keyboard_l {
                         k=0;
                         l=2;
                     }
-                } else if(6==i_3){
+                } else if(6==length_i){
                     if(z_n.equal_b(z_n.date_ymd_s,"Y")){
                         i=0;
                         l=2;
@@ -995,7 +995,7 @@ public class ii_keyboard_l {
                         l=2;
                         i=4;
                     }
-                } else if(8<=i_3){
+                } else if(8<=length_i){
                     if(z_n.equal_b(z_n.date_ymd_s,"Y")){
                         j_2=0;
                         i=2;
