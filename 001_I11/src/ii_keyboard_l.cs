@@ -1,10 +1,9 @@
 using System.Collections;
 using System.Windows.Forms;
 using System.Drawing;
-using System.Drawing.Imaging;
 public class ii_keyboard_l {
     //============ 変数宣言
-    ii_z_l z_n;              //【DisplayHelper】共通処理
+    ii_z_l z_n;              //【ii_z_l】共通処理
     ii_z_mt_l z_mt_n;                //【ii_z_mt_l】メニュー
     ii_data_l data_n;               //【ii_data_l】入力中の項目
     int form_old;                   //【int】カーソル位置の文字の画面上の幅
@@ -79,14 +78,14 @@ public class ii_keyboard_l {
     //============ 文字種の修正の確認
     bool check_change_type_all_b() {    //O=修正
         int i;
-        ii_zz_l I_n=new ii_zz_l();
+        ii_zz_l c_n=new ii_zz_l();
         if(1<z_n.length(type_s))
             for(i=0;i<z_n.count(w_a);i++){
-                I_n.c=(char)z_n.get_n(w_a,i);
+                c_n.c=(char)z_n.get_n(w_a,i);
                 if(0!=check_key_s(
-                    I_n,get_type_s(i),i,data_n))
+                    c_n,get_type_c(i),i,data_n))
                         return false;
-                z_n.set_v(w_a,i,I_n.c);
+                z_n.set_v(w_a,i,c_n.c);
             } 
         return true;
     }
@@ -137,7 +136,7 @@ public class ii_keyboard_l {
 
         return true;
     }
-    char get_type_s(int i_ii) {
+    char get_type_c(int i_ii) {
         if(i_ii<z_n.length(type_s))
             return z_n.get_c(type_s,i_ii);
         else
@@ -167,8 +166,8 @@ public class ii_keyboard_l {
             }
 
         int sw_2=9;
-        ii_zz_l I_t=new ii_zz_l();
-        I_t.c=c_ci;
+        ii_zz_l c_n=new ii_zz_l();
+        c_n.c=c_ci;
         for(;;){
             //============ 状態変数(内部)
             int j;            //【int】汎用変数
@@ -184,17 +183,17 @@ public class ii_keyboard_l {
             }
 
             //============ 検査
-            if(0!=check_key_s(I_t,get_type_s(unicode_0),unicode_0,data_n))
+            if(0!=check_key_s(c_n,get_type_c(unicode_0),unicode_0,data_n))
                 break;
             w_a=new ArrayList(key_a);
             if(sw_insert_b && 0!=form_old){
                 //============ Insert ON
-                z_n.insert_v(w_a,unicode_0,I_t.c);
+                z_n.insert_v(w_a,unicode_0,c_n.c);
                 if(1==sw_surrogate)
                     z_n.insert_v(w_a,unicode_0,surrogate_c);
                 if(!check_length_b())
                     break;
-                form_0+=z_n.form_length(I_t.c);
+                form_0+=z_n.form_length(c_n.c);
                 unicode_0++;
                 if(1==sw_surrogate)
                     unicode_0++;
@@ -205,7 +204,7 @@ public class ii_keyboard_l {
                     break;
                 if(unicode_0<z_n.count(w_a)){
                     //============ 1文字置換
-                    z_n.insert_v(w_a,unicode_0,I_t.c);
+                    z_n.insert_v(w_a,unicode_0,c_n.c);
                     if(z_n.count(w_a)>data_n.length0){
                         j=unicode_0+1;
                         if(z_n.SURROGATE==z_n.kind_code((char)z_n.get_n(w_a,j)))
@@ -219,7 +218,7 @@ public class ii_keyboard_l {
                                 break;
                     }
                 } else
-                    z_n.add_v(w_a,I_t.c);
+                    z_n.add_v(w_a,c_n.c);
                 //合成後の文字
                 string x_l="";
                 for(j=unicode_0;-1<j;j--){
@@ -237,7 +236,7 @@ public class ii_keyboard_l {
                 //============ 文字連結
                 if(1==sw_surrogate)
                     z_n.add_v(w_a,surrogate_c);
-                z_n.add_v(w_a,I_t.c);
+                z_n.add_v(w_a,c_n.c);
                 sw_2=0;
             } else {
                 //============ 文字置換
@@ -265,7 +264,7 @@ public class ii_keyboard_l {
                     kind_next=z_n.HALF;
                 //============ 置き換え
                 z_n.set_v(w_a,pos_l++,
-                    z_n.SURROGATE==kind_l?surrogate_c:I_t.c);
+                    z_n.SURROGATE==kind_l?surrogate_c:c_n.c);
                 if(z_n.HALF==kind_l){
                     //============ 半角
                     if(z_n.HALF==kind_old){
@@ -316,10 +315,10 @@ public class ii_keyboard_l {
                     if(z_n.HALF==kind_old){
                         //【{c}先:半】
                         if(-1==kind_next){
-                            z_n.add_v(w_a,I_t.c);
+                            z_n.add_v(w_a,c_n.c);
                             sw_2=1;
                         } else {
-                            z_n.set_v(w_a,pos_l++,I_t.c);
+                            z_n.set_v(w_a,pos_l++,c_n.c);
                             if(z_n.HALF==kind_next){
                                 sw_2=1;
                             } else
@@ -341,15 +340,15 @@ public class ii_keyboard_l {
                     if(z_n.FULL==kind_old){
                         //【{c}先:全】
                         if(-1==kind_next){
-                            z_n.add_v(w_a,I_t.c);
+                            z_n.add_v(w_a,c_n.c);
                             sw_2=1;
                         } else {
-                            z_n.insert_v(w_a,pos_l++,I_t.c);
+                            z_n.insert_v(w_a,pos_l++,c_n.c);
                             sw_2=1;
                         }
                     } else {
                         //【{c}先:該当しない】既存を置き換える
-                        z_n.set_v(w_a,pos_l,I_t.c);
+                        z_n.set_v(w_a,pos_l,c_n.c);
                         sw_2=0;
                     }
                 }
@@ -368,10 +367,10 @@ public class ii_keyboard_l {
         if(1==sw_2||0==sw_2){
             if(!check_length_b())
                 sw_2=9;
-            else if(form_0+z_n.form_length(I_t.c)<data_n.length0){
+            else if(form_0+z_n.form_length(c_n.c)<data_n.length0){
                 //============ 継続
                 unicode_0+=sw_surrogate+1;
-                form_0+=z_n.form_length(I_t.c);
+                form_0+=z_n.form_length(c_n.c);
                 return_l=2;
             } else {
                 //途中での確認
@@ -390,7 +389,7 @@ public class ii_keyboard_l {
         }
 
         if(!(9==sw_2)){
-            form_length+=z_n.form_length(I_t.c)-form_old;
+            form_length+=z_n.form_length(c_n.c)-form_old;
             key_a=new ArrayList(w_a);
             form=form_0;
             unicode=unicode_0;
@@ -643,7 +642,7 @@ public class ii_keyboard_l {
                         unicode--;
                 goto case Keys.Delete;
             }
-            if(z_n.find_char_b(get_type_s(unicode),"MN"))
+            if(z_n.find_char_b(get_type_c(unicode),"MN"))
                 if('_'==(char)z_n.get_n(w_a,unicode)
                     || z_n.is_digit_b((char)z_n.get_n(w_a,unicode)))
                     break;
@@ -662,7 +661,7 @@ public class ii_keyboard_l {
         case Keys.Delete:
             if(0==form_old)
                 break;
-            if(z_n.find_char_b(get_type_s(unicode),"MN"))
+            if(z_n.find_char_b(get_type_c(unicode),"MN"))
                 if(unicode==0 && z_n.count(w_a)>1 && (
                         '_'==(char)z_n.get_n(w_a,1) ||
                         z_n.is_digit_b((char)z_n.get_n(w_a,1))))
@@ -905,10 +904,10 @@ public class ii_keyboard_l {
         }
 
         // To string after normalization
-        int i_3=z_n.length(z_n.to_string_s(a_ai));
+        int length_i=z_n.length(z_n.to_string_s(a_ai));
 
         //6・7・8・P1〜P3
-        if(z_n.equal_b(type_s,"-") && 0<i_3 && '-'==(char)z_n.get_n(a_ai,0)){
+        if(z_n.equal_b(type_s,"-") && 0<length_i && '-'==(char)z_n.get_n(a_ai,0)){
             bool sw_b=false;    //【bool】0以外の数字があるか
             for(int i=0;i<z_n.count(a_ai);i++){
                 char c=(char)z_n.get_n(a_ai,i);
@@ -936,7 +935,7 @@ public class ii_keyboard_l {
                 return false;
             return true;
         }
-        if(data_n.length2>i_3 && !z_n.equal_b(type_s,"+","-","F"))
+        if(data_n.length2>length_i && !z_n.equal_b(type_s,"+","-","F"))
             return false;
 
         if(!z_n.equal_b(type_s,"D","T","E"))
@@ -946,16 +945,16 @@ public class ii_keyboard_l {
         // 日時を取得する
         if(z_n.equal_b(type_s,"D") ||
             17>data_n.length1 && z_n.equal_b(type_s,"E")){
-            if(!z_n.equal_b(i_3,0,2,4,8))
+            if(!z_n.equal_b(length_i,0,2,4,8))
                 return false;
             v=z_mt_n.sql_n.sql_date_s();
         } else {
-            if(!z_n.equal_b(i_3,0,2,4,8,12,14,17))
+            if(!z_n.equal_b(length_i,0,2,4,8,12,14,17))
                 return false;
             v=z_mt_n.sql_n.sql_time_s();
         }
 
-        if(0==i_3){
+        if(0==length_i){
             //============ 空欄
             if(z_n.equal_b(type_s,"D","T")){
                 if(0==data_n.length2)
@@ -971,10 +970,10 @@ public class ii_keyboard_l {
             for(int j_3=0;8>j_3;j_3=j_3+1) {
                 today_c8[j_3]=z_n.get_c(v,j_3);
             }
-            if(2==i_3)
+            if(2==length_i)
                 k=0;
             else
-                if(4==i_3){
+                if(4==length_i){
                     if(!z_n.equal_b(z_n.date_ymd_s,"D")){
                         l=0;
                         k=2;
@@ -982,7 +981,7 @@ public class ii_keyboard_l {
                         k=0;
                         l=2;
                     }
-                } else if(6==i_3){
+                } else if(6==length_i){
                     if(z_n.equal_b(z_n.date_ymd_s,"Y")){
                         i=0;
                         l=2;
@@ -996,7 +995,7 @@ public class ii_keyboard_l {
                         l=2;
                         i=4;
                     }
-                } else if(8<=i_3){
+                } else if(8<=length_i){
                     if(z_n.equal_b(z_n.date_ymd_s,"Y")){
                         j_2=0;
                         i=2;
@@ -1157,7 +1156,7 @@ public class ii_keyboard_l {
         sw_insert_b=false;
         type_s=z_n.equal_b(data_n.type1_s," ","")?
             (z_n.equal_b(kind_si,"SET")?"/":"S"):data_n.type1_s;
-        set_key_s(data_n.data_s,0,sw_caret_keep_ii);
+        set_key_v(data_n.data_s,0,sw_caret_keep_ii);
         if(z_n.equal_b(type_s,"+","-","D","T","E"))
             display_v();
         z_mt_n.sw_on_keyboard=z_n.SW_ON;
@@ -1176,7 +1175,7 @@ public class ii_keyboard_l {
     }
 
     //============ key_aのセット
-    public void set_key_s(string s_si,int unicode_ii,int sw_caret_keep_ii) {
+    public void set_key_v(string s_si,int unicode_ii,int sw_caret_keep_ii) {
         z_n.clear_v(key_a);
         int i;       //【int】汎用変数
         if(!z_n.equal_b(type_s,"D","T","E") ||
