@@ -60,10 +60,10 @@ public partial class ii_program_l
         bool ok=false;
         ii_zz_l temp_n;
         int dict_state=0;
-        ii_zz_l alias_flag1_n;
-        ii_zz_l alias_flag2_n;
-        ii_zz_l alias_flag3_n;
-        ii_zz_l alias_flag4_n;
+        ii_zz_l sya_n;
+        ii_zz_l at_n;
+        ii_zz_l ast_n;
+        ii_zz_l amp_n;
         ii_zz_l dict_table_n;
         ii_zz_l own_table_n;
         ii_zz_l table_value_n;
@@ -2062,11 +2062,11 @@ public partial class ii_program_l
                             }
                         }
                         dict_state=0;
-                        alias_flag1_n=new ii_zz_l();
-                        alias_flag2_n=new ii_zz_l();
-                        alias_flag3_n=new ii_zz_l();
-                        alias_flag4_n=new ii_zz_l();
-                        displayHelper.x_s=host.alias_s(alias_flag1_n,alias_flag2_n,alias_flag3_n,alias_flag4_n,w_data_n);
+                        sya_n=new ii_zz_l();
+                        at_n=new ii_zz_l();
+                        ast_n=new ii_zz_l();
+                        amp_n=new ii_zz_l();
+                        displayHelper.x_s=host.alias_s(sya_n,at_n,ast_n,amp_n,w_data_n);
                         dict_table_n=new ii_zz_l();
                         own_table_n=new ii_zz_l();
                         table_value_n=new ii_zz_l();
@@ -2075,7 +2075,7 @@ public partial class ii_program_l
                         {
                             host.edit_b(dict_table_n,w_data_n.dictionary_table_s);
                             host.edit_b(own_table_n,table_s);
-                            if(displayHelper.equal_b(dict_table_n.s,own_table_n.s)&&0==CONTROL_IX[C_SAME]||0==alias_flag4_n.i)
+                            if(displayHelper.equal_b(dict_table_n.s,own_table_n.s)&&0==CONTROL_IX[C_SAME]||0==amp_n.i)
                             {
                                 dict_state=9;
                                 w_data_n.section1_s="";
@@ -2089,7 +2089,7 @@ public partial class ii_program_l
                                     step=STEP_ERROR;
                                     break;
                                 }
-                                if(alias_flag3_n.i!=0||alias_flag1_n.i!=0||displayHelper.equal_b(w_data_n.mark2_c,'O','N'))
+                                if(ast_n.i!=0||sya_n.i!=0||displayHelper.equal_b(w_data_n.mark2_c,'O','N'))
                                 {
                                     if(displayHelper.starts_with_b(w_data_n.dictionary_check_s,"LISTBOX")||displayHelper.equal_b(w_data_n.mark2_c,'O','N'))
                                     {
@@ -2108,7 +2108,7 @@ public partial class ii_program_l
                             {
                                 w_data_n.check2_s="";
                             }
-                            if(0!=alias_flag2_n.i)
+                            if(0!=at_n.i)
                             {
                                 w_data_n.section1_s=w_data_n.check1_s=w_data_n.check2_s="";
                             }
