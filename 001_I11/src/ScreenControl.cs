@@ -874,8 +874,8 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 			if(z_mt_n.program_n.click_data_top == y_mouse_down) {
 				z_mt_n.program_n.scroll_y_page_up_v(1);mouse_fin_v();
 			} else if(z_mt_n.program_n.click_data_bottom == y_mouse_down) {
-				if(z_n.equal_b(z_mt_n.program_n.program_s,"OUTPUT") && z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero] != 0
-				|| z_n.equal_b(z_mt_n.program_n.program_s,"INPUT") && 0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlTwo])
+				if(z_n.equal_b(z_mt_n.program_n.program_s,"OUTPUT") && z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_0] != 0
+				|| z_n.equal_b(z_mt_n.program_n.program_s,"INPUT") && 0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_2])
 				if(z_mt_n.program_n.line_now+z_mt_n.program_n.page_now*z_mt_n.program_n.form_max+1 > z_mt_n.program_n.record_max) {
 					mouse_fin_v();return;
 				}
@@ -886,8 +886,8 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 				column_cnt=x_mouse_down/(1>z_mt_n.program_n.column_offset?1:z_mt_n.program_n.column_offset) + 1;
 				if(column_cnt > z_mt_n.program_n.column_occurs) column_cnt=z_mt_n.program_n.column_occurs;
 				cnt=line_cnt + (column_cnt - 1)*z_mt_n.program_n.line_occurs;
-				if(z_n.equal_b(z_mt_n.program_n.program_s,"OUTPUT") && z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero] != 0
-				|| z_n.equal_b(z_mt_n.program_n.program_s,"INPUT") && 0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlTwo])
+				if(z_n.equal_b(z_mt_n.program_n.program_s,"OUTPUT") && z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_0] != 0
+				|| z_n.equal_b(z_mt_n.program_n.program_s,"INPUT") && 0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_2])
 				  if(cnt+(z_mt_n.program_n.page_now-1)*z_mt_n.program_n.form_max > z_mt_n.program_n.record_max) {
 					mouse_ng_v(e_ni);
 					return;
@@ -898,11 +898,11 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 					z_mt_n.program_n.click_line_cnt=line_cnt;
 					z_mt_n.program_n.click_column_cnt=column_cnt;
 					if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"SET")) {
-                                        if(z_mt_n.program_n.set_input_start == z_mt_n.program_n.now_cnt && (!z_n.equal_b(z_mt_n.program_n.program_s,"OUTPUT") || 0!=z_mt_n. program_n.CONTROL_IX[z_mt_n.program_n.ControlZero])) {
+                                        if(z_mt_n.program_n.set_input_start == z_mt_n.program_n.now_cnt && (!z_n.equal_b(z_mt_n.program_n.program_s,"OUTPUT") || 0!=z_mt_n. program_n.CONTROL_IX[z_mt_n.program_n.C_0])) {
                                               key_down_single_v(Keys.Left,false,false,false);
 					} else { mouse_fin_v();return; }
 					} else if(z_mt_n.program_n.line_cnt == z_mt_n.program_n.click_line_cnt && z_mt_n.program_n.column_cnt == z_mt_n.program_n.click_column_cnt) {
-						if(!z_n.equal_b(z_mt_n.program_n.program_s,"INPUT") || 0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero])
+						if(!z_n.equal_b(z_mt_n.program_n.program_s,"INPUT") || 0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_0])
 						if(!z_n.equal_b(z_mt_n.program_n.program_s,"OUTPUT")) { mouse_ng_v(e_ni);return; }
 						key_press_v('0');mouse_fin_v();
 						return;

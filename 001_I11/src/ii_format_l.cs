@@ -48,7 +48,7 @@ class ii_format_l
             else
             {
                 set_data_n.title_s = "";
-                if (0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero])
+                if (0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_0])
                 {
                     set_data_n.length0 = 1;
                     set_data_n.length1 = 1;
@@ -376,7 +376,7 @@ class ii_format_l
                 if (1 == z_mt_n.program_n.sw_x_scroll)
                 {
                     if (z_n.equal_b(z_mt_n.program_n.program_s, "OUTPUT") &&
-                        0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero])
+                        0 == z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_0])
                         z_mt_n.program_n.scroll_cnt_start = 1;
                     else z_mt_n.program_n.scroll_cnt_start = 0;
                     p = 0;
@@ -464,7 +464,7 @@ class ii_format_l
                                           1);
                     line_max = z_mt_n.program_n.line_start;
                     if (z_n.equal_b(z_mt_n.program_n.program_s, "INPUT") ||
-                        0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero])
+                        0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_0])
                         set_data_n.title_s = "";
                 }
 
@@ -484,7 +484,7 @@ class ii_format_l
                     ( (ii_data_l)z_n.get_n( z_mt_n.program_n.data_a, 0)).length0 = 1;
                     ((ii_data_l)z_n.get_n(z_mt_n.program_n.data_a, 0)).length1 = 1;
                 }
-                else if (0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.ControlZero])
+                else if (0 != z_mt_n.program_n.CONTROL_IX[z_mt_n.program_n.C_0])
                 {
                     x_next = 0;
                     ((ii_data_l)z_n.get_n(z_mt_n.program_n.data_a, 0)).length0 = 1;

@@ -42,9 +42,9 @@ public partial class ii_program_l
         "0", "1", "2", "3", "1_TABLE", "2_KEY", "ERROR", "HIGH", "JUDGE", "MAX", "PROGRAM", "PROGRAM_ERROR",
         "PROGRAM_TEST", "SAME", "SCROLL", "SMTP", "SQL_D", "SQL_DBO", "SQL_LOGIN", "SQL_O", "SQL_OUT", "SQL_TEST", "WIDTH"
     };
-    public readonly int ControlZero = 0;
+    public readonly int C_0 = 0;
     public readonly int C_1 = 1;
-    public readonly int ControlTwo = 2;
+    public readonly int C_2 = 2;
     public readonly int C_3 = 3;
     public readonly int C_1_TABLE = 4;
     public readonly int C_2_KEY = 5;
@@ -946,7 +946,7 @@ public partial class ii_program_l
         keyboard_cnt = -1;
         keyboard_start_cnt = -1;
         skip_cnt = -1;
-        if ( 0 != CONTROL_IX[ControlZero] ) now_n.check2_s = "0," + displayHelper.lang_find_s( "START_0" );
+        if ( 0 != CONTROL_IX[C_0] ) now_n.check2_s = "0," + displayHelper.lang_find_s( "START_0" );
         page_s = "LINE";
         if ( 0 != sw_y_scroll && null != host.Screen ) host.Screen.y_scroll_n.set_max_large_v( y_maximum, y_largechange );
         set_line_column_v();
@@ -1417,7 +1417,7 @@ public partial class ii_program_l
         if ( displayHelper.equal_b( start_si, "2" ) && record_max < record_cnt )
         {
             record_max = sql_record_cnt_ix[0] = record_cnt;
-            if ( 0 == CONTROL_IX[ControlTwo] && 0 == CONTROL_IX[C_MAX] && record_down_limit <= record_max ) record_down_limit = record_max + 1;
+            if ( 0 == CONTROL_IX[C_2] && 0 == CONTROL_IX[C_MAX] && record_down_limit <= record_max ) record_down_limit = record_max + 1;
         }
     } // program_row_v( start )
 
@@ -1470,7 +1470,7 @@ public partial class ii_program_l
         if ( displayHelper.equal_b( program_s, "INPUT" ) )
         {
             // 追加できる時は空いた行まで下りられる
-            if ( 0 == CONTROL_IX[ControlTwo] && 0 == CONTROL_IX[C_MAX] ) record_down_limit = ( record_limit > record_max ) ? record_limit : record_max + 1;
+            if ( 0 == CONTROL_IX[C_2] && 0 == CONTROL_IX[C_MAX] ) record_down_limit = ( record_limit > record_max ) ? record_limit : record_max + 1;
             else record_down_limit = record_max;
         }
         else record_down_limit = record_max;

@@ -2297,7 +2297,7 @@ public partial class ii_program_l
                             {
                                 indent=13;
                             }
-                            else if(displayHelper.equal_b(program_s,"OUTPUT")&&1==CONTROL_IX[ControlZero])
+                            else if(displayHelper.equal_b(program_s,"OUTPUT")&&1==CONTROL_IX[C_0])
                             {
                                 indent=2;
                             }
@@ -2596,7 +2596,7 @@ public partial class ii_program_l
                                 ((ii_data_l)displayHelper.get_n(data_a,0)).column=12;
                                 displayHelper.clear_v(msg_a);
                                 record_limit=form_max;
-                                if(CONTROL_IX[ControlTwo]==0&&0==CONTROL_IX[C_MAX])
+                                if(CONTROL_IX[C_2]==0&&0==CONTROL_IX[C_MAX])
                                 {
                                     record_down_limit=record_limit;
                                 }

@@ -180,7 +180,7 @@ public partial class ii_program_l
 			{
 				if ( displayHelper.equal_b( program_s, "INPUT" ) )
 				{
-					if ( displayHelper.equal_b( 1, CONTROL_IX[ControlTwo], CONTROL_IX[C_MAX] ) )
+					if ( displayHelper.equal_b( 1, CONTROL_IX[C_2], CONTROL_IX[C_MAX] ) )
 					{
 						if ( 0 < record_max )
 							step = SET ;
@@ -196,7 +196,7 @@ public partial class ii_program_l
 				}
 				else
 				{
-					if ( displayHelper.equal_b( program_s, "OUTPUT" ) && 1 == CONTROL_IX[ControlZero] )
+					if ( displayHelper.equal_b( program_s, "OUTPUT" ) && 1 == CONTROL_IX[C_0] )
 					{
 						if ( 0 < record_max )
 							step = SET ;
@@ -269,7 +269,7 @@ public partial class ii_program_l
 					if ( shift_bi == false )
 					{
 						if ( column_cnt == column_occurs ||
-							( displayHelper.equal_b( program_s, "OUTPUT" ) || displayHelper.equal_b( 1, CONTROL_IX[ControlTwo], CONTROL_IX[C_MAX] ) )
+							( displayHelper.equal_b( program_s, "OUTPUT" ) || displayHelper.equal_b( 1, CONTROL_IX[C_2], CONTROL_IX[C_MAX] ) )
 							&& record_cnt + line_occurs > record_max )
 							column_cnt = 1 ;
 						else
@@ -282,7 +282,7 @@ public partial class ii_program_l
 						{
 							i = column_occurs ;
 							if ( displayHelper.equal_b( program_s, "OUTPUT" )
-								|| displayHelper.equal_b( 1, CONTROL_IX[ControlTwo], CONTROL_IX[C_MAX] ) )
+								|| displayHelper.equal_b( 1, CONTROL_IX[C_2], CONTROL_IX[C_MAX] ) )
 							{
 								i = column_occurs ;
 								while ( record_cnt + line_occurs * ( i - column_cnt ) > record_max )
@@ -498,7 +498,7 @@ public partial class ii_program_l
 			{
 				if ( data_key_cnt == now_cnt && displayHelper.equal_b( now_kind_s, "DATA" ) &&
 					displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s, "2", "" ) &&
-					CONTROL_IX[ControlTwo] == 0 && CONTROL_IX[C_2_KEY] == 0 &&
+					CONTROL_IX[C_2] == 0 && CONTROL_IX[C_2_KEY] == 0 &&
 					! displayHelper.equal_b( table_s, "" ) && ! displayHelper.equal_b( ( ( ii_data_l ) displayHelper.get_n( now_a, now_cnt ) ).mark2_c, 'O', 'N' ) )
 				{
 					if ( 0 != host.sql_n.sql_usr( get_sql_select_s( "Z_CANCEL", 0 ), displayHelper.inp_out_s ) )
@@ -618,7 +618,7 @@ public partial class ii_program_l
 					column = 0 ;
 					now_n = ( ii_data_l ) displayHelper.get_n( EtcItems, JUDGE ) ;
 					now_cnt = JUDGE ;
-					if ( CONTROL_IX[ControlTwo] == 0 )
+					if ( CONTROL_IX[C_2] == 0 )
 					{
 						now_n.check2_s = "2," + displayHelper.lang_find_s( "STOP_2" ) ;
 						( ( ii_data_l ) displayHelper.get_n( data_a, START ) ).data_s = "2" ;
@@ -789,7 +789,7 @@ public partial class ii_program_l
 					now_kind_s = "START" ;
 					now_a = data_a ;
 					now_cnt = START ;
-					if ( 0 != CONTROL_IX[ControlZero] )
+					if ( 0 != CONTROL_IX[C_0] )
 					{
 						( ( ii_data_l ) displayHelper.get_n( now_a, START ) ).check2_s = "0," + displayHelper.lang_find_s( "START_0" ) ;
 					}
@@ -907,7 +907,7 @@ public partial class ii_program_l
 									( int ) displayHelper.get_n( msg_a, record_cnt ) > -1 &&
 									displayHelper.get_c( ( string ) displayHelper.get_n( displayHelper.lang_a, ( int ) displayHelper.get_n( msg_a, record_cnt ) ), 0 ) == '2' )
 								{
-									if ( CONTROL_IX[ControlZero] != 0 )
+									if ( CONTROL_IX[C_0] != 0 )
 									{
 										now_n.check2_s += "0," + displayHelper.lang_find_s( "START_0" ) ;
 										d = "," ;
@@ -918,7 +918,7 @@ public partial class ii_program_l
 										d = "," ;
 									}
 								}
-								if ( CONTROL_IX[ControlTwo] == 0 )
+								if ( CONTROL_IX[C_2] == 0 )
 								{
 									now_n.check2_s += d + "2," + displayHelper.lang_find_s( "START_2" ) ;
 									d = "," ;
