@@ -404,7 +404,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 				return;
 			}
 			if(Keys.C==e_ni.KeyCode) {
-				z_mt_n.program_n.keyboard_n.CopyAll();
+				z_mt_n.program_n.keyboard_n.copy_all_v();
 				caret_set_v();
 				return;
 			}
@@ -603,7 +603,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 			wk2_i=1;
 			x_scroll_n.set_value_v(z_mt_n.program_n.scroll_x_offset=caret_i);
 		    } else {
-		      caret_i=z_mt_n.program_n.keyboard_n.caret_column_end_b()-1-z_mt_n.program_n.form_x_max;
+		      caret_i=z_mt_n.program_n.keyboard_n.caret_column_end()-1-z_mt_n.program_n.form_x_max;
 		      if(z_mt_n.program_n.scroll_x_offset < caret_i) {
 			if(z_n.equal_b(z_mt_n.program_n.now_kind_s,"START")) caret_i=0;
 			wk2_i=1;
@@ -1161,7 +1161,7 @@ public class ScreenControl : System.Windows.Forms.ScrollableControl
 	private void paste_vn(object o_ni,System.EventArgs e_ni) {paste_v();caret_set_v();}
 	private void print_vn(object o_ni,System.EventArgs e_ni) {print_v();}
 	private void ime_on_vn(object o_ni,System.EventArgs e_ni) {ime_on_v();}
-	private void ime_on_v() {z_mt_n.EnableIme();}
+	private void ime_on_v() {z_mt_n.on_ime_v();}
 	private void ime_off_vn(object o_ni,System.EventArgs e_ni) {ime_off_v();}
 	private void ime_off_v() {z_mt_n.off_ime_v();}
 	protected override void Dispose(bool disposing)

@@ -82,7 +82,7 @@ public class ii_keyboard_l {
         if(1<z_n.length(type_s))
             for(i=0;i<z_n.count(w_a);i++){
                 c_n.c=(char)z_n.get_n(w_a,i);
-                if(0!=check_key_s(
+                if(0!=check_key_i(
                     c_n,get_type_c(i),i,data_n))
                         return false;
                 z_n.set_v(w_a,i,c_n.c);
@@ -183,7 +183,7 @@ public class ii_keyboard_l {
             }
 
             //============ 検査
-            if(0!=check_key_s(c_n,get_type_c(unicode_0),unicode_0,data_n))
+            if(0!=check_key_i(c_n,get_type_c(unicode_0),unicode_0,data_n))
                 break;
             w_a=new ArrayList(key_a);
             if(sw_insert_b && 0!=form_old){
@@ -420,7 +420,7 @@ public class ii_keyboard_l {
     }
 
     //============ 入力チェック
-    public int check_key_s(ii_zz_l c_ni,char type_ci,int i_ii,ii_data_l data_ni) {
+    public int check_key_i(ii_zz_l c_ni,char type_ci,int i_ii,ii_data_l data_ni) {
         int return_l=9;               //【int】リターンコード
         //============ 入力チェック
         for(;;){
@@ -1135,7 +1135,7 @@ public class ii_keyboard_l {
     public int caret_column() {
         return column;
     }
-    public int caret_column_end_b() {
+    public int caret_column_end() {
         return column+data_n.length0;
     }
     public int caret_column_form() {
@@ -1164,7 +1164,7 @@ public class ii_keyboard_l {
         // IMEが使える場合はここでOn/Offを設定する
         //============ ローマ字かな変換制御
         if(!z_n.equal_b(z_n.lang_s,"EN") && z_n.find_char_b(z_n.get_c(type_s,0),"*J"))
-            z_mt_n.EnableIme();
+            z_mt_n.on_ime_v();
         else
             z_mt_n.off_ime_v();
     }
@@ -1234,7 +1234,7 @@ public class ii_keyboard_l {
         z_n.set_clipboard_v(text_l);
     }
     //============ CTRL+C
-    public void CopyAll() {
+    public void copy_all_v() {
         string text_l="";           //【string】コピーするテキスト
         int form_l;                 //【int】コピーする長さ(form)
         int i;                      //【int】汎用変数

@@ -379,7 +379,7 @@
        x_fi += Session.form_length( Session.get_c( ch , 0 ) ) * width_fi;
       };
      }
-     public void EnableIme() {
+     public void on_ime_v() {
       Screen.ImeMode = ImeMode.On;
      }
      public void off_ime_v() {

@@ -5,7 +5,7 @@ public class ii_z_l
     public readonly int NOT_TRANSACTION = 0;                            // close without touching the transaction
     public readonly int COMMIT = 1;
     public readonly int ROLLBACK = 2;                                   // drivers roll back on anything but COMMIT/NOT_TRANSACTION
-    public readonly string TYPE1_NCHAR_S = "J*/N:";                     // type1 letters that take full-width text (ii_keyboard_l.check_key_s)
+    public readonly string TYPE1_NCHAR_S = "J*/N:";                     // type1 letters that take full-width text (ii_keyboard_l.check_key_i)
     public readonly string TYPE2_NCHAR_S = "K";                         // type2 K = half-width kana
     public readonly string CHECK2_TYPE1_CHAR_S = "9,A,B,C,H,I,M,S,U,V,Z,#,!";
     public readonly string CHECK2_TYPE1_NCHAR_S = "J,N,:,/,*";
