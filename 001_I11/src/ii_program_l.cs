@@ -154,7 +154,7 @@ public partial class ii_program_l
     public string login_password_s = "";
     public string sql_s = "";
     public string sql_select_s = "";
-    public string SelectText = "";
+    public string sel_inp_out_s = "";
     public string sel_test_s = "";
     public string where_and_s = "";
     public string order_by_s = "";
@@ -631,7 +631,7 @@ public partial class ii_program_l
             displayHelper.err_s = "Data name \"!" + name_si + "\" has no key(&" + alias_s + ")";
             return 1;
         }
-        return host.sql_n.sql_sel( host.sql_n.sql_a, displayHelper.equal_b( SelectText, "" ) ? displayHelper.inp_out_s : SelectText, sel_test_s,
+        return host.sql_n.sql_sel( host.sql_n.sql_a, displayHelper.equal_b( sel_inp_out_s, "" ) ? displayHelper.inp_out_s : sel_inp_out_s, sel_test_s,
             "SELECT " + alias_s + "." + column_s + "," + alias_s + ".Z_CANCEL FROM " + host.edit_s( keep_table_s ) + " " + alias_s + where_s );
     } // get_keep( name )
 
@@ -643,10 +643,10 @@ public partial class ii_program_l
         return displayHelper.equal_b( now_kind_s, "START", "DATA", "SET", "JUDGE", "PASSWORD" );
     } // now_kind_b()
 
-    // === sw_check_b (fetch_b line head: len_ii characters and '+' (is) or '-' (is not);
+    // === sw_check_i (fetch_b line head: len_ii characters and '+' (is) or '-' (is not);
     //     2 = true, 1 = false (prog_n.i after the sign), 0 = no such condition here)
 
-    public int sw_check_b( int len_ii, string a_si, string b_si )
+    public int sw_check_i( int len_ii, string a_si, string b_si )
     {
         string s = displayHelper.prog_s_n.s;
         int i = displayHelper.prog_n.i;
@@ -664,7 +664,7 @@ public partial class ii_program_l
             || !displayHelper.equal_b( b_si, "" ) && displayHelper.equal_b( word_s, displayHelper.to_upper_s( b_si ) );
         displayHelper.prog_n.i = i + len_ii + 1;
         return ( hit_b == ( '+' == sign_c ) ) ? 2 : 1;
-    } // sw_check_b( len, a, b )
+    } // sw_check_i( len, a, b )
 
     // === _pmx_s (?_M? ?_MM? ?_MX? ?_MP_pppp? ?_W...? ?_WW...? ?_WX...? ?_WP_...?: the schema head of the
     //     master (M, owner DBO) or work (W, owner INP/OUT) tables of a permission; names per DB: db_n.db_s)
@@ -1445,7 +1445,7 @@ public partial class ii_program_l
             // SET{_SQL_LIMIT} はこの SELECT 1 回だけ
             displayHelper.sql_limit = sql_limit_org;
             sql_limit_org = 0;
-            rc_i = host.sql_n.sql_sel( sql0_a, displayHelper.equal_b( SelectText, "" ) ? displayHelper.inp_out_s : SelectText, sel_test_s, select_s );
+            rc_i = host.sql_n.sql_sel( sql0_a, displayHelper.equal_b( sel_inp_out_s, "" ) ? displayHelper.inp_out_s : sel_inp_out_s, sel_test_s, select_s );
             sql_record_cnt_ix[0] = displayHelper.db_record_cnt;
             sql_column_cnt_ix[0] = displayHelper.db_column_cnt;
         }

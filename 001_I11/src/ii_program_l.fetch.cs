@@ -300,7 +300,7 @@ public partial class ii_program_l
                     }
                     if(idx!=displayHelper.prog_n.i)
                     {
-                        if(2==(idx=sw_check_b(idx-displayHelper.prog_n.i,""+displayHelper.to_string_s(repeat_cnt,idx-displayHelper.prog_n.i),"")))
+                        if(2==(idx=sw_check_i(idx-displayHelper.prog_n.i,""+displayHelper.to_string_s(repeat_cnt,idx-displayHelper.prog_n.i),"")))
                         {
                             step=STEP_CONDITION_TRUE;
                             continue;
@@ -322,13 +322,13 @@ public partial class ii_program_l
                         {
                             if(0!=repeat0_cnt)
                             {
-                                if(2==(idx=sw_check_b(idx-displayHelper.prog_n.i,""+displayHelper.to_string_s(repeat0_cnt,idx-displayHelper.prog_n.i),"")))
+                                if(2==(idx=sw_check_i(idx-displayHelper.prog_n.i,""+displayHelper.to_string_s(repeat0_cnt,idx-displayHelper.prog_n.i),"")))
                                 {
                                     step=STEP_CONDITION_TRUE;
                                     continue;
                                 }
                             }
-                            else if(2==(idx=sw_check_b(idx-displayHelper.prog_n.i,""+displayHelper.to_string_s(repeat2_cnt,idx-displayHelper.prog_n.i),"")))
+                            else if(2==(idx=sw_check_i(idx-displayHelper.prog_n.i,""+displayHelper.to_string_s(repeat2_cnt,idx-displayHelper.prog_n.i),"")))
                             {
                                 step=STEP_CONDITION_TRUE;
                                 continue;
@@ -340,7 +340,7 @@ public partial class ii_program_l
                             }
                         }
                     }
-                    if(2==(idx=sw_check_b(1,""+displayHelper.os_c,""+displayHelper.db_c)))
+                    if(2==(idx=sw_check_i(1,""+displayHelper.os_c,""+displayHelper.db_c)))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -348,7 +348,7 @@ public partial class ii_program_l
                     {
                         step=STEP_CONDITION_FALSE;
                     }
-                    else if(2==(idx=sw_check_b(2,displayHelper.lang_s,"")))
+                    else if(2==(idx=sw_check_i(2,displayHelper.lang_s,"")))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -356,7 +356,7 @@ public partial class ii_program_l
                     {
                         step=STEP_CONDITION_FALSE;
                     }
-                    else if(2==(idx=sw_check_b(3,program_s,"")))
+                    else if(2==(idx=sw_check_i(3,program_s,"")))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -364,7 +364,7 @@ public partial class ii_program_l
                     {
                         step=STEP_CONDITION_FALSE;
                     }
-                    else if(2==(idx=sw_check_b(4,displayHelper.test_s,"")))
+                    else if(2==(idx=sw_check_i(4,displayHelper.test_s,"")))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -372,7 +372,7 @@ public partial class ii_program_l
                     {
                         step=STEP_CONDITION_FALSE;
                     }
-                    else if(2==(idx=sw_check_b(5,program_s,"")))
+                    else if(2==(idx=sw_check_i(5,program_s,"")))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -380,7 +380,7 @@ public partial class ii_program_l
                     {
                         step=STEP_CONDITION_FALSE;
                     }
-                    else if(2==(idx=sw_check_b(6,program_s,"")))
+                    else if(2==(idx=sw_check_i(6,program_s,"")))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -388,7 +388,7 @@ public partial class ii_program_l
                     {
                         step=STEP_CONDITION_FALSE;
                     }
-                    else if(2==(idx=sw_check_b(10,"MENU_"+displayHelper.menu_kind_s,"")))
+                    else if(2==(idx=sw_check_i(10,"MENU_"+displayHelper.menu_kind_s,"")))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -396,7 +396,7 @@ public partial class ii_program_l
                     {
                         step=STEP_CONDITION_FALSE;
                     }
-                    else if(2==(idx=sw_check_b(11,"MENU_"+displayHelper.menu_kind_s,"")))
+                    else if(2==(idx=sw_check_i(11,"MENU_"+displayHelper.menu_kind_s,"")))
                     {
                         step=STEP_CONDITION_TRUE;
                     }
@@ -888,7 +888,7 @@ public partial class ii_program_l
                             }
                             sw_data=SW_ETC;
                             section_data_n=w_data_n=(ii_data_l)displayHelper.get_n(EtcItems,BEGIN);
-                            SelectText=displayHelper.inp_out_s;
+                            sel_inp_out_s=displayHelper.inp_out_s;
                             host.set_name_data_b(displayHelper.sw_a,"Z_CANCEL_SELECT",displayHelper.equal_b(program_s,"OUTPUT")?"-":"+");
                             host.set_name_data_b(displayHelper.sw_a,"Z_CANCEL_WHERE",displayHelper.equal_b(program_s,"OUTPUT")?"+":"-");
                             host.set_name_data_b(displayHelper.sw_a,"ZZZZZZ_SQL_SELECT","+");
@@ -1375,15 +1375,15 @@ public partial class ii_program_l
                                     }
                                     if(displayHelper.equal_b(idx2,C_SQL_DBO,C_SQL_D))
                                     {
-                                        SelectText="DBO";
+                                        sel_inp_out_s="DBO";
                                     }
                                     else if(displayHelper.equal_b(idx2,C_SQL_OUT,C_SQL_O))
                                     {
-                                        SelectText="OUT";
+                                        sel_inp_out_s="OUT";
                                     }
                                     else if(idx2==C_SQL_LOGIN)
                                     {
-                                        SelectText="LOGIN";
+                                        sel_inp_out_s="LOGIN";
                                     }
                                     else if(idx2==C_SQL_TEST)
                                     {
