@@ -2,76 +2,74 @@ class igeturl_l {
 
     public static void Main(string[] arg_sxi) {
 
-        string req_strs = "??? ";
-        string opt_strs = "\\I\\TMP\\IGETURL.TXT";
+        string status_s = "??? ";
+        string status_file_s = "\\I\\TMP\\IGETURL.TXT";
 
-        byte[] rdat_sxi       = new byte[2048];
-        int    rlen_sxi;
+        byte[] buffer_yx = new byte[2048];
+        int    length_i;
 
         try {
             while (true) {
                 if (2 > arg_sxi.Length) {
-                    req_strs += " OUTPUT_FILE INPUT_URL [ERROR_FILE(!!!=OK) [PROXY_SERVER(ADDRESS:PORT)]]";
+                    status_s += " OUTPUT_FILE INPUT_URL [ERROR_FILE(!!!=OK) [PROXY_SERVER(ADDRESS:PORT)]]";
                     break;
                 }
 
                 if (2 < arg_sxi.Length) {
-                    opt_strs = arg_sxi[2];
+                    status_file_s = arg_sxi[2];
                 }
 
-                req_strs = "??? WebRequest.Create(" + arg_sxi[1] + ")";
-                System.Net.HttpWebRequest    req_http_sxi;
-                req_http_sxi = (System.Net.HttpWebRequest)System.Net.WebRequest.Create (arg_sxi[1]);
+                status_s = "??? WebRequest.Create(" + arg_sxi[1] + ")";
+                System.Net.HttpWebRequest    request_n;
+                request_n = (System.Net.HttpWebRequest)System.Net.WebRequest.Create (arg_sxi[1]);
 
                 if (3 < arg_sxi.Length) {
-                    req_strs = "??? WebProxy(" + arg_sxi[3] + ")";
-                    System.Net.WebProxy          wpro_sxi;
-                    wpro_sxi = new System.Net.WebProxy(arg_sxi[3], true);
-                    req_http_sxi.Proxy = wpro_sxi;
+                    status_s = "??? WebProxy(" + arg_sxi[3] + ")";
+                    request_n.Proxy = new System.Net.WebProxy(arg_sxi[3], true);
                 }
 
-                req_strs = "??? GetResponse()";
-                System.Net.HttpWebResponse   res_http_sxi;
-                res_http_sxi = (System.Net.HttpWebResponse)req_http_sxi.GetResponse();
+                status_s = "??? GetResponse()";
+                System.Net.HttpWebResponse   response_n;
+                response_n = (System.Net.HttpWebResponse)request_n.GetResponse();
 
-                req_strs = "??? GetResponseStream()";
-                System.IO.Stream             rsm_tcp_sxi;
-                rsm_tcp_sxi  = res_http_sxi.GetResponseStream();
+                status_s = "??? GetResponseStream()";
+                System.IO.Stream             stream_n;
+                stream_n = response_n.GetResponseStream();
 
-                req_strs = "??? FileStream(" + arg_sxi[0] + ")";
-                System.IO.FileStream         fsm_out_sxi;
-                fsm_out_sxi  = new System.IO.FileStream (arg_sxi[0], System.IO.FileMode.Create);
+                status_s = "??? FileStream(" + arg_sxi[0] + ")";
+                System.IO.FileStream         output_n;
+                output_n = new System.IO.FileStream (arg_sxi[0], System.IO.FileMode.Create);
 
-                req_strs = "??? Read & Write";
+                status_s = "??? Read & Write";
                 while (true) {
-                    rlen_sxi = rsm_tcp_sxi.Read(rdat_sxi, 0, 2048);
-                    if (0 == rlen_sxi) {
+                    length_i = stream_n.Read(buffer_yx, 0, buffer_yx.Length);
+                    if (0 == length_i) {
                         break;
                     }
 
-                    fsm_out_sxi.Write(rdat_sxi, 0, rlen_sxi);
+                    output_n.Write(buffer_yx, 0, length_i);
                 }
 
-                req_strs = "??? Colse()";
-                rsm_tcp_sxi.Close();
-                res_http_sxi.Close();
-                fsm_out_sxi.Close();
+                status_s = "??? Colse()";
+                stream_n.Close();
+                response_n.Close();
+                output_n.Close();
 
-                req_strs = "!!!";
+                status_s = "!!!";
                 break;
             }
-        } catch (System.Exception err_sxi) {
-            req_strs = req_strs + " " + err_sxi.Message;
+        } catch (System.Exception e_n) {
+            status_s = status_s + " " + e_n.Message;
         }
 
         try {
-            System.IO.FileStream            fsm_log_sxi;
-            fsm_log_sxi = new System.IO.FileStream (opt_strs, System.IO.FileMode.Create);
-            System.IO.StreamWriter          ofp_log_sxi;
-            ofp_log_sxi = new System.IO.StreamWriter (fsm_log_sxi, System.Text.Encoding.GetEncoding (65001));
-            ofp_log_sxi.WriteLine (req_strs);
-            ofp_log_sxi.Close();
-            fsm_log_sxi.Close();
+            System.IO.FileStream            status_stream_n;
+            status_stream_n = new System.IO.FileStream (status_file_s, System.IO.FileMode.Create);
+            System.IO.StreamWriter          status_writer_n;
+            status_writer_n = new System.IO.StreamWriter (status_stream_n, System.Text.Encoding.UTF8);
+            status_writer_n.WriteLine (status_s);
+            status_writer_n.Close();
+            status_stream_n.Close();
         } catch (System.Exception) {
         }
 
