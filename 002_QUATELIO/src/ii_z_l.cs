@@ -1,6 +1,6 @@
 public class ii_z_l
 {
-    // VARIABLES (6. DB state & SQL)
+    // VARIABLES (DB state & SQL)
 
     public readonly int NOT_TRANSACTION = 0;                            // close without touching the transaction
     public readonly int COMMIT = 1;
@@ -43,12 +43,12 @@ public class ii_z_l
     public string password_link_s = "";
     public string password64_check_s = "";
 
-    // VARIABLES (7. program / session)
+    // VARIABLES (program / session)
 
     public readonly int SW_OFF = 0;
     public readonly int SW_ON = 1;
     public readonly int SW_ERROR = 1;                                   // SET{} hands it on as IF result 1 (false), 9 stops
-    public readonly int SW_ABORT = 9;                                   // MainMenu.window_begin_b sets sw_err = 9
+    public readonly int SW_ABORT = 9;                                   // ii_z_mt_l.window_begin_b sets sw_err = 9
 
     public readonly string main_program_s = "";                         // "MENU" / "TIME" (constructor)
     public readonly string computer_s = "";                             // machine name for SQL values and work-table names (constructor)
@@ -58,7 +58,7 @@ public class ii_z_l
     public string err2_s = "";
     public string err3_s = "";
     public bool return_b = false;
-    public string job_s = "ZZZZ000000";                                 // MainMenu menu0_s..menu3_s
+    public string job_s = "ZZZZ000000";                                 // ii_z_mt_l menu0_s..menu3_s
     public string job_name_s = "";
     public string test_s = "REAL";
     public string real_test_s = "REAL";
@@ -109,17 +109,17 @@ public class ii_z_l
     public System.Collections.ArrayList copy_etc_start_a = new System.Collections.ArrayList();
     public System.Collections.ArrayList copy_etc_end_a = new System.Collections.ArrayList();
 
-    // VARIABLES (9. UI / graphics)
+    // VARIABLES (UI / graphics)
 
     public readonly int X_MAX = 80;                                     // columns of the character window
     public readonly int Y_MAX = 24;                                     // lines of the character window
     public readonly int X_WIDTH = 10;                                   // cell width: Courier New 12pt
     public readonly int Y_HIGH = 20;                                    // cell height
     public readonly int N_COLOR = 192;                                  // background grey, between LIGHTGRAY 224 and DARKGRAY 128
-    public readonly int BACKCOLOR = 2;                                  // indexes into Brush_nx (MainMenu)
+    public readonly int BACKCOLOR = 2;                                  // indexes into Brush_nx (ii_z_mt_l)
     public readonly int DARKGRAY = 3;
     public readonly int BLACK = 4;
-    public readonly int FOCUS_START = -2;                               // MainMenu.sw_focus starts at -2
+    public readonly int FOCUS_START = -2;                               // ii_z_mt_l.sw_focus starts at -2
     public readonly int FOCUS_OFF = -1;
     public readonly int FOCUS_OFF_TO_ON = 0;
     public readonly int FOCUS_ON_TO_ON = 1;
@@ -128,7 +128,7 @@ public class ii_z_l
     public string font_s = "";
     public System.Drawing.Font Font_n = null;
     public System.Drawing.Graphics Graphics_n = null;
-    public System.Drawing.Brush[] Brush_nx = null;                      // made by MainMenu
+    public System.Drawing.Brush[] Brush_nx = null;                      // made by ii_z_mt_l
     public int sw_mouse = 0;
     public bool sw_click_b = false;
     public int timer = 0;
@@ -263,7 +263,7 @@ public class ii_z_l
     public readonly int KANA = 3;          // 半角カナ (幅 1)
     public readonly int SURROGATE = 4;     // サロゲート (上位・下位とも, ペアで幅 2)
 
-    // === 1. 文字列 / 文字
+    // === 文字列 / 文字
 
     // === equal_b (先頭が後続のいずれかと等しい, null は "")
     public bool equal_b( string s_si, params string[] a_sxi )
@@ -728,7 +728,7 @@ public class ii_z_l
         return System.Text.Encoding.UTF8.GetString( b_n.ToArray() );
     }
 
-    // === 2. 数値変換 / コード生成
+    // === 数値変換 / コード生成
 
     // === to_int (sign_c '-': 負も可, '+': 0 以上, '0': 1 以上; 失敗は default, return_b=false; sw_error 1 は err_s も)
     public int to_int( string s_si, char sign_ci, int default_ii, int sw_error )
@@ -936,7 +936,7 @@ public class ii_z_l
 
 
 
-    // ===================== 3. Collections
+    // ===================== Collections
 
     // === get_n (範囲外は null)
 
@@ -1119,7 +1119,7 @@ public class ii_z_l
 
 
 
-    // ===================== 4. Dates / times
+    // ===================== Dates / times
 
     // === date_time_now_s (yyyyMMddHHmmssfff)
 
@@ -1227,7 +1227,7 @@ public class ii_z_l
 
 
 
-    // ===================== 8. Script-interpreter cursor & parsing
+    // ===================== Script-interpreter cursor & parsing
 
     // 前後の空白・制御文字を除く
     private string word_trim_s( string s_si )
@@ -1436,7 +1436,7 @@ public class ii_z_l
         }
         catch ( System.Exception )
         {
-            return 5;                                                   // err_s untouched: MainMenu.window_begin_b probes free slots with it
+            return 5;                                                   // err_s untouched: ii_z_mt_l.window_begin_b probes free slots with it
         }
         return equal_b( data_no.s, "" ) ? 1 : 0;
     }
