@@ -198,7 +198,7 @@ public class ii_z_l
 
     public System.Drawing.Font font_n( string family_si, int size_ii )
     {
-        float size_f = ( 1 > size_ii ) ? 1f : (float)size_ii;
+        float size_f = ( 1 > size_ii ) ? 1f : size_ii;
         try
         {
             return new System.Drawing.Font( equal_b( family_si, "" ) ? font_org_s : family_si, size_f );
