@@ -48,14 +48,14 @@ public class ii_read_l {
 		}else{
 			this.file_s=file_si;
 			try{
-				System.Text.Encoding Encoding_ni=this.z_n.Encoding_n(this.z_n.equal_b(encoding_si,"/")?"":encoding_si);
-				if(null==Encoding_ni)return false;//err
+				System.Text.Encoding Encoding_n=this.z_n.Encoding_n(this.z_n.equal_b(encoding_si,"/")?"":encoding_si);
+				if(null==Encoding_n)return false;//err
 
 				this.FileStream_n=System.IO.File.Open(this.file_s,System.IO.FileMode.Open,System.IO.FileAccess.Read,System.IO.FileShare.ReadWrite);
 
 				if(this.z_n.equal_b(encoding_si,"")||(this.z_n.equal_b(encoding_si,"/")&&'W'!=this.z_n.os_c))
 					this.StreamReader_n=new System.IO.StreamReader(this.FileStream_n);
-				else this.StreamReader_n=new System.IO.StreamReader(this.FileStream_n,Encoding_ni);
+				else this.StreamReader_n=new System.IO.StreamReader(this.FileStream_n,Encoding_n);
 			}catch(System.Exception e){
 				this.z_n.err_s="READ?_OPEN{"+this.file_s+"} is not right ("+this.z_n.message_s(e)+")";
 				this.close_v();
