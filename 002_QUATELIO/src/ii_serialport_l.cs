@@ -1,6 +1,3 @@
-using System;
-using System.IO.Ports;
-
     public class ii_serialport_l{
         ii_z_l z_n;
         System.IO.Ports.SerialPort SerialPort_n = null;
@@ -16,8 +13,8 @@ using System.IO.Ports;
             try{
                 SerialPort_n.Write(data_si);
             }
-            catch (System.Exception l_e){
-                z_n.err_s = "write_b(" + file_s + ")" + l_e.Message;
+            catch (System.Exception e_ni){
+                z_n.err_s = "write_b(" + file_s + ")" + e_ni.Message;
                 this.close_v();
                 return false;
             }
@@ -28,91 +25,91 @@ using System.IO.Ports;
                 {z_n.err_s = "serialport/Not Open";
                 return 5;}
             try{
-                char[] l_cs;
-                l_cs = new char[i_ii];
-                int l_i = SerialPort_n.Read(l_cs, 0, i_ii);
-                data_s = new string(l_cs, 0, l_i);
+                char[] buffer_cx;
+                buffer_cx = new char[i_ii];
+                int read_i = SerialPort_n.Read(buffer_cx, 0, i_ii);
+                data_s = new string(buffer_cx, 0, read_i);
             }
-            catch (System.Exception l_e){
-                z_n.err_s = "serialport(" + file_s + ")" + l_e.Message;
+            catch (System.Exception e_ni){
+                z_n.err_s = "serialport(" + file_s + ")" + e_ni.Message;
                 this.close_v();
                 return 5;
             }
             return 0;
         }
-        public bool open_b(string s1_si, string s2_si){
+        public bool open_b(string settings_si, string encoding_si){
             if (!(null == SerialPort_n))
                 {z_n.err_s = "serialport(" + file_s + ")/serialporty open";
                 return false;}
-            string[] l_s2_ns;
-            l_s2_ns = z_n.split_sx(s1_si, ',');
-            file_s = l_s2_ns[0];
-            int l_i;
-            l_i = 9600;
-            if (1 < z_n.count(l_s2_ns))
+            string[] settings_sx;
+            settings_sx = z_n.split_sx(settings_si, ',');
+            file_s = settings_sx[0];
+            int baud_rate_i;
+            baud_rate_i = 9600;
+            if (1 < z_n.count(settings_sx))
             {
-                l_i = z_n.to_int(l_s2_ns[1], '-', 0, 1);
+                baud_rate_i = z_n.to_int(settings_sx[1], '-', 0, 1);
                 if (!z_n.return_b)
                     return false;
             }
-            System.IO.Ports.Parity l_x;
-            string l_s;
-            l_s = 2 < z_n.count(l_s2_ns) ? z_n.to_upper_s(l_s2_ns[2]) : "NONE";
-            switch (l_s){
+            System.IO.Ports.Parity parity_n;
+            string word_s;
+            word_s = 2 < z_n.count(settings_sx) ? z_n.to_upper_s(settings_sx[2]) : "NONE";
+            switch (word_s){
                 case "EVEN":
-                    l_x = System.IO.Ports.Parity.Even;
+                    parity_n = System.IO.Ports.Parity.Even;
                     break;
                 case "MARK":
-                    l_x = System.IO.Ports.Parity.Mark;
+                    parity_n = System.IO.Ports.Parity.Mark;
                     break;
                 case "NONE":
-                    l_x = System.IO.Ports.Parity.None;
+                    parity_n = System.IO.Ports.Parity.None;
                     break;
                 case "ODD":
-                    l_x = System.IO.Ports.Parity.Odd;
+                    parity_n = System.IO.Ports.Parity.Odd;
                     break;
                 case "SPACE":
-                    l_x = System.IO.Ports.Parity.Space;
+                    parity_n = System.IO.Ports.Parity.Space;
                     break;
                 default:
-                    z_n.err_s = "serialport(Parity=" + l_s2_ns[2] + ")(EVEN,MARK,NONE,ODD,SPACE) Error";
+                    z_n.err_s = "serialport(Parity=" + settings_sx[2] + ")(EVEN,MARK,NONE,ODD,SPACE) Error";
                     return false;}
-            int l_i2;
-            l_i2 = 8;
-            if (3 < z_n.count(l_s2_ns))
+            int data_bits_i;
+            data_bits_i = 8;
+            if (3 < z_n.count(settings_sx))
             {
-                l_i2 = z_n.to_int(l_s2_ns[3], '-', 0, 1);
+                data_bits_i = z_n.to_int(settings_sx[3], '-', 0, 1);
                 if (!z_n.return_b)
                     return false;
             }
-            System.IO.Ports.StopBits l_x2;
-            l_s = 4 < z_n.count(l_s2_ns) ? z_n.to_upper_s(l_s2_ns[4]) : "ONE";
-            switch (l_s){
+            System.IO.Ports.StopBits stop_bits_n;
+            word_s = 4 < z_n.count(settings_sx) ? z_n.to_upper_s(settings_sx[4]) : "ONE";
+            switch (word_s){
                 case "NONE":
-                    l_x2 = System.IO.Ports.StopBits.None;
+                    stop_bits_n = System.IO.Ports.StopBits.None;
                     break;
                 case "ONE":
-                    l_x2 = System.IO.Ports.StopBits.One;
+                    stop_bits_n = System.IO.Ports.StopBits.One;
                     break;
                 case "ONEPOINTFIVE":
-                    l_x2 = System.IO.Ports.StopBits.OnePointFive;
+                    stop_bits_n = System.IO.Ports.StopBits.OnePointFive;
                     break;
                 case "TWO":
-                    l_x2 = System.IO.Ports.StopBits.Two;
+                    stop_bits_n = System.IO.Ports.StopBits.Two;
                     break;
                 default:
-                    z_n.err_s = "serialport(StopBits=" + l_s2_ns[4] + ")(NONE,ONE,ONEPOINTFIVE,TWO) Error";
+                    z_n.err_s = "serialport(StopBits=" + settings_sx[4] + ")(NONE,ONE,ONEPOINTFIVE,TWO) Error";
                     return false;}
             try{
-                SerialPort_n = new System.IO.Ports.SerialPort(file_s, l_i, l_x, l_i2, l_x2);
-                if (!z_n.equal_b(s2_si, ""))
-                    SerialPort_n.Encoding = z_n.Encoding_n(s2_si);
+                SerialPort_n = new System.IO.Ports.SerialPort(file_s, baud_rate_i, parity_n, data_bits_i, stop_bits_n);
+                if (!z_n.equal_b(encoding_si, ""))
+                    SerialPort_n.Encoding = z_n.Encoding_n(encoding_si);
                 SerialPort_n.Open();
                 SerialPort_n.DtrEnable = true;
                 SerialPort_n.RtsEnable = true;
             }
-            catch (System.Exception l_e){
-                z_n.err_s = "serialport(" + file_s + ")" + l_e.Message;
+            catch (System.Exception e_ni){
+                z_n.err_s = "serialport(" + file_s + ")" + e_ni.Message;
                 this.close_v();
                 SerialPort_n = null;
                 return false;
