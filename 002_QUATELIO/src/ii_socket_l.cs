@@ -10,16 +10,16 @@ public class ii_socket_l
     int return_i = 0;
     ii_z_l z_l = z_ni;
     Socket Socket_a = null;
-    string ip_a;
+    string ip_s;
     byte[]
-      buffer_i = new byte[1026];
+      send_yx = new byte[1026];
     int port_i;
     string tmp_s = "";
     int i_i = 0;
-    string[] send_i = z_ni.split_sx(name_si, ';');
+    string[] name_sx = z_ni.split_sx(name_si, ';');
     z_ni.err_s = "";
 
-    buffer_i[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     const  int
       SEND_I = 0,
@@ -30,12 +30,12 @@ public class ii_socket_l
     {
       if (SEND_I == step_i)
       {
-        ip_a = z_ni.trim_s(send_i[i_i]);
+        ip_s = z_ni.trim_s(name_sx[i_i]);
         try
         {
           port_i = z_ni.to_int("654" + no2_si); 
           IPHostEntry HostEntry_a = Dns.GetHostEntry(
-			  (z_ni.equal_b(ip_a, "")) ? Dns.GetHostName() : ip_a);
+			  (z_ni.equal_b(ip_s, "")) ? Dns.GetHostName() : ip_s);
           for (int i = HostEntry_a.AddressList.Length - 1; 0 <= i; i--)
           {
             IPEndPoint ep = new IPEndPoint(HostEntry_a.AddressList[i], port_i);
@@ -53,14 +53,14 @@ public class ii_socket_l
         }
         catch(Exception e)
         {
-          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")" + z_ni.message_s(e);
+          z_ni.err_s = z_ni.err_s + "(" + ip_s + ")" + z_ni.message_s(e);
           return_i = 1;
           step_i = FINISH_I;
           continue;
         }
         if ((null == Socket_a) || (!Socket_a.Connected))
         {
-          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")send{} Connect()";
+          z_ni.err_s = z_ni.err_s + "(" + ip_s + ")send{} Connect()";
           return_i = 1;
           step_i = ERR_I;
           continue;
@@ -74,14 +74,14 @@ public class ii_socket_l
               + z_ni.fix_form_length_s(z_ni.to_upper_s(z_ni.machine_name_s()), 15)
               + z_ni.set_form_length_s(message_si, 128);
         tmp_s = ii_password_l.pwd15_setup_s(z_l, tmp_s) + tmp_s;
-        buffer_i = z_ni.to_utf8_yx(tmp_s);
+        send_yx = z_ni.to_utf8_yx(tmp_s);
         try
         {
-          Socket_a.Send(buffer_i, buffer_i.Length, SocketFlags.None);
+          Socket_a.Send(send_yx, send_yx.Length, SocketFlags.None);
         }
         catch(Exception e)
         {
-          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")" + z_ni.message_s(e);
+          z_ni.err_s = z_ni.err_s + "(" + ip_s + ")" + z_ni.message_s(e);
           return_i = 1;
           step_i = ERR_I;
           continue;
@@ -102,7 +102,7 @@ public class ii_socket_l
         Socket_a = null;
       }
 
-      if(++i_i >= z_ni.count(send_i))
+      if(++i_i >= z_ni.count(name_sx))
       {
         break;
       }
