@@ -116,8 +116,8 @@ public class ii_socket_l
     ii_z_l z_ni)
   {
 
-    FileStream FileStream_ni = null;
-    BinaryReader BinaryReader_a = null;
+    FileStream FileStream_n = null;
+    BinaryReader BinaryReader_n = null;
     byte[]
       buffer2_i =  new byte[1026],
       buffer_ai = new byte[1026];
@@ -125,31 +125,31 @@ public class ii_socket_l
       recv_i,
       head_size_i = 1,
       return_i = 0,
-      first_pass_i =0;
+      open_err_i =0;
 
     buffer_ai[0] = (byte) '0';
 
     try
     {
-      FileStream_ni = File.Open(
+      FileStream_n = File.Open(
                       file_si,
                       FileMode.Open,
                       FileAccess.Read,
                       FileShare.Read
                       );
-      BinaryReader_a = new BinaryReader(FileStream_ni);
+      BinaryReader_n = new BinaryReader(FileStream_n);
     }
     catch (Exception e)
     {
       z_ni.err_s = z_ni.message_s(e);
       return_i = -1;
-      first_pass_i =1;
+      open_err_i =1;
     }
-    while (0 == first_pass_i)
+    while (0 == open_err_i)
     {
       try
       {
-        head_size_i = BinaryReader_a.Read(buffer_ai, 1, 1024) + 1;
+        head_size_i = BinaryReader_n.Read(buffer_ai, 1, 1024) + 1;
       }
       catch (Exception e)
       {
@@ -186,10 +186,10 @@ public class ii_socket_l
 
     try
     {
-      if (null != BinaryReader_a)
-        BinaryReader_a.Close();
-      if (null != FileStream_ni)
-        FileStream_ni.Close();
+      if (null != BinaryReader_n)
+        BinaryReader_n.Close();
+      if (null != FileStream_n)
+        FileStream_n.Close();
     }
     catch (Exception e)
     {
@@ -203,8 +203,8 @@ public class ii_socket_l
     string file_si,
     ii_z_l z_ni)
   {
-    FileStream FileStream_ni = null;
-    BinaryWriter BinaryWriter_a = null;
+    FileStream FileStream_n = null;
+    BinaryWriter BinaryWriter_n = null;
     int
       recv_i,
       head_size_i = 1,
@@ -242,17 +242,17 @@ public class ii_socket_l
         break;
       }
 
-      if ( null == FileStream_ni)
+      if ( null == FileStream_n)
       {
         try
         {
-          FileStream_ni = new FileStream(
+          FileStream_n = new FileStream(
                       file_si,
                       FileMode.Create,
                       FileAccess.Write,
                       FileShare.Read
                       );
-          BinaryWriter_a = new BinaryWriter(FileStream_ni);
+          BinaryWriter_n = new BinaryWriter(FileStream_n);
         }
         catch (Exception e)
         {
@@ -269,7 +269,7 @@ public class ii_socket_l
 
       try
       {
-        BinaryWriter_a.Write(buffer2_i, 1, recv_i - 1);
+        BinaryWriter_n.Write(buffer2_i, 1, recv_i - 1);
       }
       catch (Exception e)
       {
@@ -292,10 +292,10 @@ public class ii_socket_l
 
     try
     {
-      if (null != BinaryWriter_a)
-        BinaryWriter_a.Close();
-      if (null != FileStream_ni)
-        FileStream_ni.Close();
+      if (null != BinaryWriter_n)
+        BinaryWriter_n.Close();
+      if (null != FileStream_n)
+        FileStream_n.Close();
       if ((0 != return_i)&&(delete_file_b))
         z_ni.delete_file_b(file_si, "");
     }
