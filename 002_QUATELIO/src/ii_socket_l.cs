@@ -119,15 +119,15 @@ public class ii_socket_l
     FileStream FileStream_n = null;
     BinaryReader BinaryReader_n = null;
     byte[]
-      buffer2_i =  new byte[1026],
-      buffer_ai = new byte[1026];
+      recv_yx =  new byte[1026],
+      send_yx = new byte[1026];
     int
       recv_i,
       head_size_i = 1,
       return_i = 0,
       open_err_i =0;
 
-    buffer_ai[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     try
     {
@@ -149,7 +149,7 @@ public class ii_socket_l
     {
       try
       {
-        head_size_i = BinaryReader_n.Read(buffer_ai, 1, 1024) + 1;
+        head_size_i = BinaryReader_n.Read(send_yx, 1, 1024) + 1;
       }
       catch (Exception e)
       {
@@ -159,8 +159,8 @@ public class ii_socket_l
       }
       try
       {
-        Socket_ni.Send(buffer_ai, head_size_i, SocketFlags.None);
-        recv_i = Socket_ni.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+        Socket_ni.Send(send_yx, head_size_i, SocketFlags.None);
+        recv_i = Socket_ni.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -168,10 +168,10 @@ public class ii_socket_l
         return_i = 1;
         break;
       }
-      if (0 == recv_i || '0' != buffer2_i[0])
+      if (0 == recv_i || '0' != recv_yx[0])
       {
         if (1 < recv_i)
-          z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+          z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
         else
           z_ni.err_s = "";
 
@@ -213,16 +213,16 @@ public class ii_socket_l
       delete_file_b=false;
 
     byte[]
-      buffer2_i = new byte[1026],
-      buffer_ai = new byte[1026];
+      recv_yx = new byte[1026],
+      send_yx = new byte[1026];
 
-    buffer_ai[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     while (0 == return_i)
     {
       try
       {
-        recv_i = Socket_ni.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+        recv_i = Socket_ni.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -231,10 +231,10 @@ public class ii_socket_l
         break;
       }
 
-      if (0 == recv_i || '0' != buffer2_i[0])
+      if (0 == recv_i || '0' != recv_yx[0])
       {
         if (1 < recv_i)
-          z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+          z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
         else
           z_ni.err_s = "";
 
@@ -269,7 +269,7 @@ public class ii_socket_l
 
       try
       {
-        BinaryWriter_n.Write(buffer2_i, 1, recv_i - 1);
+        BinaryWriter_n.Write(recv_yx, 1, recv_i - 1);
       }
       catch (Exception e)
       {
@@ -280,7 +280,7 @@ public class ii_socket_l
 
       try
       {
-        Socket_ni.Send(buffer_ai, head_size_i, SocketFlags.None);
+        Socket_ni.Send(send_yx, head_size_i, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -315,8 +315,8 @@ public class ii_socket_l
   {
     Socket Socket_a = null;
     byte[]
-      buffer2_i = new byte[1026],
-      buffer_ai = new byte[1026];
+      recv_yx = new byte[1026],
+      send_yx = new byte[1026];
 
     string
       file_a_s = "",
@@ -328,7 +328,7 @@ public class ii_socket_l
     int i;
     IPHostEntry HostEntry_a = null;
 
-    buffer_ai[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     const  int
       TRY_I = 0,
@@ -392,10 +392,10 @@ public class ii_socket_l
               z_ni,socket_message_s + z_ni.substring_s(z_mt_ni.sql_n.sql_time_s(), 8, 6))
         + socket_message_s;
 
-      buffer_ai = z_ni.to_utf8_yx(socket_message_s);
+      send_yx = z_ni.to_utf8_yx(socket_message_s);
       try
       {
-        Socket_a.Send(buffer_ai, buffer_ai.Length, SocketFlags.None);
+        Socket_a.Send(send_yx, send_yx.Length, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -409,7 +409,7 @@ public class ii_socket_l
       {
         try
         {
-          recv_i = Socket_a.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+          recv_i = Socket_a.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
         }
         catch (Exception e)
         {
@@ -419,10 +419,10 @@ public class ii_socket_l
           break;
         }
 
-        if (0 == recv_i || '0' != buffer2_i[0])
+        if (0 == recv_i || '0' != recv_yx[0])
         {
           if (1 < recv_i)
-            z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+            z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
           else
             z_ni.err_s = "";
 
@@ -446,10 +446,10 @@ public class ii_socket_l
       if (-1 == return_i)
       {
         socket_message_s = "9" + z_ni.err_s;
-        buffer_ai = z_ni.to_utf8_yx(socket_message_s);
+        send_yx = z_ni.to_utf8_yx(socket_message_s);
         try
         {
-          Socket_a.Send(buffer_ai, buffer_ai.Length, SocketFlags.None);
+          Socket_a.Send(send_yx, send_yx.Length, SocketFlags.None);
         }
         catch (Exception e)
         {
@@ -463,7 +463,7 @@ public class ii_socket_l
       {
         try
         {
-          recv_i = Socket_a.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+          recv_i = Socket_a.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
         }
         catch (Exception e)
         {
@@ -473,10 +473,10 @@ public class ii_socket_l
           break;
         }
 
-        if (0 == recv_i || '0' != buffer2_i[0])
+        if (0 == recv_i || '0' != recv_yx[0])
         {
           if (1 < recv_i)
-            z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+            z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
           else
             z_ni.err_s = "";
 
