@@ -552,9 +552,9 @@ public class ii_socket_l
 
   private void receive_v(Socket s, ii_z_l z_ni, ii_z_mt_l mt_ni)
   {
-    byte[] buffer_i = new byte[65536];
-    int[] width_i = {2, 4, 8, 10, 8, 15};
-    string[] head_s = new string[6];
+    byte[] recv_yx = new byte[65536];
+    int[] width_ix = {2, 4, 8, 10, 8, 15};
+    string[] head_sx = new string[6];
     while (s == receive_Socket_a)
     {
       string tmp_s;
@@ -563,31 +563,31 @@ public class ii_socket_l
       {
         if (!s.Poll(200000, SelectMode.SelectRead)) continue;
         EndPoint ep = new IPEndPoint(AddressFamily.InterNetworkV6 == s.AddressFamily ? IPAddress.IPv6Any : IPAddress.Any, 0);
-        recv_i = s.ReceiveFrom(buffer_i, ref ep);
+        recv_i = s.ReceiveFrom(recv_yx, ref ep);
       }
       catch (Exception)
       {
         continue;
       }
-      tmp_s = z_ni.to_utf8_s(buffer_i, 0, recv_i);
+      tmp_s = z_ni.to_utf8_s(recv_yx, 0, recv_i);
       if (15 > z_ni.length(tmp_s)) continue;
       if (!z_ni.equal_b(z_ni.substring_s(tmp_s, 0, 15), ii_password_l.pwd15_setup_s(z_ni, z_ni.substring_s(tmp_s, 15)))) continue;
       tmp_s = z_ni.substring_s(tmp_s, 15);
       for (i = 0; 6 > i; i++)
       {
-        head_s[i] = z_ni.set_form_length_s(tmp_s, width_i[i]);
-        if (width_i[i] != z_ni.form_length(head_s[i])) break;
-        tmp_s = z_ni.substring_s(tmp_s, z_ni.length(head_s[i]));
-        head_s[i] = z_ni.trim_s(head_s[i]);
+        head_sx[i] = z_ni.set_form_length_s(tmp_s, width_ix[i]);
+        if (width_ix[i] != z_ni.form_length(head_sx[i])) break;
+        tmp_s = z_ni.substring_s(tmp_s, z_ni.length(head_sx[i]));
+        head_sx[i] = z_ni.trim_s(head_sx[i]);
       }
-      if (6 > i || !z_ni.equal_b(head_s[1], z_ni.trim_s(z_ni.test_s))) continue;
+      if (6 > i || !z_ni.equal_b(head_sx[1], z_ni.trim_s(z_ni.test_s))) continue;
       if (s != receive_Socket_a) break;
       receive_cancel();
-      z_ni.receive_lang_s = head_s[0];
-      z_ni.receive_system_s = head_s[2];
-      z_ni.receive_job_s = head_s[3];
-      z_ni.receive_person_s = head_s[4];
-      z_ni.receive_computer_name_s = head_s[5];
+      z_ni.receive_lang_s = head_sx[0];
+      z_ni.receive_system_s = head_sx[2];
+      z_ni.receive_job_s = head_sx[3];
+      z_ni.receive_person_s = head_sx[4];
+      z_ni.receive_computer_name_s = head_sx[5];
       z_ni.receive_s = tmp_s;
       z_ni.receive_sw_s = "1";
       mt_ni.Screen.timer_udp_v();
