@@ -217,12 +217,12 @@ public class ii_cgi_l
 	}
 	public bool begin_b(string s_si, string[] arg_sxi)
 	{	int		i, j;
-		StreamWriter	sw_s;
+		StreamWriter	StreamWriter_n;
 		if(0 == z_n.sw_cgi)
 		{	z_n.sw_cgi = 1;
-			sw_s = new StreamWriter(Console.OpenStandardOutput());
-			sw_s.AutoFlush = true;
-			Console.SetOut(sw_s);
+			StreamWriter_n = new StreamWriter(Console.OpenStandardOutput());
+			StreamWriter_n.AutoFlush = true;
+			Console.SetOut(StreamWriter_n);
 			console_write_v("Content-Type: text/html;");
 			console_write_v("");
 			console_write_v("<!DOCTYPE html><html><head><meta charset=\"UTF-8\">");
@@ -295,14 +295,14 @@ public class ii_cgi_l
 					if(!decode_b(n_zz, n_zz.s)) {abort_v("ENCODE NAME[" + is_sx[a] + "]");			return false;}
 					if(!decode_b(v_zz, v_zz.s)) {abort_v("ENCODE VALUE[" + is_sx[a] + "]");			return false;}
 					if(-1 == z_n.index(n_zz.s, '='))
-					{	if(!common_set_data_n(z_n.to_upper_s(n_zz.s), v_zz.s)) return false;
+					{	if(!common_set_data_b(z_n.to_upper_s(n_zz.s), v_zz.s)) return false;
 					}
 					else
 					{	string[]	is2_sx;
 						is2_sx = z_n.split_sx(n_zz.s, ',');
 						for(c=0; c<z_n.count(is2_sx); c++)
 						{	z_mt_n.name_value_b(n_zz, v_zz, is2_sx[c]);
-							if(!common_set_data_n(n_zz.s, v_zz.s)) return false;
+							if(!common_set_data_b(n_zz.s, v_zz.s)) return false;
 						}
 					}
 				}
@@ -312,7 +312,7 @@ public class ii_cgi_l
 		while(false);
 		abort_v("PATH_INFO(" + f + ")");	return false;
 	}
-	bool common_set_data_n(string name_si, string value_si)
+	bool common_set_data_b(string name_si, string value_si)
 	{	if(z_n.equal_b(name_si, "_JOB"))
 		{	value_si = z_n.to_upper_s(value_si);
 			if(!job_b(value_si)) {	abort_v("_JOB["+value_si+"]"); return false;	}
@@ -351,9 +351,9 @@ public class ii_cgi_l
 				else return false;
 			}
 		}
-		byte[]	o_asi = new byte[z_n.count(i_a)];
-		for(c=0; c<z_n.count(i_a); c++) o_asi[c] = (byte)z_n.get_n(i_a, c);
-		zz_ni.s = z_n.trim_s(e.GetString(o_asi));
+		byte[]	o_yx = new byte[z_n.count(i_a)];
+		for(c=0; c<z_n.count(i_a); c++) o_yx[c] = (byte)z_n.get_n(i_a, c);
+		zz_ni.s = z_n.trim_s(e.GetString(o_yx));
 		return true;
 	}
 	public void test_v()
