@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Net.Sockets;
-using System.Runtime.InteropServices;
-using System.Text;
 internal class ixtime_l
 {
 	static ii_z_l	z_n;
