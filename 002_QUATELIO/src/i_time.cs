@@ -264,12 +264,12 @@ public class ii_cgi_l
 			if(!('_'==z_n.get_c(z_n.cgi_info_begin_s, i+7))) {	f = "not(_)";		break;	}
 			z_n.lang_s = z_n.to_upper_s(z_n.substring_s(z_n.cgi_info_begin_s, i+5, 2));
 			if(!job_b(z_n.cgi_info_job_s)) {	f = "JOB";			break;	}
-			string	os_s = "";
+			string	query_s = "";
 			string	s1_s = z_n.environment_s("REQUEST_METHOD");
 			if(null == (object)s1_s) s1_s = "";
 			if(z_n.equal_b(s1_s, "GET"))
-			{	os_s = z_n.environment_s("QUERY_STRING");
-				if(null == (object)os_s) os_s = "";
+			{	query_s = z_n.environment_s("QUERY_STRING");
+				if(null == (object)query_s) query_s = "";
 			}
 			else
 			{	string	sc_s = z_n.environment_s("CONTENT_LENGTH");
@@ -277,16 +277,16 @@ public class ii_cgi_l
 				if(!z_n.equal_b(sc_s, ""))
 				{	i = z_n.to_int(sc_s);
 					try
-					{	for(a=0; a<i; a++) os_s = os_s + ""+(char)Console.Read();
+					{	for(a=0; a<i; a++) query_s = query_s + ""+(char)Console.Read();
 					}
 					catch(Exception){}
 				}
 			}
-			if(!z_n.equal_b(os_s, ""))
+			if(!z_n.equal_b(query_s, ""))
 			{	string[]	is_sx;
 				ii_zz_l	n_zz	= new ii_zz_l();
 				ii_zz_l	v_zz	= new ii_zz_l();
-				is_sx = z_n.split_sx(os_s, '&');
+				is_sx = z_n.split_sx(query_s, '&');
 				for(a=0; a<z_n.count(is_sx); a++)
 				{	if(!z_mt_n.name_value_b(n_zz, v_zz, is_sx[a])) {abort_v("NAME=VALUE[" + is_sx[a] + "]");	return false;}
 					if(!decode_b(n_zz, n_zz.s)) {abort_v("ENCODE NAME[" + is_sx[a] + "]");			return false;}
