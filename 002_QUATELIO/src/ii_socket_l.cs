@@ -544,9 +544,9 @@ public class ii_socket_l
       return 1;
     }
     receive_Socket_a = s;
-    System.Threading.Thread Thread_a = new System.Threading.Thread(() => receive_v(s, z_ni, mt_ni));
-    Thread_a.IsBackground = true;
-    Thread_a.Start();
+    System.Threading.Thread Thread_n = new System.Threading.Thread(() => receive_v(s, z_ni, mt_ni));
+    Thread_n.IsBackground = true;
+    Thread_n.Start();
     return 0;
   }
 
