@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Net.Sockets;
-using System.Runtime.InteropServices;
-using System.Text;
 internal class ixtime_l
 {
 	static ii_z_l	z_n;
@@ -217,12 +214,12 @@ public class ii_cgi_l
 	}
 	public bool begin_b(string s_si, string[] arg_sxi)
 	{	int		i, j;
-		StreamWriter	sw_s;
+		StreamWriter	StreamWriter_n;
 		if(0 == z_n.sw_cgi)
 		{	z_n.sw_cgi = 1;
-			sw_s = new StreamWriter(Console.OpenStandardOutput());
-			sw_s.AutoFlush = true;
-			Console.SetOut(sw_s);
+			StreamWriter_n = new StreamWriter(Console.OpenStandardOutput());
+			StreamWriter_n.AutoFlush = true;
+			Console.SetOut(StreamWriter_n);
 			console_write_v("Content-Type: text/html;");
 			console_write_v("");
 			console_write_v("<!DOCTYPE html><html><head><meta charset=\"UTF-8\">");
@@ -267,12 +264,12 @@ public class ii_cgi_l
 			if(!('_'==z_n.get_c(z_n.cgi_info_begin_s, i+7))) {	f = "not(_)";		break;	}
 			z_n.lang_s = z_n.to_upper_s(z_n.substring_s(z_n.cgi_info_begin_s, i+5, 2));
 			if(!job_b(z_n.cgi_info_job_s)) {	f = "JOB";			break;	}
-			string	os_s = "";
+			string	query_s = "";
 			string	s1_s = z_n.environment_s("REQUEST_METHOD");
 			if(null == (object)s1_s) s1_s = "";
 			if(z_n.equal_b(s1_s, "GET"))
-			{	os_s = z_n.environment_s("QUERY_STRING");
-				if(null == (object)os_s) os_s = "";
+			{	query_s = z_n.environment_s("QUERY_STRING");
+				if(null == (object)query_s) query_s = "";
 			}
 			else
 			{	string	sc_s = z_n.environment_s("CONTENT_LENGTH");
@@ -280,29 +277,29 @@ public class ii_cgi_l
 				if(!z_n.equal_b(sc_s, ""))
 				{	i = z_n.to_int(sc_s);
 					try
-					{	for(a=0; a<i; a++) os_s = os_s + ""+(char)Console.Read();
+					{	for(a=0; a<i; a++) query_s = query_s + ""+(char)Console.Read();
 					}
 					catch(Exception){}
 				}
 			}
-			if(!z_n.equal_b(os_s, ""))
+			if(!z_n.equal_b(query_s, ""))
 			{	string[]	is_sx;
 				ii_zz_l	n_zz	= new ii_zz_l();
 				ii_zz_l	v_zz	= new ii_zz_l();
-				is_sx = z_n.split_sx(os_s, '&');
+				is_sx = z_n.split_sx(query_s, '&');
 				for(a=0; a<z_n.count(is_sx); a++)
 				{	if(!z_mt_n.name_value_b(n_zz, v_zz, is_sx[a])) {abort_v("NAME=VALUE[" + is_sx[a] + "]");	return false;}
 					if(!decode_b(n_zz, n_zz.s)) {abort_v("ENCODE NAME[" + is_sx[a] + "]");			return false;}
 					if(!decode_b(v_zz, v_zz.s)) {abort_v("ENCODE VALUE[" + is_sx[a] + "]");			return false;}
 					if(-1 == z_n.index(n_zz.s, '='))
-					{	if(!common_set_data_n(z_n.to_upper_s(n_zz.s), v_zz.s)) return false;
+					{	if(!common_set_data_b(z_n.to_upper_s(n_zz.s), v_zz.s)) return false;
 					}
 					else
 					{	string[]	is2_sx;
 						is2_sx = z_n.split_sx(n_zz.s, ',');
 						for(c=0; c<z_n.count(is2_sx); c++)
 						{	z_mt_n.name_value_b(n_zz, v_zz, is2_sx[c]);
-							if(!common_set_data_n(n_zz.s, v_zz.s)) return false;
+							if(!common_set_data_b(n_zz.s, v_zz.s)) return false;
 						}
 					}
 				}
@@ -312,7 +309,7 @@ public class ii_cgi_l
 		while(false);
 		abort_v("PATH_INFO(" + f + ")");	return false;
 	}
-	bool common_set_data_n(string name_si, string value_si)
+	bool common_set_data_b(string name_si, string value_si)
 	{	if(z_n.equal_b(name_si, "_JOB"))
 		{	value_si = z_n.to_upper_s(value_si);
 			if(!job_b(value_si)) {	abort_v("_JOB["+value_si+"]"); return false;	}
@@ -351,9 +348,9 @@ public class ii_cgi_l
 				else return false;
 			}
 		}
-		byte[]	o_asi = new byte[z_n.count(i_a)];
-		for(c=0; c<z_n.count(i_a); c++) o_asi[c] = (byte)z_n.get_n(i_a, c);
-		zz_ni.s = z_n.trim_s(e.GetString(o_asi));
+		byte[]	o_yx = new byte[z_n.count(i_a)];
+		for(c=0; c<z_n.count(i_a); c++) o_yx[c] = (byte)z_n.get_n(i_a, c);
+		zz_ni.s = z_n.trim_s(e.GetString(o_yx));
 		return true;
 	}
 	public void test_v()

@@ -10,16 +10,16 @@ public class ii_socket_l
     int return_i = 0;
     ii_z_l z_l = z_ni;
     Socket Socket_a = null;
-    string ip_a;
+    string ip_s;
     byte[]
-      buffer_i = new byte[1026];
+      send_yx = new byte[1026];
     int port_i;
     string tmp_s = "";
     int i_i = 0;
-    string[] send_i = z_ni.split_sx(name_si, ';');
+    string[] name_sx = z_ni.split_sx(name_si, ';');
     z_ni.err_s = "";
 
-    buffer_i[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     const  int
       SEND_I = 0,
@@ -30,12 +30,12 @@ public class ii_socket_l
     {
       if (SEND_I == step_i)
       {
-        ip_a = z_ni.trim_s(send_i[i_i]);
+        ip_s = z_ni.trim_s(name_sx[i_i]);
         try
         {
           port_i = z_ni.to_int("654" + no2_si); 
           IPHostEntry HostEntry_a = Dns.GetHostEntry(
-			  (z_ni.equal_b(ip_a, "")) ? Dns.GetHostName() : ip_a);
+			  (z_ni.equal_b(ip_s, "")) ? Dns.GetHostName() : ip_s);
           for (int i = HostEntry_a.AddressList.Length - 1; 0 <= i; i--)
           {
             IPEndPoint ep = new IPEndPoint(HostEntry_a.AddressList[i], port_i);
@@ -53,14 +53,14 @@ public class ii_socket_l
         }
         catch(Exception e)
         {
-          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")" + z_ni.message_s(e);
+          z_ni.err_s = z_ni.err_s + "(" + ip_s + ")" + z_ni.message_s(e);
           return_i = 1;
           step_i = FINISH_I;
           continue;
         }
         if ((null == Socket_a) || (!Socket_a.Connected))
         {
-          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")send{} Connect()";
+          z_ni.err_s = z_ni.err_s + "(" + ip_s + ")send{} Connect()";
           return_i = 1;
           step_i = ERR_I;
           continue;
@@ -74,14 +74,14 @@ public class ii_socket_l
               + z_ni.fix_form_length_s(z_ni.to_upper_s(z_ni.machine_name_s()), 15)
               + z_ni.set_form_length_s(message_si, 128);
         tmp_s = ii_password_l.pwd15_setup_s(z_l, tmp_s) + tmp_s;
-        buffer_i = z_ni.to_utf8_yx(tmp_s);
+        send_yx = z_ni.to_utf8_yx(tmp_s);
         try
         {
-          Socket_a.Send(buffer_i, buffer_i.Length, SocketFlags.None);
+          Socket_a.Send(send_yx, send_yx.Length, SocketFlags.None);
         }
         catch(Exception e)
         {
-          z_ni.err_s = z_ni.err_s + "(" + ip_a + ")" + z_ni.message_s(e);
+          z_ni.err_s = z_ni.err_s + "(" + ip_s + ")" + z_ni.message_s(e);
           return_i = 1;
           step_i = ERR_I;
           continue;
@@ -102,7 +102,7 @@ public class ii_socket_l
         Socket_a = null;
       }
 
-      if(++i_i >= z_ni.count(send_i))
+      if(++i_i >= z_ni.count(name_sx))
       {
         break;
       }
@@ -116,40 +116,40 @@ public class ii_socket_l
     ii_z_l z_ni)
   {
 
-    FileStream FileStream_ni = null;
-    BinaryReader BinaryReader_a = null;
+    FileStream FileStream_n = null;
+    BinaryReader BinaryReader_n = null;
     byte[]
-      buffer2_i =  new byte[1026],
-      buffer_ai = new byte[1026];
+      recv_yx =  new byte[1026],
+      send_yx = new byte[1026];
     int
       recv_i,
       head_size_i = 1,
       return_i = 0,
-      first_pass_i =0;
+      open_err_i =0;
 
-    buffer_ai[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     try
     {
-      FileStream_ni = File.Open(
+      FileStream_n = File.Open(
                       file_si,
                       FileMode.Open,
                       FileAccess.Read,
                       FileShare.Read
                       );
-      BinaryReader_a = new BinaryReader(FileStream_ni);
+      BinaryReader_n = new BinaryReader(FileStream_n);
     }
     catch (Exception e)
     {
       z_ni.err_s = z_ni.message_s(e);
       return_i = -1;
-      first_pass_i =1;
+      open_err_i =1;
     }
-    while (0 == first_pass_i)
+    while (0 == open_err_i)
     {
       try
       {
-        head_size_i = BinaryReader_a.Read(buffer_ai, 1, 1024) + 1;
+        head_size_i = BinaryReader_n.Read(send_yx, 1, 1024) + 1;
       }
       catch (Exception e)
       {
@@ -159,8 +159,8 @@ public class ii_socket_l
       }
       try
       {
-        Socket_ni.Send(buffer_ai, head_size_i, SocketFlags.None);
-        recv_i = Socket_ni.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+        Socket_ni.Send(send_yx, head_size_i, SocketFlags.None);
+        recv_i = Socket_ni.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -168,10 +168,10 @@ public class ii_socket_l
         return_i = 1;
         break;
       }
-      if (0 == recv_i || '0' != buffer2_i[0])
+      if (0 == recv_i || '0' != recv_yx[0])
       {
         if (1 < recv_i)
-          z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+          z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
         else
           z_ni.err_s = "";
 
@@ -186,10 +186,10 @@ public class ii_socket_l
 
     try
     {
-      if (null != BinaryReader_a)
-        BinaryReader_a.Close();
-      if (null != FileStream_ni)
-        FileStream_ni.Close();
+      if (null != BinaryReader_n)
+        BinaryReader_n.Close();
+      if (null != FileStream_n)
+        FileStream_n.Close();
     }
     catch (Exception e)
     {
@@ -203,8 +203,8 @@ public class ii_socket_l
     string file_si,
     ii_z_l z_ni)
   {
-    FileStream FileStream_ni = null;
-    BinaryWriter BinaryWriter_a = null;
+    FileStream FileStream_n = null;
+    BinaryWriter BinaryWriter_n = null;
     int
       recv_i,
       head_size_i = 1,
@@ -213,16 +213,16 @@ public class ii_socket_l
       delete_file_b=false;
 
     byte[]
-      buffer2_i = new byte[1026],
-      buffer_ai = new byte[1026];
+      recv_yx = new byte[1026],
+      send_yx = new byte[1026];
 
-    buffer_ai[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     while (0 == return_i)
     {
       try
       {
-        recv_i = Socket_ni.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+        recv_i = Socket_ni.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -231,10 +231,10 @@ public class ii_socket_l
         break;
       }
 
-      if (0 == recv_i || '0' != buffer2_i[0])
+      if (0 == recv_i || '0' != recv_yx[0])
       {
         if (1 < recv_i)
-          z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+          z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
         else
           z_ni.err_s = "";
 
@@ -242,17 +242,17 @@ public class ii_socket_l
         break;
       }
 
-      if ( null == FileStream_ni)
+      if ( null == FileStream_n)
       {
         try
         {
-          FileStream_ni = new FileStream(
+          FileStream_n = new FileStream(
                       file_si,
                       FileMode.Create,
                       FileAccess.Write,
                       FileShare.Read
                       );
-          BinaryWriter_a = new BinaryWriter(FileStream_ni);
+          BinaryWriter_n = new BinaryWriter(FileStream_n);
         }
         catch (Exception e)
         {
@@ -269,7 +269,7 @@ public class ii_socket_l
 
       try
       {
-        BinaryWriter_a.Write(buffer2_i, 1, recv_i - 1);
+        BinaryWriter_n.Write(recv_yx, 1, recv_i - 1);
       }
       catch (Exception e)
       {
@@ -280,7 +280,7 @@ public class ii_socket_l
 
       try
       {
-        Socket_ni.Send(buffer_ai, head_size_i, SocketFlags.None);
+        Socket_ni.Send(send_yx, head_size_i, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -292,10 +292,10 @@ public class ii_socket_l
 
     try
     {
-      if (null != BinaryWriter_a)
-        BinaryWriter_a.Close();
-      if (null != FileStream_ni)
-        FileStream_ni.Close();
+      if (null != BinaryWriter_n)
+        BinaryWriter_n.Close();
+      if (null != FileStream_n)
+        FileStream_n.Close();
       if ((0 != return_i)&&(delete_file_b))
         z_ni.delete_file_b(file_si, "");
     }
@@ -315,8 +315,8 @@ public class ii_socket_l
   {
     Socket Socket_a = null;
     byte[]
-      buffer2_i = new byte[1026],
-      buffer_ai = new byte[1026];
+      recv_yx = new byte[1026],
+      send_yx = new byte[1026];
 
     string
       file_a_s = "",
@@ -328,7 +328,7 @@ public class ii_socket_l
     int i;
     IPHostEntry HostEntry_a = null;
 
-    buffer_ai[0] = (byte) '0';
+    send_yx[0] = (byte) '0';
 
     const  int
       TRY_I = 0,
@@ -392,10 +392,10 @@ public class ii_socket_l
               z_ni,socket_message_s + z_ni.substring_s(z_mt_ni.sql_n.sql_time_s(), 8, 6))
         + socket_message_s;
 
-      buffer_ai = z_ni.to_utf8_yx(socket_message_s);
+      send_yx = z_ni.to_utf8_yx(socket_message_s);
       try
       {
-        Socket_a.Send(buffer_ai, buffer_ai.Length, SocketFlags.None);
+        Socket_a.Send(send_yx, send_yx.Length, SocketFlags.None);
       }
       catch (Exception e)
       {
@@ -409,7 +409,7 @@ public class ii_socket_l
       {
         try
         {
-          recv_i = Socket_a.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+          recv_i = Socket_a.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
         }
         catch (Exception e)
         {
@@ -419,10 +419,10 @@ public class ii_socket_l
           break;
         }
 
-        if (0 == recv_i || '0' != buffer2_i[0])
+        if (0 == recv_i || '0' != recv_yx[0])
         {
           if (1 < recv_i)
-            z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+            z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
           else
             z_ni.err_s = "";
 
@@ -446,10 +446,10 @@ public class ii_socket_l
       if (-1 == return_i)
       {
         socket_message_s = "9" + z_ni.err_s;
-        buffer_ai = z_ni.to_utf8_yx(socket_message_s);
+        send_yx = z_ni.to_utf8_yx(socket_message_s);
         try
         {
-          Socket_a.Send(buffer_ai, buffer_ai.Length, SocketFlags.None);
+          Socket_a.Send(send_yx, send_yx.Length, SocketFlags.None);
         }
         catch (Exception e)
         {
@@ -463,7 +463,7 @@ public class ii_socket_l
       {
         try
         {
-          recv_i = Socket_a.Receive(buffer2_i, buffer2_i.Length, SocketFlags.None);
+          recv_i = Socket_a.Receive(recv_yx, recv_yx.Length, SocketFlags.None);
         }
         catch (Exception e)
         {
@@ -473,10 +473,10 @@ public class ii_socket_l
           break;
         }
 
-        if (0 == recv_i || '0' != buffer2_i[0])
+        if (0 == recv_i || '0' != recv_yx[0])
         {
           if (1 < recv_i)
-            z_ni.err_s = z_ni.to_utf8_s(buffer2_i, 1, recv_i - 1);
+            z_ni.err_s = z_ni.to_utf8_s(recv_yx, 1, recv_i - 1);
           else
             z_ni.err_s = "";
 
@@ -544,17 +544,17 @@ public class ii_socket_l
       return 1;
     }
     receive_Socket_a = s;
-    System.Threading.Thread Thread_a = new System.Threading.Thread(() => receive_v(s, z_ni, mt_ni));
-    Thread_a.IsBackground = true;
-    Thread_a.Start();
+    System.Threading.Thread Thread_n = new System.Threading.Thread(() => receive_v(s, z_ni, mt_ni));
+    Thread_n.IsBackground = true;
+    Thread_n.Start();
     return 0;
   }
 
   private void receive_v(Socket s, ii_z_l z_ni, ii_z_mt_l mt_ni)
   {
-    byte[] buffer_i = new byte[65536];
-    int[] width_i = {2, 4, 8, 10, 8, 15};
-    string[] head_s = new string[6];
+    byte[] recv_yx = new byte[65536];
+    int[] width_ix = {2, 4, 8, 10, 8, 15};
+    string[] head_sx = new string[6];
     while (s == receive_Socket_a)
     {
       string tmp_s;
@@ -563,31 +563,31 @@ public class ii_socket_l
       {
         if (!s.Poll(200000, SelectMode.SelectRead)) continue;
         EndPoint ep = new IPEndPoint(AddressFamily.InterNetworkV6 == s.AddressFamily ? IPAddress.IPv6Any : IPAddress.Any, 0);
-        recv_i = s.ReceiveFrom(buffer_i, ref ep);
+        recv_i = s.ReceiveFrom(recv_yx, ref ep);
       }
       catch (Exception)
       {
         continue;
       }
-      tmp_s = z_ni.to_utf8_s(buffer_i, 0, recv_i);
+      tmp_s = z_ni.to_utf8_s(recv_yx, 0, recv_i);
       if (15 > z_ni.length(tmp_s)) continue;
       if (!z_ni.equal_b(z_ni.substring_s(tmp_s, 0, 15), ii_password_l.pwd15_setup_s(z_ni, z_ni.substring_s(tmp_s, 15)))) continue;
       tmp_s = z_ni.substring_s(tmp_s, 15);
       for (i = 0; 6 > i; i++)
       {
-        head_s[i] = z_ni.set_form_length_s(tmp_s, width_i[i]);
-        if (width_i[i] != z_ni.form_length(head_s[i])) break;
-        tmp_s = z_ni.substring_s(tmp_s, z_ni.length(head_s[i]));
-        head_s[i] = z_ni.trim_s(head_s[i]);
+        head_sx[i] = z_ni.set_form_length_s(tmp_s, width_ix[i]);
+        if (width_ix[i] != z_ni.form_length(head_sx[i])) break;
+        tmp_s = z_ni.substring_s(tmp_s, z_ni.length(head_sx[i]));
+        head_sx[i] = z_ni.trim_s(head_sx[i]);
       }
-      if (6 > i || !z_ni.equal_b(head_s[1], z_ni.trim_s(z_ni.test_s))) continue;
+      if (6 > i || !z_ni.equal_b(head_sx[1], z_ni.trim_s(z_ni.test_s))) continue;
       if (s != receive_Socket_a) break;
       receive_cancel();
-      z_ni.receive_lang_s = head_s[0];
-      z_ni.receive_system_s = head_s[2];
-      z_ni.receive_job_s = head_s[3];
-      z_ni.receive_person_s = head_s[4];
-      z_ni.receive_computer_name_s = head_s[5];
+      z_ni.receive_lang_s = head_sx[0];
+      z_ni.receive_system_s = head_sx[2];
+      z_ni.receive_job_s = head_sx[3];
+      z_ni.receive_person_s = head_sx[4];
+      z_ni.receive_computer_name_s = head_sx[5];
       z_ni.receive_s = tmp_s;
       z_ni.receive_sw_s = "1";
       mt_ni.Screen.timer_udp_v();
