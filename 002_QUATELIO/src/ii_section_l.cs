@@ -51,16 +51,16 @@ public partial class ii_section_l
         const int GOTO_SPLIT_CHAR3 = 2;
         #endregion goto
 
-        ii_zz_l c_l = new ii_zz_l();
+        ii_zz_l type_c_n = new ii_zz_l();
         ArrayList rtn_a1 = new ArrayList();
         ArrayList values_a = new ArrayList();
         ArrayList edit_a = new ArrayList();
         ArrayList label_a = new ArrayList();
         ArrayList label_i_a = new ArrayList();
-        char[] os_c;
+        char[] type_cx;
         Boolean sw_label_b = false;
         Boolean sw_password64_b = false;
-        Boolean sw_not_b = false;
+        Boolean not_b = false;
         Boolean sw_s_b = false;
         int i_i = 0;
         int i_i1 = 0;
@@ -70,7 +70,7 @@ public partial class ii_section_l
         int i_i5 = 0;
         int i_i6 = 0;
         int i_i7 = 0;
-        int i_i8 = 0;
+        int type_side_i = 0;
         int i_i9 = 0;
         int rtn_i = 0;
         int sql_i = 0;
@@ -89,9 +89,9 @@ public partial class ii_section_l
         string[] name_sx;
         int sw_skip_e = NOT_SKIP_NORMAL;
 
-        os_c = new char[2];
-        os_c[0] = ' ';
-        os_c[1] = ' ';
+        type_cx = new char[2];
+        type_cx[0] = ' ';
+        type_cx[1] = ' ';
 
         for (i_i = 1; 7 > i_i; i_i++)
         {
@@ -463,13 +463,13 @@ public partial class ii_section_l
                                     sw_s_b = true;
                                     break;
                                 }
-                                if (!set_data_b(set_l, c_l, set_l.s))
+                                if (!set_data_b(set_l, type_c_n, set_l.s))
                                 {
                                     goto_i = GOTO_EXIT_ERROR2;
                                     sw_s_b = true;
                                     break;
                                 }
-                                os_c[0] = c_l.c;
+                                type_cx[0] = type_c_n.c;
 
                                 if ('+' == edit_c)
                                 {
@@ -1240,13 +1240,13 @@ public partial class ii_section_l
 
                             continue;
                         }
-                        sw_not_b = false;
+                        not_b = false;
                         if (z_n.length(edit_s) > (edit + 2)
                             && '!' == z_n.get_c(edit_s, edit)
                             && '=' != z_n.get_c(edit_s, edit + 1))
                         {
                             edit++;
-                            sw_not_b = true;
+                            not_b = true;
                         }
                         if (!edit_word_b(set_l, "=><!/%"))
                         {
@@ -1254,7 +1254,7 @@ public partial class ii_section_l
 
                             continue;
                         }
-                        if (sw_not_b)
+                        if (not_b)
                         {
                             set_l.s = "!" + set_l.s;
                         }
@@ -1265,28 +1265,28 @@ public partial class ii_section_l
                         {
                             if (!(GOTO_IF_LEFT < step_i))
                             {
-                                if (!set_data_b(part_l, c_l, set_l.s))
+                                if (!set_data_b(part_l, type_c_n, set_l.s))
                                 {
                                     goto_i = GOTO_EXIT_ERROR2;
                                     sw_s_b = true;
                                     break;
                                 }
-                                os_c[0] = c_l.c;
-                                i_i8 = 0;
+                                type_cx[0] = type_c_n.c;
+                                type_side_i = 0;
                                 if (1 < z_n.length(set_l.s))
                                 {
                                     if ('$' == z_n.get_c(set_l.s, 0)) i_i1 = 1;
                                     else i_i1 = 0;
                                     if (z_n.equal_b(z_n.get_c(set_l.s, i_i1), '#', '!', '@'))
                                     {
-                                        i_i8 = 1;
+                                        type_side_i = 1;
                                     }
                                 }
                             }
                             int judge_gt_i = 0;
                             int judge_eq_i = 0;
                             int judge_lt_i = 0;
-                            string string_of_judge = "";
+                            string match_op_s = "";
                             if ('!' == edit_c)
                             {
                                 if (edit_left_b("<"))
@@ -1303,11 +1303,11 @@ public partial class ii_section_l
                                 }
                                 else if (edit_left_b("/"))
                                 {
-                                    string_of_judge = "/";
+                                    match_op_s = "/";
                                 }
                                 else if (edit_left_b("%"))
                                 {
-                                    string_of_judge = "%";
+                                    match_op_s = "%";
                                 }
                                 else
                                 {
@@ -1323,12 +1323,12 @@ public partial class ii_section_l
                             else if ('/' == edit_c)
                             {
                                 judge_eq_i = 1;
-                                string_of_judge = "/";
+                                match_op_s = "/";
                             }
                             else if ('%' == edit_c)
                             {
                                 judge_eq_i = 1;
-                                string_of_judge = "%";
+                                match_op_s = "%";
                             }
                             else if ('<' == edit_c)
                             {
@@ -1361,24 +1361,24 @@ public partial class ii_section_l
                                 sw_s_b = true;
                                 break;
                             }
-                            if (!set_data_b(set2_l, c_l, set_l.s))
+                            if (!set_data_b(set2_l, type_c_n, set_l.s))
                             {
                                 goto_i = GOTO_EXIT_ERROR2;
                                 sw_s_b = true;
                                 break;
                             }
-                            os_c[1] = c_l.c;
+                            type_cx[1] = type_c_n.c;
 
-                            if (z_n.equal_b(string_of_judge, ""))
+                            if (z_n.equal_b(match_op_s, ""))
                             {
-                                ii_zz_l compare_l = new ii_zz_l();
-                                compare_l.s = value_l.s;
-                                rtn_i = z_n.compare(compare_l, part_l.s, os_c[i_i8], judge_gt_i, judge_eq_i, judge_lt_i, set2_l.s);
-                                value_l.s = compare_l.s;
+                                ii_zz_l op_n = new ii_zz_l();
+                                op_n.s = value_l.s;
+                                rtn_i = z_n.compare(op_n, part_l.s, type_cx[type_side_i], judge_gt_i, judge_eq_i, judge_lt_i, set2_l.s);
+                                value_l.s = op_n.s;
                             }
                             else
                             {
-                                if (z_n.equal_b(string_of_judge, "/"))
+                                if (z_n.equal_b(match_op_s, "/"))
                                 {
                                     if (z_n.starts_with_b(part_l.s, set2_l.s))
                                     {
@@ -1407,9 +1407,9 @@ public partial class ii_section_l
                                     else rtn_i = 0;
                                 }
 
-                                value_l.s = (0 == judge_eq_i ? "!" : "") + string_of_judge;
+                                value_l.s = (0 == judge_eq_i ? "!" : "") + match_op_s;
                             }
-                            z_mt_n.trace_v(0, "" + os_c[i_i8] + "\"" + z_n.replace_s(part_l.s, "\"", "\"\"") + "\"" + value_l.s + (0 == rtn_i ? "(True)" : "(False)") + "\"" + z_n.replace_s(set2_l.s, "\"", "\"\"") + "\"");
+                            z_mt_n.trace_v(0, "" + type_cx[type_side_i] + "\"" + z_n.replace_s(part_l.s, "\"", "\"\"") + "\"" + value_l.s + (0 == rtn_i ? "(True)" : "(False)") + "\"" + z_n.replace_s(set2_l.s, "\"", "\"\"") + "\"");
                             if (0 == rtn_i)
                             {
                                 sw_skip_e = NOT_SKIP_IF;
@@ -1432,13 +1432,13 @@ public partial class ii_section_l
                                 sw_s_b = true;
                                 break;
                             }
-                            sw_not_b = false;
+                            not_b = false;
                             if (z_n.length(edit_s) > (edit + 2)
                                 && '!' == z_n.get_c(edit_s, edit)
                                 && '=' != z_n.get_c(edit_s, edit + 1))
                             {
                                 edit++;
-                                sw_not_b = true;
+                                not_b = true;
                             }
                             if (!edit_word_b(set_l, "=><!/%"))
                             {
@@ -1446,7 +1446,7 @@ public partial class ii_section_l
                                 sw_s_b = true;
                                 break;
                             }
-                            if (sw_not_b)
+                            if (not_b)
                             {
                                 set_l.s = "!" + set_l.s;
                             }
@@ -2199,9 +2199,9 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (z_mt_n.program_n.set_data_b(part_l, c_l, opt1_s, 1))
+                        if (z_mt_n.program_n.set_data_b(part_l, type_c_n, opt1_s, 1))
                         {
-                            os_c[0] = c_l.c;
+                            type_cx[0] = type_c_n.c;
                             sw_skip_e = NOT_SKIP_IF;
                         }
                         else sw_skip_e = SKIP_IF;
@@ -2631,13 +2631,13 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (!set_data_b(part_l, c_l, opt1_s))
+                        if (!set_data_b(part_l, type_c_n, opt1_s))
                         {
                             goto_i = GOTO_EXIT_ERROR2;
 
                             continue;
                         }
-                        os_c[0] = c_l.c;
+                        type_cx[0] = type_c_n.c;
 
                         z_mt_n.program_n.serialport1_n.write_b(part_l.s);
 
@@ -2671,13 +2671,13 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (!set_data_b(part_l, c_l, opt1_s))
+                        if (!set_data_b(part_l, type_c_n, opt1_s))
                         {
                             goto_i = GOTO_EXIT_ERROR2;
 
                             continue;
                         }
-                        os_c[0] = c_l.c;
+                        type_cx[0] = type_c_n.c;
 
                         z_mt_n.program_n.serialport2_n.write_b(part_l.s);
 
@@ -3666,7 +3666,7 @@ public partial class ii_section_l
                         z_n.split_count = 0;
                         i_i = 0;
                         if (z_n.equal_b(opt3_s, "")) opt3_s = "80";
-                        if (!set_data_b(set_l, c_l, opt3_s))
+                        if (!set_data_b(set_l, type_c_n, opt3_s))
                         {
                             goto_i = GOTO_RETURN_ERROR;
 
