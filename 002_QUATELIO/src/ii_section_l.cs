@@ -66,7 +66,7 @@ public partial class ii_section_l
         int i_i1 = 0;
         int i_i2 = 0;
         int i_i3 = 0;
-        int i_i4 = 0;
+        int reserve_i = 0;
         int i_i5 = 0;
         int i_i6 = 0;
         int i_i7 = 0;
@@ -79,12 +79,12 @@ public partial class ii_section_l
         string string_all_s = "";
         string string_sql_3_s = "";
         string section_s = "";
-        string error2_s = "";
+        string set_message_s = "";
         string server_data_s = "";
         string server_dir_s = "";
         string string_sql_4_s = "";
         string string_sql_1_s = "";
-        string error_page_s = "";
+        string attr_s = "";
         string set_name_s = "";
         string[] name_sx;
         int sw_skip_e = NOT_SKIP_NORMAL;
@@ -365,7 +365,7 @@ public partial class ii_section_l
                             continue;
                         }
                         sw_error_i = z_n.SW_OFF;
-                        error2_s = "";
+                        set_message_s = "";
 
                         #region SET{
                         if (!edit_word_b(part_l, "+="))
@@ -379,14 +379,14 @@ public partial class ii_section_l
                         {
                             if (!(GOTO_SET_NAME < step_i))
                             {
-                                error_page_s = "";
-                                if (-1 != (i_i4 = z_n.index(RESERV_SX, z_n.to_upper_s(part_l.s))))
+                                attr_s = "";
+                                if (-1 != (reserve_i = z_n.index(RESERV_SX, z_n.to_upper_s(part_l.s))))
                                 {
                                     step_i = GOTO_SET_ADD;
 
                                     continue;
                                 }
-                                if (-1 != (i_i4 = z_n.index(RESERV2_SX, z_n.to_upper_s(part_l.s))))
+                                if (-1 != (reserve_i = z_n.index(RESERV2_SX, z_n.to_upper_s(part_l.s))))
                                 {
                                     if ('F' == z_mt_n.program_c)
                                     {
@@ -401,7 +401,7 @@ public partial class ii_section_l
                                 if (!z_n.equal_b(part_l.s, "")
                                     && -1 != (i_i = z_n.index(part_l.s, '@', 1)))
                                 {
-                                    error_page_s = z_n.substring_s(part_l.s, i_i);
+                                    attr_s = z_n.substring_s(part_l.s, i_i);
                                     set_name_s = z_n.substring_s(part_l.s, 0, i_i);
                                 }
                                 else
@@ -425,7 +425,7 @@ public partial class ii_section_l
                                     && !z_n.starts_with_b(z_mt_n.program_n.now_kind_s, "STOP")
                                     && !z_n.equal_b(kind_si, "COLOR"))
                                 {
-                                    if (z_n.equal_b(error_page_s, ""))
+                                    if (z_n.equal_b(attr_s, ""))
                                     {
                                         z_n.err_s = "\"" + w_data_n.name_s + "\" is not right(SET{...=)";
                                         goto_i = GOTO_EXIT_ERROR2;
@@ -545,7 +545,7 @@ public partial class ii_section_l
                                         catch (Exception wkErr)
                                         {
                                             sw_error_i = z_n.SW_ERROR;
-                                            error2_s = wkErr.Message;
+                                            set_message_s = wkErr.Message;
                                             set2_l.s = "";
                                         }
                                         z_n.registry_key_s = set2_l.s;
@@ -580,7 +580,7 @@ public partial class ii_section_l
                                         catch (Exception wkErr)
                                         {
                                             sw_error_i = z_n.SW_ERROR;
-                                            error2_s = wkErr.Message;
+                                            set_message_s = wkErr.Message;
                                         }
 
                                         step_i = GOTO_SET_TRACE;
@@ -800,14 +800,14 @@ public partial class ii_section_l
 
                                 set2_l.s += set_l.s;
 
-                                if (-1 == i_i4)
+                                if (-1 == reserve_i)
                                 {
-                                    if (z_n.equal_b(error_page_s, ""))
+                                    if (z_n.equal_b(attr_s, ""))
                                     {
                                         if (0 != w_data_set_b(set2_l.s) && z_n.SW_OFF == sw_error_i)
                                         {
                                             sw_error_i = z_n.SW_ERROR;
-                                            error2_s = z_n.err_s;
+                                            set_message_s = z_n.err_s;
                                         }
                                         step_i = GOTO_SET_NEXT;
 
@@ -815,7 +815,7 @@ public partial class ii_section_l
                                     }
 
                                     value_l.s = set2_l.s;
-                                    switch (z_n.to_upper_s(error_page_s))
+                                    switch (z_n.to_upper_s(attr_s))
                                     {
                                         case "@MARK2":
                                             if ('N' == w_data_n.mark2_c
@@ -969,7 +969,7 @@ public partial class ii_section_l
 
                                             continue;
                                         default:
-                                            z_n.err_s = "\".." + error_page_s + "\" is not right";
+                                            z_n.err_s = "\".." + attr_s + "\" is not right";
                                             goto_i = GOTO_EXIT_ERROR2;
                                             sw_s_b = true;
                                             break;
@@ -1005,7 +1005,7 @@ public partial class ii_section_l
                                             if (!z_mt_n.edit_b(value_l, set2_l.s))
                                             {
                                                 sw_error_i = z_n.SW_ERROR;
-                                                error2_s = z_n.err_s;
+                                                set_message_s = z_n.err_s;
                                             }
                                             z_mt_n.program_n.edit_s = value_l.s;
                                             break;
@@ -1204,14 +1204,14 @@ public partial class ii_section_l
                             }
                             if (!(GOTO_SET_TRACE < step_i))
                             {
-                                z_mt_n.trace_v(0, part_l.s + z_n.to_upper_s(error_page_s) + "=\"" + (-1 != z_n.index(z_n.to_upper_s(part_l.s), "PASSWORD") ? "*" : value_l.s) + "\"");
+                                z_mt_n.trace_v(0, part_l.s + z_n.to_upper_s(attr_s) + "=\"" + (-1 != z_n.index(z_n.to_upper_s(part_l.s), "PASSWORD") ? "*" : value_l.s) + "\"");
                             }
                             if (!(GOTO_SET_NEXT < step_i))
                             {
                                 if ('}' == edit_c)
                                 {
                                     rtn_i = sw_error_i;
-                                    z_n.err_s = error2_s;
+                                    z_n.err_s = set_message_s;
                                     goto_i = GOTO_RETURN;
                                     sw_s_b = true;
                                     break;
