@@ -52,7 +52,7 @@ public partial class ii_section_l
         #endregion goto
 
         ii_zz_l type_c_n = new ii_zz_l();
-        ArrayList rtn_a1 = new ArrayList();
+        ArrayList sql_a = new ArrayList();
         ArrayList values_a = new ArrayList();
         ArrayList edit_a = new ArrayList();
         ArrayList label_a = new ArrayList();
@@ -69,7 +69,7 @@ public partial class ii_section_l
         int reserve_i = 0;
         int i_i5 = 0;
         int i_i6 = 0;
-        int i_i7 = 0;
+        int column_i = 0;
         int type_side_i = 0;
         int i_i9 = 0;
         int rtn_i = 0;
@@ -1733,7 +1733,7 @@ public partial class ii_section_l
                         }
 
                         sql_i = 1;
-                        rtn_a1 = z_mt_n.program_n.sql1_a;
+                        sql_a = z_mt_n.program_n.sql1_a;
 
                         goto_i = GOTO_SQL_OPEN;
 
@@ -1787,11 +1787,11 @@ public partial class ii_section_l
                         }
                         opt1_s = value_l.s;
                         sql_i = 1;
-                        rtn_a1 = z_mt_n.program_n.sql1_a;
+                        sql_a = z_mt_n.program_n.sql1_a;
                         z_mt_n.program_n.sw_sql_ix[sql_i] = 1;
                         z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
 
-                        rtn_i = z_mt_n.sql_n.sql_dbo_zzzz(rtn_a1, opt1_s);
+                        rtn_i = z_mt_n.sql_n.sql_dbo_zzzz(sql_a, opt1_s);
                         z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
                         z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
 
@@ -1835,7 +1835,7 @@ public partial class ii_section_l
                             continue;
                         }
                         sql_i = 1;
-                        rtn_a1 = z_mt_n.program_n.sql1_a;
+                        sql_a = z_mt_n.program_n.sql1_a;
                         goto_i = GOTO_SQL_READ;
 
                         continue;
@@ -1856,7 +1856,7 @@ public partial class ii_section_l
                         }
 
                         sql_i = 2;
-                        rtn_a1 = z_mt_n.program_n.sql2_a;
+                        sql_a = z_mt_n.program_n.sql2_a;
 
                         goto_i = GOTO_SQL_OPEN;
 
@@ -1897,7 +1897,7 @@ public partial class ii_section_l
                             continue;
                         }
                         sql_i = 2;
-                        rtn_a1 = z_mt_n.program_n.sql2_a;
+                        sql_a = z_mt_n.program_n.sql2_a;
 
                         goto_i = GOTO_SQL_READ;
 
@@ -2827,7 +2827,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        rtn_a1 = z_mt_n.program_n.sql3_a;
+                        sql_a = z_mt_n.program_n.sql3_a;
                         sql_i = 4;
                         if (z_n.equal_b(cmd2_s, "SQL_REPEAT")) sql_i = 5;
 
@@ -4673,7 +4673,7 @@ public partial class ii_section_l
                 z_n.sql_limit = z_mt_n.program_n.sql_limit_org;
                 z_mt_n.program_n.sql_limit_org = 0;
                 z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
-                rtn_i = z_mt_n.sql_n.sql_usr(rtn_a1, opt1_s, usr_s);
+                rtn_i = z_mt_n.sql_n.sql_usr(sql_a, opt1_s, usr_s);
                 z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
                 z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
 
@@ -4681,10 +4681,10 @@ public partial class ii_section_l
             }
             else if (!(GOTO_SQL_READ < goto_i))
             {
-                i_i7 = 0;
+                column_i = 0;
                 while (true)
                 {
-                    if (!(z_n.count(rtn_a1) > z_mt_n.program_n.sql_cnt_ix[sql_i]))
+                    if (!(z_n.count(sql_a) > z_mt_n.program_n.sql_cnt_ix[sql_i]))
                     {
                         goto_i = GOTO_SECTION_LOOP;
                         sw_s_b = true;
@@ -4711,10 +4711,10 @@ public partial class ii_section_l
                         }
                     }
 
-                    i_i7++;
-                    if (z_n.count(rtn_a1) <= z_mt_n.program_n.sql_cnt_ix[sql_i]
-                        || i_i7 > z_mt_n.program_n.sql_column_cnt_ix[sql_i]) set2_l.s = "";
-                    else set2_l.s = (string)z_n.get_n(rtn_a1, z_mt_n.program_n.sql_cnt_ix[sql_i]++);
+                    column_i++;
+                    if (z_n.count(sql_a) <= z_mt_n.program_n.sql_cnt_ix[sql_i]
+                        || column_i > z_mt_n.program_n.sql_column_cnt_ix[sql_i]) set2_l.s = "";
+                    else set2_l.s = (string)z_n.get_n(sql_a, z_mt_n.program_n.sql_cnt_ix[sql_i]++);
 
                     if (!z_n.equal_b(set_l.s, ""))
                     {
@@ -4736,8 +4736,8 @@ public partial class ii_section_l
                     continue;
                 }
 
-                if (i_i7 < z_mt_n.program_n.sql_column_cnt_ix[sql_i])
-                    z_mt_n.program_n.sql_cnt_ix[sql_i] += z_mt_n.program_n.sql_column_cnt_ix[sql_i] - i_i7;
+                if (column_i < z_mt_n.program_n.sql_column_cnt_ix[sql_i])
+                    z_mt_n.program_n.sql_cnt_ix[sql_i] += z_mt_n.program_n.sql_column_cnt_ix[sql_i] - column_i;
 
                 if (z_n.equal_b(cmd2_s, "SQL_REPEAT"))
                 {
