@@ -80,7 +80,7 @@ public partial class ii_section_l
         string string_sql_3_s = "";
         string section_s = "";
         string set_message_s = "";
-        string server_data_s = "";
+        string server_file_s = "";
         string server_dir_s = "";
         string string_sql_4_s = "";
         string string_sql_1_s = "";
@@ -2708,7 +2708,7 @@ public partial class ii_section_l
                         }
 
                         server_dir_s = "";
-                        server_data_s = opt1_s;
+                        server_file_s = opt1_s;
 
                         goto_i = GOTO_SERVER;
 
@@ -3275,7 +3275,7 @@ public partial class ii_section_l
                             continue;
                         }
                         server_dir_s = opt1_s;
-                        server_data_s = z_n.replace_s(z_n.replace_s(opt2_s, '\r', ' '), '\n', ' ');
+                        server_file_s = z_n.replace_s(z_n.replace_s(opt2_s, '\r', ' '), '\n', ' ');
 
                         goto_i = GOTO_SERVER;
 
@@ -3303,7 +3303,7 @@ public partial class ii_section_l
                             continue;
                         }
                         server_dir_s = opt1_s;
-                        server_data_s = opt2_s;
+                        server_file_s = opt2_s;
 
                         goto_i = GOTO_SERVER;
 
@@ -4652,7 +4652,7 @@ public partial class ii_section_l
                 {
                     goto_i = GOTO_RETURN_ERROR;
                 }
-                else if (!z_n.dot_dot_check_b(server_data_s))
+                else if (!z_n.dot_dot_check_b(server_file_s))
                 {
                     goto_i = GOTO_RETURN_ERROR;
                 }
@@ -4660,7 +4660,7 @@ public partial class ii_section_l
                 {
                     if (z_n.equal_b(server_dir_s, "")) server_dir_s = "TMP";
 
-                    if (0 != z_mt_n.socket_n.client(cmd2_s, server_dir_s, server_data_s, z_n, z_mt_n))
+                    if (0 != z_mt_n.socket_n.client(cmd2_s, server_dir_s, server_file_s, z_n, z_mt_n))
                     {
                         goto_i = GOTO_RETURN_ERROR;
                     }
