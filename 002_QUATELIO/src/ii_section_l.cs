@@ -53,8 +53,8 @@ public partial class ii_section_l
 
         ii_zz_l type_c_n = new ii_zz_l();
         ArrayList sql_a = new ArrayList();
-        ArrayList values_a = new ArrayList();
-        ArrayList edit_a = new ArrayList();
+        ArrayList csv_a = new ArrayList();
+        ArrayList type_a = new ArrayList();
         ArrayList label_a = new ArrayList();
         ArrayList label_i_a = new ArrayList();
         char[] type_cx;
@@ -76,14 +76,14 @@ public partial class ii_section_l
         int sql_i = 0;
         int sw_error_i = 0;
         int step_i = 0;
-        string string_all_s = "";
-        string string_sql_3_s = "";
+        string values_s = "";
+        string names_s = "";
         string section_s = "";
         string set_message_s = "";
         string server_file_s = "";
         string server_dir_s = "";
-        string string_sql_4_s = "";
-        string string_sql_1_s = "";
+        string insert_s = "";
+        string select_s = "";
         string attr_s = "";
         string set_name_s = "";
         string[] name_sx;
@@ -4023,10 +4023,10 @@ public partial class ii_section_l
 
                         name_sx = z_n.split_sx(opt2_s, ',');
 
-                        string_sql_3_s = "";
-                        string_all_s = "";
+                        names_s = "";
+                        values_s = "";
 
-                        z_n.clear_v(edit_a);
+                        z_n.clear_v(type_a);
 
                         if (0 != (rtn_i = z_mt_n.sql_n.get_table(opt1_s, 0, usr_s)))
                         {
@@ -4040,7 +4040,7 @@ public partial class ii_section_l
                         for (int name_i = 0; name_i < z_n.count(name_sx); name_i++)
                         {
                             string column_s = z_n.dot_string_s(name_sx[name_i]);
-                            if (z_n.equal_b(column_s, "")) z_n.add_v(edit_a, "");
+                            if (z_n.equal_b(column_s, "")) z_n.add_v(type_a, "");
                             else
                             {
                                 for (i_i = 0; ; i_i += 2)
@@ -4055,8 +4055,8 @@ public partial class ii_section_l
 
                                     if (z_n.equal_b(column_s, (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i)))
                                     {
-                                        z_n.add_v(edit_a, z_n.type_s((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i + 1)));
-                                        string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + column_s;
+                                        z_n.add_v(type_a, z_n.type_s((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i + 1)));
+                                        names_s += (z_n.equal_b(names_s, "") ? "" : ",") + column_s;
 
                                         i_i6 = 1;
 
@@ -4086,23 +4086,23 @@ public partial class ii_section_l
                         {
                             if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_ADD"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += "," + z_mt_n.db_n.now17_s;
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += "," + z_mt_n.db_n.now17_s;
                             }
                             else if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_ADD_PERSON"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += ",'" + (z_n.equal_b(z_n.person_s, "") ? " " : z_n.replace_s(z_n.person_s, "'", "''")) + "'";
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += ",'" + (z_n.equal_b(z_n.person_s, "") ? " " : z_n.replace_s(z_n.person_s, "'", "''")) + "'";
                             }
                             else if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_LAST_COMPUTER"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += ",'" + (z_n.equal_b(z_n.computer_s, "") ? " " : z_n.replace_s(z_n.computer_s, "'", "''")) + "'";
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += ",'" + (z_n.equal_b(z_n.computer_s, "") ? " " : z_n.replace_s(z_n.computer_s, "'", "''")) + "'";
                             }
                             else if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_LAST_JOB"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += ",'" + (z_n.equal_b(z_n.job_s, "") ? " " : z_n.replace_s(z_n.job_s, "'", "''")) + "'";
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += ",'" + (z_n.equal_b(z_n.job_s, "") ? " " : z_n.replace_s(z_n.job_s, "'", "''")) + "'";
                             }
                         }
 
@@ -4115,9 +4115,9 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        string_sql_4_s = "";
+                        insert_s = "";
 
-                        string_sql_1_s = "SELECT ";
+                        select_s = "SELECT ";
 
                         int read_rtn_i = 0;
                         i_i9 = 0;
@@ -4128,9 +4128,9 @@ public partial class ii_section_l
                                 && 63 != i_i9
                                 && ('F' != z_n.db_c || !(1 == i_i9))))
                             {
-                                if (!z_n.equal_b(string_sql_4_s, ""))
+                                if (!z_n.equal_b(insert_s, ""))
                                 {
-                                    if (0 != (rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + string_sql_3_s + ")" + z_n.new_line_s() + string_sql_4_s, usr_s)))
+                                    if (0 != (rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + names_s + ")" + z_n.new_line_s() + insert_s, usr_s)))
                                     {
                                         read_n.close_v();
                                         goto_i = GOTO_RETURN_ERROR;
@@ -4143,16 +4143,16 @@ public partial class ii_section_l
                                 {
                                     break;
                                 }
-                                string_sql_1_s = "SELECT ";
-                                string_sql_4_s = "";
+                                select_s = "SELECT ";
+                                insert_s = "";
                                 i_i9 = 0;
                             }
-                            z_n.csv_in_v(values_a, read_n.data_s, opt3_s);
+                            z_n.csv_in_v(csv_a, read_n.data_s, opt3_s);
 
-                            for (i_i = 0; z_n.count(edit_a) > i_i; i_i++)
+                            for (i_i = 0; z_n.count(type_a) > i_i; i_i++)
                             {
-                                string value_s = z_n.count(values_a) <= i_i ? "" : (string)z_n.get_n(values_a, i_i);
-                                switch ((string)z_n.get_n(edit_a, i_i))
+                                string value_s = z_n.count(csv_a) <= i_i ? "" : (string)z_n.get_n(csv_a, i_i);
+                                switch ((string)z_n.get_n(type_a, i_i))
                                 {
                                     case "":
                                         continue;
@@ -4170,14 +4170,14 @@ public partial class ii_section_l
                                         break;
                                 }
 
-                                string_sql_4_s += string_sql_1_s + value_s;
+                                insert_s += select_s + value_s;
 
-                                string_sql_1_s = ",";
+                                select_s = ",";
                             }
 
-                            string_sql_4_s += string_all_s + " " + z_n.replace_s(z_mt_n.db_n.from_dual_s, "*", z_n.system_s + z_n.substring_s(z_n.real_test_s, 0, 1));
+                            insert_s += values_s + " " + z_n.replace_s(z_mt_n.db_n.from_dual_s, "*", z_n.system_s + z_n.substring_s(z_n.real_test_s, 0, 1));
 
-                            string_sql_1_s = z_n.new_line_s() + "UNION ALL SELECT ";
+                            select_s = z_n.new_line_s() + "UNION ALL SELECT ";
 
                             i_i9++;
                         }
@@ -4186,7 +4186,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        z_n.clear_v(edit_a);
+                        z_n.clear_v(type_a);
                         z_n.clear_v(z_mt_n.sql_n.sql_a);
 
                         read_n.close_v();
