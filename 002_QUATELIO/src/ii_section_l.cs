@@ -65,10 +65,10 @@ public partial class ii_section_l
         int i_i = 0;
         int i_i1 = 0;
         int i_i2 = 0;
-        int i_i3 = 0;
+        int width_i = 0;
         int reserve_i = 0;
-        int i_i5 = 0;
-        int i_i6 = 0;
+        int quote_i = 0;
+        int flag_i = 0;
         int column_i = 0;
         int type_side_i = 0;
         int i_i9 = 0;
@@ -3550,8 +3550,8 @@ public partial class ii_section_l
                         i_i = 0;
                         i_i1 = 0;
                         i_i2 = 0;
-                        i_i6 = 0;
-                        i_i5 = 0;
+                        flag_i = 0;
+                        quote_i = 0;
 
                         step_i = 0;
                         while (true)
@@ -3572,26 +3572,26 @@ public partial class ii_section_l
                                 {
                                     if ('\'' == z_n.get_c(opt2_s, i_i))
                                     {
-                                        if (0 == i_i5) i_i6 = i_i5 = 1;
-                                        else i_i5 = 0;
+                                        if (0 == quote_i) flag_i = quote_i = 1;
+                                        else quote_i = 0;
                                     }
                                 }
                                 if (i_i >= z_n.length(opt2_s)
-                                    || 0 == i_i5
+                                    || 0 == quote_i
                                     && -1 != (i_i2 = z_n.index(opt3_s, z_n.get_c(opt2_s, i_i))))
                                 {
                                     if (!(i_i < i_i1)) set2_l.s = z_n.trim_s(z_n.substring_s(opt2_s, i_i1, i_i - i_i1));
                                     i_i1 = i_i = i_i + 1;
-                                    i_i6 = 0;
+                                    flag_i = 0;
                                     step_i = GOTO_SPLIT_CHAR3;
                                 }
                                 else
                                 {
                                     if (i_i < z_n.length(opt2_s))
                                     {
-                                        if (0 == i_i5 && 0 == i_i6 && z_n.get_c(opt2_s, i_i) == ' ')
+                                        if (0 == quote_i && 0 == flag_i && z_n.get_c(opt2_s, i_i) == ' ')
                                             i_i1 = i_i + 1;
-                                        else i_i6 = 1;
+                                        else flag_i = 1;
                                     }
 
                                     if (!(i_i < z_n.length(opt2_s)))
@@ -3672,7 +3672,7 @@ public partial class ii_section_l
 
                             continue;
                         }
-                        i_i3 = z_n.to_int(set_l.s, '+', 0, 1);
+                        width_i = z_n.to_int(set_l.s, '+', 0, 1);
                         if (!z_n.return_b)
                         {
                             goto_i = GOTO_RETURN_ERROR;
@@ -3708,7 +3708,7 @@ public partial class ii_section_l
                                     }
                                 }
 
-                                if (i_i9 - i_i1 > i_i3 || i_i2 > i_i3)
+                                if (i_i9 - i_i1 > width_i || i_i2 > width_i)
                                 {
                                     break;
                                 }
@@ -4035,7 +4035,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        i_i6 = 0;
+                        flag_i = 0;
 
                         for (int name_i = 0; name_i < z_n.count(name_sx); name_i++)
                         {
@@ -4058,7 +4058,7 @@ public partial class ii_section_l
                                         z_n.add_v(type_a, z_n.type_s((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i + 1)));
                                         names_s += (z_n.equal_b(names_s, "") ? "" : ",") + column_s;
 
-                                        i_i6 = 1;
+                                        flag_i = 1;
 
                                         break;
                                     }
@@ -4074,7 +4074,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (0 == i_i6)
+                        if (0 == flag_i)
                         {
                             z_n.err_s = cmd_s_n.s + "{.}{} DATA NAME IS NULL";
                             goto_i = GOTO_RETURN_ERROR;
