@@ -4354,17 +4354,17 @@ public partial class ii_section_l
                                 rtn_i = z_mt_n.sql_n.sql_usr(set_l.s, usr_s);
                             }
 
-                            string s1 = "";
-                            string s2 = "";
+                            string db_error_s = "";
+                            string db_i_error_s = "";
                             int drop_rtn_i = 0;
                             if (0 != rtn_i)
                             {
-                                s1 = z_n.db_error_s;
-                                s2 = z_n.db_i_error_s;
+                                db_error_s = z_n.db_error_s;
+                                db_i_error_s = z_n.db_i_error_s;
                             }
                             set_l.s = "DROP PROCEDURE " + z_mt_n.program_n._pmx_wp_s() + "__";
                             drop_rtn_i = z_mt_n.sql_n.sql_usr(set_l.s, usr_s);
-                            if (0 != rtn_i) { z_n.db_error_s = s1; z_n.db_i_error_s = s2; }
+                            if (0 != rtn_i) { z_n.db_error_s = db_error_s; z_n.db_i_error_s = db_i_error_s; }
                             else rtn_i = drop_rtn_i;
                         }
 
