@@ -4410,7 +4410,7 @@ public partial class ii_section_l
 
                         string[] wk_key_sx = z_n.split_sx(opt2_s, ',');
                         ArrayList value_a = z_n.split_comma_a(opt3_s);
-                        string local_key = " ";
+                        string sep_s = " ";
                         if (z_n.count(wk_key_sx) != z_n.count(value_a))
                         {
                             z_n.err_s = "name_count=" + z_n.count(wk_key_sx) + ",values_count=" + z_n.count(value_a);
@@ -4423,8 +4423,8 @@ public partial class ii_section_l
                         {
                             for (i_i = 0; i_i < z_n.count(wk_key_sx); i_i++)
                             {
-                                set_l.s += local_key + z_n.dot_string_s(wk_key_sx[i_i]) + "=" + z_n.get_n(value_a, i_i);
-                                local_key = ",";
+                                set_l.s += sep_s + z_n.dot_string_s(wk_key_sx[i_i]) + "=" + z_n.get_n(value_a, i_i);
+                                sep_s = ",";
                             }
                             set_l.s += " FROM ";
                             if ('M' == z_n.db_c) set_l.s += opt1_s + " O,";
@@ -4434,8 +4434,8 @@ public partial class ii_section_l
                         {
                             for (i_i = 0; i_i < z_n.count(wk_key_sx); i_i++)
                             {
-                                set_l.s += local_key + z_n.dot_string_s(wk_key_sx[i_i]) + "=(SELECT " + z_n.get_n(value_a, i_i) + " FROM " + opt4_s + ")";
-                                local_key = ",";
+                                set_l.s += sep_s + z_n.dot_string_s(wk_key_sx[i_i]) + "=(SELECT " + z_n.get_n(value_a, i_i) + " FROM " + opt4_s + ")";
+                                sep_s = ",";
                             }
                         }
                         set_l.s += (!z_n.equal_b(z_n.db_c, 'O', 'I', 'L', 'D', 'H') ? "" : (" WHERE EXISTS(SELECT " + opt3_s + " FROM " + opt4_s + ")"));
