@@ -3317,9 +3317,9 @@ public partial class ii_section_l
                             continue;
                         }
                         opt1_s = z_mt_n.alias_s(z_n.trim_s(opt1_s));
-                        ii_zz_l zz_l_set_table = new ii_zz_l();
-                        z_mt_n.edit_b(zz_l_set_table, opt2_s);
-                        opt2_s = zz_l_set_table.s;
+                        ii_zz_l table_n = new ii_zz_l();
+                        z_mt_n.edit_b(table_n, opt2_s);
+                        opt2_s = table_n.s;
                         rtn_i = z_mt_n.sql_n.set_table(z_mt_n.program_n.table_a, "&" + opt1_s, opt2_s, usr_s);
 
                         goto_i = GOTO_RETURN;
