@@ -51,47 +51,47 @@ public partial class ii_section_l
         const int GOTO_SPLIT_CHAR3 = 2;
         #endregion goto
 
-        ii_zz_l c_l = new ii_zz_l();
-        ArrayList rtn_a1 = new ArrayList();
-        ArrayList values_a = new ArrayList();
-        ArrayList edit_a = new ArrayList();
+        ii_zz_l type_c_n = new ii_zz_l();
+        ArrayList sql_a = new ArrayList();
+        ArrayList csv_a = new ArrayList();
+        ArrayList type_a = new ArrayList();
         ArrayList label_a = new ArrayList();
         ArrayList label_i_a = new ArrayList();
-        char[] os_c;
+        char[] type_cx;
         Boolean sw_label_b = false;
         Boolean sw_password64_b = false;
-        Boolean sw_not_b = false;
+        Boolean not_b = false;
         Boolean sw_s_b = false;
         int i_i = 0;
         int i_i1 = 0;
         int i_i2 = 0;
-        int i_i3 = 0;
-        int i_i4 = 0;
-        int i_i5 = 0;
-        int i_i6 = 0;
-        int i_i7 = 0;
-        int i_i8 = 0;
+        int width_i = 0;
+        int reserve_i = 0;
+        int quote_i = 0;
+        int flag_i = 0;
+        int column_i = 0;
+        int type_side_i = 0;
         int i_i9 = 0;
         int rtn_i = 0;
         int sql_i = 0;
         int sw_error_i = 0;
         int step_i = 0;
-        string string_all_s = "";
-        string string_sql_3_s = "";
+        string values_s = "";
+        string names_s = "";
         string section_s = "";
-        string error2_s = "";
-        string server_data_s = "";
+        string set_message_s = "";
+        string server_file_s = "";
         string server_dir_s = "";
-        string string_sql_4_s = "";
-        string string_sql_1_s = "";
-        string error_page_s = "";
+        string insert_s = "";
+        string select_s = "";
+        string attr_s = "";
         string set_name_s = "";
         string[] name_sx;
         int sw_skip_e = NOT_SKIP_NORMAL;
 
-        os_c = new char[2];
-        os_c[0] = ' ';
-        os_c[1] = ' ';
+        type_cx = new char[2];
+        type_cx[0] = ' ';
+        type_cx[1] = ' ';
 
         for (i_i = 1; 7 > i_i; i_i++)
         {
@@ -365,7 +365,7 @@ public partial class ii_section_l
                             continue;
                         }
                         sw_error_i = z_n.SW_OFF;
-                        error2_s = "";
+                        set_message_s = "";
 
                         #region SET{
                         if (!edit_word_b(part_l, "+="))
@@ -379,14 +379,14 @@ public partial class ii_section_l
                         {
                             if (!(GOTO_SET_NAME < step_i))
                             {
-                                error_page_s = "";
-                                if (-1 != (i_i4 = z_n.index(RESERV_SX, z_n.to_upper_s(part_l.s))))
+                                attr_s = "";
+                                if (-1 != (reserve_i = z_n.index(RESERV_SX, z_n.to_upper_s(part_l.s))))
                                 {
                                     step_i = GOTO_SET_ADD;
 
                                     continue;
                                 }
-                                if (-1 != (i_i4 = z_n.index(RESERV2_SX, z_n.to_upper_s(part_l.s))))
+                                if (-1 != (reserve_i = z_n.index(RESERV2_SX, z_n.to_upper_s(part_l.s))))
                                 {
                                     if ('F' == z_mt_n.program_c)
                                     {
@@ -401,7 +401,7 @@ public partial class ii_section_l
                                 if (!z_n.equal_b(part_l.s, "")
                                     && -1 != (i_i = z_n.index(part_l.s, '@', 1)))
                                 {
-                                    error_page_s = z_n.substring_s(part_l.s, i_i);
+                                    attr_s = z_n.substring_s(part_l.s, i_i);
                                     set_name_s = z_n.substring_s(part_l.s, 0, i_i);
                                 }
                                 else
@@ -425,7 +425,7 @@ public partial class ii_section_l
                                     && !z_n.starts_with_b(z_mt_n.program_n.now_kind_s, "STOP")
                                     && !z_n.equal_b(kind_si, "COLOR"))
                                 {
-                                    if (z_n.equal_b(error_page_s, ""))
+                                    if (z_n.equal_b(attr_s, ""))
                                     {
                                         z_n.err_s = "\"" + w_data_n.name_s + "\" is not right(SET{...=)";
                                         goto_i = GOTO_EXIT_ERROR2;
@@ -463,13 +463,13 @@ public partial class ii_section_l
                                     sw_s_b = true;
                                     break;
                                 }
-                                if (!set_data_b(set_l, c_l, set_l.s))
+                                if (!set_data_b(set_l, type_c_n, set_l.s))
                                 {
                                     goto_i = GOTO_EXIT_ERROR2;
                                     sw_s_b = true;
                                     break;
                                 }
-                                os_c[0] = c_l.c;
+                                type_cx[0] = type_c_n.c;
 
                                 if ('+' == edit_c)
                                 {
@@ -545,7 +545,7 @@ public partial class ii_section_l
                                         catch (Exception wkErr)
                                         {
                                             sw_error_i = z_n.SW_ERROR;
-                                            error2_s = wkErr.Message;
+                                            set_message_s = wkErr.Message;
                                             set2_l.s = "";
                                         }
                                         z_n.registry_key_s = set2_l.s;
@@ -580,7 +580,7 @@ public partial class ii_section_l
                                         catch (Exception wkErr)
                                         {
                                             sw_error_i = z_n.SW_ERROR;
-                                            error2_s = wkErr.Message;
+                                            set_message_s = wkErr.Message;
                                         }
 
                                         step_i = GOTO_SET_TRACE;
@@ -800,14 +800,14 @@ public partial class ii_section_l
 
                                 set2_l.s += set_l.s;
 
-                                if (-1 == i_i4)
+                                if (-1 == reserve_i)
                                 {
-                                    if (z_n.equal_b(error_page_s, ""))
+                                    if (z_n.equal_b(attr_s, ""))
                                     {
                                         if (0 != w_data_set_b(set2_l.s) && z_n.SW_OFF == sw_error_i)
                                         {
                                             sw_error_i = z_n.SW_ERROR;
-                                            error2_s = z_n.err_s;
+                                            set_message_s = z_n.err_s;
                                         }
                                         step_i = GOTO_SET_NEXT;
 
@@ -815,7 +815,7 @@ public partial class ii_section_l
                                     }
 
                                     value_l.s = set2_l.s;
-                                    switch (z_n.to_upper_s(error_page_s))
+                                    switch (z_n.to_upper_s(attr_s))
                                     {
                                         case "@MARK2":
                                             if ('N' == w_data_n.mark2_c
@@ -969,7 +969,7 @@ public partial class ii_section_l
 
                                             continue;
                                         default:
-                                            z_n.err_s = "\".." + error_page_s + "\" is not right";
+                                            z_n.err_s = "\".." + attr_s + "\" is not right";
                                             goto_i = GOTO_EXIT_ERROR2;
                                             sw_s_b = true;
                                             break;
@@ -1005,7 +1005,7 @@ public partial class ii_section_l
                                             if (!z_mt_n.edit_b(value_l, set2_l.s))
                                             {
                                                 sw_error_i = z_n.SW_ERROR;
-                                                error2_s = z_n.err_s;
+                                                set_message_s = z_n.err_s;
                                             }
                                             z_mt_n.program_n.edit_s = value_l.s;
                                             break;
@@ -1204,14 +1204,14 @@ public partial class ii_section_l
                             }
                             if (!(GOTO_SET_TRACE < step_i))
                             {
-                                z_mt_n.trace_v(0, part_l.s + z_n.to_upper_s(error_page_s) + "=\"" + (-1 != z_n.index(z_n.to_upper_s(part_l.s), "PASSWORD") ? "*" : value_l.s) + "\"");
+                                z_mt_n.trace_v(0, part_l.s + z_n.to_upper_s(attr_s) + "=\"" + (-1 != z_n.index(z_n.to_upper_s(part_l.s), "PASSWORD") ? "*" : value_l.s) + "\"");
                             }
                             if (!(GOTO_SET_NEXT < step_i))
                             {
                                 if ('}' == edit_c)
                                 {
                                     rtn_i = sw_error_i;
-                                    z_n.err_s = error2_s;
+                                    z_n.err_s = set_message_s;
                                     goto_i = GOTO_RETURN;
                                     sw_s_b = true;
                                     break;
@@ -1240,13 +1240,13 @@ public partial class ii_section_l
 
                             continue;
                         }
-                        sw_not_b = false;
+                        not_b = false;
                         if (z_n.length(edit_s) > (edit + 2)
                             && '!' == z_n.get_c(edit_s, edit)
                             && '=' != z_n.get_c(edit_s, edit + 1))
                         {
                             edit++;
-                            sw_not_b = true;
+                            not_b = true;
                         }
                         if (!edit_word_b(set_l, "=><!/%"))
                         {
@@ -1254,7 +1254,7 @@ public partial class ii_section_l
 
                             continue;
                         }
-                        if (sw_not_b)
+                        if (not_b)
                         {
                             set_l.s = "!" + set_l.s;
                         }
@@ -1265,28 +1265,28 @@ public partial class ii_section_l
                         {
                             if (!(GOTO_IF_LEFT < step_i))
                             {
-                                if (!set_data_b(part_l, c_l, set_l.s))
+                                if (!set_data_b(part_l, type_c_n, set_l.s))
                                 {
                                     goto_i = GOTO_EXIT_ERROR2;
                                     sw_s_b = true;
                                     break;
                                 }
-                                os_c[0] = c_l.c;
-                                i_i8 = 0;
+                                type_cx[0] = type_c_n.c;
+                                type_side_i = 0;
                                 if (1 < z_n.length(set_l.s))
                                 {
                                     if ('$' == z_n.get_c(set_l.s, 0)) i_i1 = 1;
                                     else i_i1 = 0;
                                     if (z_n.equal_b(z_n.get_c(set_l.s, i_i1), '#', '!', '@'))
                                     {
-                                        i_i8 = 1;
+                                        type_side_i = 1;
                                     }
                                 }
                             }
                             int judge_gt_i = 0;
                             int judge_eq_i = 0;
                             int judge_lt_i = 0;
-                            string string_of_judge = "";
+                            string match_op_s = "";
                             if ('!' == edit_c)
                             {
                                 if (edit_left_b("<"))
@@ -1303,11 +1303,11 @@ public partial class ii_section_l
                                 }
                                 else if (edit_left_b("/"))
                                 {
-                                    string_of_judge = "/";
+                                    match_op_s = "/";
                                 }
                                 else if (edit_left_b("%"))
                                 {
-                                    string_of_judge = "%";
+                                    match_op_s = "%";
                                 }
                                 else
                                 {
@@ -1323,12 +1323,12 @@ public partial class ii_section_l
                             else if ('/' == edit_c)
                             {
                                 judge_eq_i = 1;
-                                string_of_judge = "/";
+                                match_op_s = "/";
                             }
                             else if ('%' == edit_c)
                             {
                                 judge_eq_i = 1;
-                                string_of_judge = "%";
+                                match_op_s = "%";
                             }
                             else if ('<' == edit_c)
                             {
@@ -1361,24 +1361,24 @@ public partial class ii_section_l
                                 sw_s_b = true;
                                 break;
                             }
-                            if (!set_data_b(set2_l, c_l, set_l.s))
+                            if (!set_data_b(set2_l, type_c_n, set_l.s))
                             {
                                 goto_i = GOTO_EXIT_ERROR2;
                                 sw_s_b = true;
                                 break;
                             }
-                            os_c[1] = c_l.c;
+                            type_cx[1] = type_c_n.c;
 
-                            if (z_n.equal_b(string_of_judge, ""))
+                            if (z_n.equal_b(match_op_s, ""))
                             {
-                                ii_zz_l compare_l = new ii_zz_l();
-                                compare_l.s = value_l.s;
-                                rtn_i = z_n.compare(compare_l, part_l.s, os_c[i_i8], judge_gt_i, judge_eq_i, judge_lt_i, set2_l.s);
-                                value_l.s = compare_l.s;
+                                ii_zz_l op_n = new ii_zz_l();
+                                op_n.s = value_l.s;
+                                rtn_i = z_n.compare(op_n, part_l.s, type_cx[type_side_i], judge_gt_i, judge_eq_i, judge_lt_i, set2_l.s);
+                                value_l.s = op_n.s;
                             }
                             else
                             {
-                                if (z_n.equal_b(string_of_judge, "/"))
+                                if (z_n.equal_b(match_op_s, "/"))
                                 {
                                     if (z_n.starts_with_b(part_l.s, set2_l.s))
                                     {
@@ -1407,9 +1407,9 @@ public partial class ii_section_l
                                     else rtn_i = 0;
                                 }
 
-                                value_l.s = (0 == judge_eq_i ? "!" : "") + string_of_judge;
+                                value_l.s = (0 == judge_eq_i ? "!" : "") + match_op_s;
                             }
-                            z_mt_n.trace_v(0, "" + os_c[i_i8] + "\"" + z_n.replace_s(part_l.s, "\"", "\"\"") + "\"" + value_l.s + (0 == rtn_i ? "(True)" : "(False)") + "\"" + z_n.replace_s(set2_l.s, "\"", "\"\"") + "\"");
+                            z_mt_n.trace_v(0, "" + type_cx[type_side_i] + "\"" + z_n.replace_s(part_l.s, "\"", "\"\"") + "\"" + value_l.s + (0 == rtn_i ? "(True)" : "(False)") + "\"" + z_n.replace_s(set2_l.s, "\"", "\"\"") + "\"");
                             if (0 == rtn_i)
                             {
                                 sw_skip_e = NOT_SKIP_IF;
@@ -1432,13 +1432,13 @@ public partial class ii_section_l
                                 sw_s_b = true;
                                 break;
                             }
-                            sw_not_b = false;
+                            not_b = false;
                             if (z_n.length(edit_s) > (edit + 2)
                                 && '!' == z_n.get_c(edit_s, edit)
                                 && '=' != z_n.get_c(edit_s, edit + 1))
                             {
                                 edit++;
-                                sw_not_b = true;
+                                not_b = true;
                             }
                             if (!edit_word_b(set_l, "=><!/%"))
                             {
@@ -1446,7 +1446,7 @@ public partial class ii_section_l
                                 sw_s_b = true;
                                 break;
                             }
-                            if (sw_not_b)
+                            if (not_b)
                             {
                                 set_l.s = "!" + set_l.s;
                             }
@@ -1733,7 +1733,7 @@ public partial class ii_section_l
                         }
 
                         sql_i = 1;
-                        rtn_a1 = z_mt_n.program_n.sql1_a;
+                        sql_a = z_mt_n.program_n.sql1_a;
 
                         goto_i = GOTO_SQL_OPEN;
 
@@ -1787,11 +1787,11 @@ public partial class ii_section_l
                         }
                         opt1_s = value_l.s;
                         sql_i = 1;
-                        rtn_a1 = z_mt_n.program_n.sql1_a;
+                        sql_a = z_mt_n.program_n.sql1_a;
                         z_mt_n.program_n.sw_sql_ix[sql_i] = 1;
                         z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
 
-                        rtn_i = z_mt_n.sql_n.sql_dbo_zzzz(rtn_a1, opt1_s);
+                        rtn_i = z_mt_n.sql_n.sql_dbo_zzzz(sql_a, opt1_s);
                         z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
                         z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
 
@@ -1835,7 +1835,7 @@ public partial class ii_section_l
                             continue;
                         }
                         sql_i = 1;
-                        rtn_a1 = z_mt_n.program_n.sql1_a;
+                        sql_a = z_mt_n.program_n.sql1_a;
                         goto_i = GOTO_SQL_READ;
 
                         continue;
@@ -1856,7 +1856,7 @@ public partial class ii_section_l
                         }
 
                         sql_i = 2;
-                        rtn_a1 = z_mt_n.program_n.sql2_a;
+                        sql_a = z_mt_n.program_n.sql2_a;
 
                         goto_i = GOTO_SQL_OPEN;
 
@@ -1897,7 +1897,7 @@ public partial class ii_section_l
                             continue;
                         }
                         sql_i = 2;
-                        rtn_a1 = z_mt_n.program_n.sql2_a;
+                        sql_a = z_mt_n.program_n.sql2_a;
 
                         goto_i = GOTO_SQL_READ;
 
@@ -2199,9 +2199,9 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (z_mt_n.program_n.set_data_b(part_l, c_l, opt1_s, 1))
+                        if (z_mt_n.program_n.set_data_b(part_l, type_c_n, opt1_s, 1))
                         {
-                            os_c[0] = c_l.c;
+                            type_cx[0] = type_c_n.c;
                             sw_skip_e = NOT_SKIP_IF;
                         }
                         else sw_skip_e = SKIP_IF;
@@ -2631,13 +2631,13 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (!set_data_b(part_l, c_l, opt1_s))
+                        if (!set_data_b(part_l, type_c_n, opt1_s))
                         {
                             goto_i = GOTO_EXIT_ERROR2;
 
                             continue;
                         }
-                        os_c[0] = c_l.c;
+                        type_cx[0] = type_c_n.c;
 
                         z_mt_n.program_n.serialport1_n.write_b(part_l.s);
 
@@ -2671,13 +2671,13 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (!set_data_b(part_l, c_l, opt1_s))
+                        if (!set_data_b(part_l, type_c_n, opt1_s))
                         {
                             goto_i = GOTO_EXIT_ERROR2;
 
                             continue;
                         }
-                        os_c[0] = c_l.c;
+                        type_cx[0] = type_c_n.c;
 
                         z_mt_n.program_n.serialport2_n.write_b(part_l.s);
 
@@ -2708,7 +2708,7 @@ public partial class ii_section_l
                         }
 
                         server_dir_s = "";
-                        server_data_s = opt1_s;
+                        server_file_s = opt1_s;
 
                         goto_i = GOTO_SERVER;
 
@@ -2827,7 +2827,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        rtn_a1 = z_mt_n.program_n.sql3_a;
+                        sql_a = z_mt_n.program_n.sql3_a;
                         sql_i = 4;
                         if (z_n.equal_b(cmd2_s, "SQL_REPEAT")) sql_i = 5;
 
@@ -3275,7 +3275,7 @@ public partial class ii_section_l
                             continue;
                         }
                         server_dir_s = opt1_s;
-                        server_data_s = z_n.replace_s(z_n.replace_s(opt2_s, '\r', ' '), '\n', ' ');
+                        server_file_s = z_n.replace_s(z_n.replace_s(opt2_s, '\r', ' '), '\n', ' ');
 
                         goto_i = GOTO_SERVER;
 
@@ -3303,7 +3303,7 @@ public partial class ii_section_l
                             continue;
                         }
                         server_dir_s = opt1_s;
-                        server_data_s = opt2_s;
+                        server_file_s = opt2_s;
 
                         goto_i = GOTO_SERVER;
 
@@ -3317,9 +3317,9 @@ public partial class ii_section_l
                             continue;
                         }
                         opt1_s = z_mt_n.alias_s(z_n.trim_s(opt1_s));
-                        ii_zz_l zz_l_set_table = new ii_zz_l();
-                        z_mt_n.edit_b(zz_l_set_table, opt2_s);
-                        opt2_s = zz_l_set_table.s;
+                        ii_zz_l table_n = new ii_zz_l();
+                        z_mt_n.edit_b(table_n, opt2_s);
+                        opt2_s = table_n.s;
                         rtn_i = z_mt_n.sql_n.set_table(z_mt_n.program_n.table_a, "&" + opt1_s, opt2_s, usr_s);
 
                         goto_i = GOTO_RETURN;
@@ -3550,8 +3550,8 @@ public partial class ii_section_l
                         i_i = 0;
                         i_i1 = 0;
                         i_i2 = 0;
-                        i_i6 = 0;
-                        i_i5 = 0;
+                        flag_i = 0;
+                        quote_i = 0;
 
                         step_i = 0;
                         while (true)
@@ -3572,26 +3572,26 @@ public partial class ii_section_l
                                 {
                                     if ('\'' == z_n.get_c(opt2_s, i_i))
                                     {
-                                        if (0 == i_i5) i_i6 = i_i5 = 1;
-                                        else i_i5 = 0;
+                                        if (0 == quote_i) flag_i = quote_i = 1;
+                                        else quote_i = 0;
                                     }
                                 }
                                 if (i_i >= z_n.length(opt2_s)
-                                    || 0 == i_i5
+                                    || 0 == quote_i
                                     && -1 != (i_i2 = z_n.index(opt3_s, z_n.get_c(opt2_s, i_i))))
                                 {
                                     if (!(i_i < i_i1)) set2_l.s = z_n.trim_s(z_n.substring_s(opt2_s, i_i1, i_i - i_i1));
                                     i_i1 = i_i = i_i + 1;
-                                    i_i6 = 0;
+                                    flag_i = 0;
                                     step_i = GOTO_SPLIT_CHAR3;
                                 }
                                 else
                                 {
                                     if (i_i < z_n.length(opt2_s))
                                     {
-                                        if (0 == i_i5 && 0 == i_i6 && z_n.get_c(opt2_s, i_i) == ' ')
+                                        if (0 == quote_i && 0 == flag_i && z_n.get_c(opt2_s, i_i) == ' ')
                                             i_i1 = i_i + 1;
-                                        else i_i6 = 1;
+                                        else flag_i = 1;
                                     }
 
                                     if (!(i_i < z_n.length(opt2_s)))
@@ -3666,13 +3666,13 @@ public partial class ii_section_l
                         z_n.split_count = 0;
                         i_i = 0;
                         if (z_n.equal_b(opt3_s, "")) opt3_s = "80";
-                        if (!set_data_b(set_l, c_l, opt3_s))
+                        if (!set_data_b(set_l, type_c_n, opt3_s))
                         {
                             goto_i = GOTO_RETURN_ERROR;
 
                             continue;
                         }
-                        i_i3 = z_n.to_int(set_l.s, '+', 0, 1);
+                        width_i = z_n.to_int(set_l.s, '+', 0, 1);
                         if (!z_n.return_b)
                         {
                             goto_i = GOTO_RETURN_ERROR;
@@ -3708,7 +3708,7 @@ public partial class ii_section_l
                                     }
                                 }
 
-                                if (i_i9 - i_i1 > i_i3 || i_i2 > i_i3)
+                                if (i_i9 - i_i1 > width_i || i_i2 > width_i)
                                 {
                                     break;
                                 }
@@ -4023,10 +4023,10 @@ public partial class ii_section_l
 
                         name_sx = z_n.split_sx(opt2_s, ',');
 
-                        string_sql_3_s = "";
-                        string_all_s = "";
+                        names_s = "";
+                        values_s = "";
 
-                        z_n.clear_v(edit_a);
+                        z_n.clear_v(type_a);
 
                         if (0 != (rtn_i = z_mt_n.sql_n.get_table(opt1_s, 0, usr_s)))
                         {
@@ -4035,12 +4035,12 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        i_i6 = 0;
+                        flag_i = 0;
 
                         for (int name_i = 0; name_i < z_n.count(name_sx); name_i++)
                         {
                             string column_s = z_n.dot_string_s(name_sx[name_i]);
-                            if (z_n.equal_b(column_s, "")) z_n.add_v(edit_a, "");
+                            if (z_n.equal_b(column_s, "")) z_n.add_v(type_a, "");
                             else
                             {
                                 for (i_i = 0; ; i_i += 2)
@@ -4055,10 +4055,10 @@ public partial class ii_section_l
 
                                     if (z_n.equal_b(column_s, (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i)))
                                     {
-                                        z_n.add_v(edit_a, z_n.type_s((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i + 1)));
-                                        string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + column_s;
+                                        z_n.add_v(type_a, z_n.type_s((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i + 1)));
+                                        names_s += (z_n.equal_b(names_s, "") ? "" : ",") + column_s;
 
-                                        i_i6 = 1;
+                                        flag_i = 1;
 
                                         break;
                                     }
@@ -4074,7 +4074,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (0 == i_i6)
+                        if (0 == flag_i)
                         {
                             z_n.err_s = cmd_s_n.s + "{.}{} DATA NAME IS NULL";
                             goto_i = GOTO_RETURN_ERROR;
@@ -4086,23 +4086,23 @@ public partial class ii_section_l
                         {
                             if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_ADD"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += "," + z_mt_n.db_n.now17_s;
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += "," + z_mt_n.db_n.now17_s;
                             }
                             else if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_ADD_PERSON"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += ",'" + (z_n.equal_b(z_n.person_s, "") ? " " : z_n.replace_s(z_n.person_s, "'", "''")) + "'";
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += ",'" + (z_n.equal_b(z_n.person_s, "") ? " " : z_n.replace_s(z_n.person_s, "'", "''")) + "'";
                             }
                             else if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_LAST_COMPUTER"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += ",'" + (z_n.equal_b(z_n.computer_s, "") ? " " : z_n.replace_s(z_n.computer_s, "'", "''")) + "'";
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += ",'" + (z_n.equal_b(z_n.computer_s, "") ? " " : z_n.replace_s(z_n.computer_s, "'", "''")) + "'";
                             }
                             else if (z_n.equal_b((string)z_n.get_n(z_mt_n.sql_n.table_a, i_i), "Z_LAST_JOB"))
                             {
-                                string_sql_3_s += (z_n.equal_b(string_sql_3_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
-                                string_all_s += ",'" + (z_n.equal_b(z_n.job_s, "") ? " " : z_n.replace_s(z_n.job_s, "'", "''")) + "'";
+                                names_s += (z_n.equal_b(names_s, "") ? "" : ",") + (string)z_n.get_n(z_mt_n.sql_n.table_a, i_i);
+                                values_s += ",'" + (z_n.equal_b(z_n.job_s, "") ? " " : z_n.replace_s(z_n.job_s, "'", "''")) + "'";
                             }
                         }
 
@@ -4115,9 +4115,9 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        string_sql_4_s = "";
+                        insert_s = "";
 
-                        string_sql_1_s = "SELECT ";
+                        select_s = "SELECT ";
 
                         int read_rtn_i = 0;
                         i_i9 = 0;
@@ -4128,9 +4128,9 @@ public partial class ii_section_l
                                 && 63 != i_i9
                                 && ('F' != z_n.db_c || !(1 == i_i9))))
                             {
-                                if (!z_n.equal_b(string_sql_4_s, ""))
+                                if (!z_n.equal_b(insert_s, ""))
                                 {
-                                    if (0 != (rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + string_sql_3_s + ")" + z_n.new_line_s() + string_sql_4_s, usr_s)))
+                                    if (0 != (rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + names_s + ")" + z_n.new_line_s() + insert_s, usr_s)))
                                     {
                                         read_n.close_v();
                                         goto_i = GOTO_RETURN_ERROR;
@@ -4143,16 +4143,16 @@ public partial class ii_section_l
                                 {
                                     break;
                                 }
-                                string_sql_1_s = "SELECT ";
-                                string_sql_4_s = "";
+                                select_s = "SELECT ";
+                                insert_s = "";
                                 i_i9 = 0;
                             }
-                            z_n.csv_in_v(values_a, read_n.data_s, opt3_s);
+                            z_n.csv_in_v(csv_a, read_n.data_s, opt3_s);
 
-                            for (i_i = 0; z_n.count(edit_a) > i_i; i_i++)
+                            for (i_i = 0; z_n.count(type_a) > i_i; i_i++)
                             {
-                                string value_s = z_n.count(values_a) <= i_i ? "" : (string)z_n.get_n(values_a, i_i);
-                                switch ((string)z_n.get_n(edit_a, i_i))
+                                string value_s = z_n.count(csv_a) <= i_i ? "" : (string)z_n.get_n(csv_a, i_i);
+                                switch ((string)z_n.get_n(type_a, i_i))
                                 {
                                     case "":
                                         continue;
@@ -4170,14 +4170,14 @@ public partial class ii_section_l
                                         break;
                                 }
 
-                                string_sql_4_s += string_sql_1_s + value_s;
+                                insert_s += select_s + value_s;
 
-                                string_sql_1_s = ",";
+                                select_s = ",";
                             }
 
-                            string_sql_4_s += string_all_s + " " + z_n.replace_s(z_mt_n.db_n.from_dual_s, "*", z_n.system_s + z_n.substring_s(z_n.real_test_s, 0, 1));
+                            insert_s += values_s + " " + z_n.replace_s(z_mt_n.db_n.from_dual_s, "*", z_n.system_s + z_n.substring_s(z_n.real_test_s, 0, 1));
 
-                            string_sql_1_s = z_n.new_line_s() + "UNION ALL SELECT ";
+                            select_s = z_n.new_line_s() + "UNION ALL SELECT ";
 
                             i_i9++;
                         }
@@ -4186,7 +4186,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        z_n.clear_v(edit_a);
+                        z_n.clear_v(type_a);
                         z_n.clear_v(z_mt_n.sql_n.sql_a);
 
                         read_n.close_v();
@@ -4354,17 +4354,17 @@ public partial class ii_section_l
                                 rtn_i = z_mt_n.sql_n.sql_usr(set_l.s, usr_s);
                             }
 
-                            string s1 = "";
-                            string s2 = "";
+                            string db_error_s = "";
+                            string db_i_error_s = "";
                             int drop_rtn_i = 0;
                             if (0 != rtn_i)
                             {
-                                s1 = z_n.db_error_s;
-                                s2 = z_n.db_i_error_s;
+                                db_error_s = z_n.db_error_s;
+                                db_i_error_s = z_n.db_i_error_s;
                             }
                             set_l.s = "DROP PROCEDURE " + z_mt_n.program_n._pmx_wp_s() + "__";
                             drop_rtn_i = z_mt_n.sql_n.sql_usr(set_l.s, usr_s);
-                            if (0 != rtn_i) { z_n.db_error_s = s1; z_n.db_i_error_s = s2; }
+                            if (0 != rtn_i) { z_n.db_error_s = db_error_s; z_n.db_i_error_s = db_i_error_s; }
                             else rtn_i = drop_rtn_i;
                         }
 
@@ -4410,7 +4410,7 @@ public partial class ii_section_l
 
                         string[] wk_key_sx = z_n.split_sx(opt2_s, ',');
                         ArrayList value_a = z_n.split_comma_a(opt3_s);
-                        string local_key = " ";
+                        string sep_s = " ";
                         if (z_n.count(wk_key_sx) != z_n.count(value_a))
                         {
                             z_n.err_s = "name_count=" + z_n.count(wk_key_sx) + ",values_count=" + z_n.count(value_a);
@@ -4423,8 +4423,8 @@ public partial class ii_section_l
                         {
                             for (i_i = 0; i_i < z_n.count(wk_key_sx); i_i++)
                             {
-                                set_l.s += local_key + z_n.dot_string_s(wk_key_sx[i_i]) + "=" + z_n.get_n(value_a, i_i);
-                                local_key = ",";
+                                set_l.s += sep_s + z_n.dot_string_s(wk_key_sx[i_i]) + "=" + z_n.get_n(value_a, i_i);
+                                sep_s = ",";
                             }
                             set_l.s += " FROM ";
                             if ('M' == z_n.db_c) set_l.s += opt1_s + " O,";
@@ -4434,8 +4434,8 @@ public partial class ii_section_l
                         {
                             for (i_i = 0; i_i < z_n.count(wk_key_sx); i_i++)
                             {
-                                set_l.s += local_key + z_n.dot_string_s(wk_key_sx[i_i]) + "=(SELECT " + z_n.get_n(value_a, i_i) + " FROM " + opt4_s + ")";
-                                local_key = ",";
+                                set_l.s += sep_s + z_n.dot_string_s(wk_key_sx[i_i]) + "=(SELECT " + z_n.get_n(value_a, i_i) + " FROM " + opt4_s + ")";
+                                sep_s = ",";
                             }
                         }
                         set_l.s += (!z_n.equal_b(z_n.db_c, 'O', 'I', 'L', 'D', 'H') ? "" : (" WHERE EXISTS(SELECT " + opt3_s + " FROM " + opt4_s + ")"));
@@ -4652,7 +4652,7 @@ public partial class ii_section_l
                 {
                     goto_i = GOTO_RETURN_ERROR;
                 }
-                else if (!z_n.dot_dot_check_b(server_data_s))
+                else if (!z_n.dot_dot_check_b(server_file_s))
                 {
                     goto_i = GOTO_RETURN_ERROR;
                 }
@@ -4660,7 +4660,7 @@ public partial class ii_section_l
                 {
                     if (z_n.equal_b(server_dir_s, "")) server_dir_s = "TMP";
 
-                    if (0 != z_mt_n.socket_n.client(cmd2_s, server_dir_s, server_data_s, z_n, z_mt_n))
+                    if (0 != z_mt_n.socket_n.client(cmd2_s, server_dir_s, server_file_s, z_n, z_mt_n))
                     {
                         goto_i = GOTO_RETURN_ERROR;
                     }
@@ -4673,7 +4673,7 @@ public partial class ii_section_l
                 z_n.sql_limit = z_mt_n.program_n.sql_limit_org;
                 z_mt_n.program_n.sql_limit_org = 0;
                 z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
-                rtn_i = z_mt_n.sql_n.sql_usr(rtn_a1, opt1_s, usr_s);
+                rtn_i = z_mt_n.sql_n.sql_usr(sql_a, opt1_s, usr_s);
                 z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
                 z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
 
@@ -4681,10 +4681,10 @@ public partial class ii_section_l
             }
             else if (!(GOTO_SQL_READ < goto_i))
             {
-                i_i7 = 0;
+                column_i = 0;
                 while (true)
                 {
-                    if (!(z_n.count(rtn_a1) > z_mt_n.program_n.sql_cnt_ix[sql_i]))
+                    if (!(z_n.count(sql_a) > z_mt_n.program_n.sql_cnt_ix[sql_i]))
                     {
                         goto_i = GOTO_SECTION_LOOP;
                         sw_s_b = true;
@@ -4711,10 +4711,10 @@ public partial class ii_section_l
                         }
                     }
 
-                    i_i7++;
-                    if (z_n.count(rtn_a1) <= z_mt_n.program_n.sql_cnt_ix[sql_i]
-                        || i_i7 > z_mt_n.program_n.sql_column_cnt_ix[sql_i]) set2_l.s = "";
-                    else set2_l.s = (string)z_n.get_n(rtn_a1, z_mt_n.program_n.sql_cnt_ix[sql_i]++);
+                    column_i++;
+                    if (z_n.count(sql_a) <= z_mt_n.program_n.sql_cnt_ix[sql_i]
+                        || column_i > z_mt_n.program_n.sql_column_cnt_ix[sql_i]) set2_l.s = "";
+                    else set2_l.s = (string)z_n.get_n(sql_a, z_mt_n.program_n.sql_cnt_ix[sql_i]++);
 
                     if (!z_n.equal_b(set_l.s, ""))
                     {
@@ -4736,8 +4736,8 @@ public partial class ii_section_l
                     continue;
                 }
 
-                if (i_i7 < z_mt_n.program_n.sql_column_cnt_ix[sql_i])
-                    z_mt_n.program_n.sql_cnt_ix[sql_i] += z_mt_n.program_n.sql_column_cnt_ix[sql_i] - i_i7;
+                if (column_i < z_mt_n.program_n.sql_column_cnt_ix[sql_i])
+                    z_mt_n.program_n.sql_cnt_ix[sql_i] += z_mt_n.program_n.sql_column_cnt_ix[sql_i] - column_i;
 
                 if (z_n.equal_b(cmd2_s, "SQL_REPEAT"))
                 {
