@@ -1,5 +1,3 @@
-using System.Collections;
-
 // 命令の処理(PROGRAM & PROGRAM2 対応)
 public partial class ii_section_l
 {
@@ -156,14 +154,14 @@ public partial class ii_section_l
     {
         string      sql_zz_s;
         string      cond_add_s = "";
-        int         cx = 3;
+        int         sql_i = 3;
         bool        sw_cancel_b = true;
 
         if (z_n.equal_b(cmd2_s, "PROGRAM2"))
         {
             sw_cancel_b = false;
         }
-        z_mt_n.program_n.sql_cnt_ix[cx] = 0;            // 件数クリア
+        z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;            // 件数クリア
 
         if ('0' != z_n.get_c(opt4_s, 0) ||              // [opt4_s]!='0'
             z_n.equal_b(z_n.trim_s(data_sx[0]), "") &&  // {name}=''
@@ -194,7 +192,7 @@ public partial class ii_section_l
             return 1;
         }
 
-        z_mt_n.program_n.sql_record_cnt_ix[cx] = z_n.db_record_cnt;     // レコード数
+        z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;     // レコード数
         if ('0' == z_n.get_c(opt4_s, 0))        // [opt4_s]= '0' : 項目取得
         {
             if (z_n.equal_b(z_n.trim_s(data_sx[0]), "") &&
