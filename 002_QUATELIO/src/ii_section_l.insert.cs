@@ -144,9 +144,9 @@ public partial class ii_section_l{
         string[] l_as;
         string[] l_bs;
         string l_s;
-        string l_s1;
+        string output_cond_s;
         string l_s2;
-        string l_s3;
+        string input_cond_s;
         ii_zz_l l_n = new ii_zz_l();
         int l_i;
         l_i = 0;
@@ -161,58 +161,49 @@ public partial class ii_section_l{
             return 1;}
         l_as = z_n.split_sx(opt3_s, ',');
         l_bs = z_n.split_sx(opt4_s, ',');
-        l_s1 = "";
+        output_cond_s = "";
         if (!z_n.equal_b(opt5_s, ""))
-            l_s1 = " AND (" + opt5_s + ")";
-        l_s3 = "";
+            output_cond_s = " AND (" + opt5_s + ")";
+        input_cond_s = "";
         if (!z_n.equal_b(opt6_s, ""))
-            l_s3 = " AND (" + opt6_s + ")";
-        string l_as2;
-        string l_bs2;
-        string l_cs;
+            input_cond_s = " AND (" + opt6_s + ")";
+        string from_where_s;
+        string column_s;
         if (!z_n.equal_b(cmd2_s, "REPLACE_PART2", "REPLACE_PART_ADD", "REPLACE_PART_ADD2", "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2")){
             l_s = "UPDATE " + ('M' == z_n.db_c ? "" : opt1_s + " ") + (z_n.equal_b(z_n.db_c, 'P', 'F') ? "" : "O ") + " SET " + z_mt_n.z_update_s("CANCEL", "", "") + ('M' == z_n.db_c ? " FROM " + opt1_s + " O" : "") + " WHERE" + (z_n.equal_b(cmd2_s, "REPLACE_ALL", "REPLACE_ALL2") ? " NOT" : "") + " EXISTS(SELECT " + z_n.dot_string_s(l_as[0]) + " FROM " + opt2_s + " I";
             l_n.s = " WHERE ";
             l_i = 0;
             for (; l_i < z_n.count(l_as); l_i++){
-                l_cs = l_as[l_i];
-                l_as2 = l_s;
-                l_bs2 = l_n.s;
-                l_s = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+                column_s = l_as[l_i];
+                l_s = l_s + l_n.s + z_mt_n.program_n.o_o_s + z_n.dot_string_s(column_s) + "=I." + z_n.dot_string_s(column_s);
                 l_n.s = " AND ";
             }
             if (z_n.equal_b(cmd2_s, "REPLACE_PART", "REPLACE_PART_CANCEL"))
                 l_s = l_s + " AND I.Z_CANCEL<>' '";
             else if (z_n.equal_b(cmd2_s, "REPLACE_ALL"))
                 l_s = l_s + " AND I.Z_CANCEL=' '";
-            l_as2 = l_s;
-            l_bs2 = l_s3;
-            l_s = l_as2 + l_bs2 + ")AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL=' '" + l_s1;
+            l_s = l_s + input_cond_s + ")AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL=' '" + output_cond_s;
             if (!z_n.equal_b((l_i = z_mt_n.sql_n.sql_usr(l_s, usr_s)), 0))
                 return l_i;
             if (z_n.equal_b(cmd2_s, "REPLACE_PART_CANCEL"))
                 return l_i;
         }
         l_s = "";
-        l_bs2 = "";
+        from_where_s = "";
         l_n.s = " FROM " + ('M' != z_n.db_c ? "" : opt1_s + " O,") + opt2_s + " I WHERE ";
         l_i = 0;
         for (; l_i < z_n.count(l_as); l_i++){
-            l_cs = l_as[l_i];
-            l_as2 = l_s;
-            l_bs2 = l_n.s;
-            l_s = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+            column_s = l_as[l_i];
+            l_s = l_s + l_n.s + z_mt_n.program_n.o_o_s + z_n.dot_string_s(column_s) + "=I." + z_n.dot_string_s(column_s);
             l_n.s = " AND ";
         }
-        l_bs2 = l_s + l_s3;
+        from_where_s = l_s + input_cond_s;
         if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
             l_n.s = " AND(";
             l_i = 0;
             for (; l_i < z_n.count(l_bs); l_i++){
-                l_cs = l_bs[l_i];
-                l_as2 = l_s;
-                string l_n2 = l_n.s;
-                l_s = l_as2 + l_n2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "<>I." + z_n.dot_string_s(l_cs) + " OR " + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + " IS NULL AND I." + z_n.dot_string_s(l_cs) + " IS NOT NULL OR " + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + " IS NOT NULL AND I." + z_n.dot_string_s(l_cs) + " IS NULL";
+                column_s = l_bs[l_i];
+                l_s = l_s + l_n.s + z_mt_n.program_n.o_o_s + z_n.dot_string_s(column_s) + "<>I." + z_n.dot_string_s(column_s) + " OR " + z_mt_n.program_n.o_o_s + z_n.dot_string_s(column_s) + " IS NULL AND I." + z_n.dot_string_s(column_s) + " IS NOT NULL OR " + z_mt_n.program_n.o_o_s + z_n.dot_string_s(column_s) + " IS NOT NULL AND I." + z_n.dot_string_s(column_s) + " IS NULL";
                 l_n.s = " OR ";
             }
             l_s = l_s + " OR " + z_mt_n.program_n.o_o_s + "Z_CANCEL<>' ')";
@@ -221,7 +212,7 @@ public partial class ii_section_l{
             l_s = l_s + " AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL<>' '";
         if (!z_n.ends_with_b(cmd2_s, "2"))
             l_s = l_s + " AND I.Z_CANCEL=' '";
-        l_s = l_s + l_s3 + (z_n.equal_b(z_n.db_c, 'M', 'P', 'L', 'F') ? "" : ")") + l_s1;
+        l_s = l_s + input_cond_s + (z_n.equal_b(z_n.db_c, 'M', 'P', 'L', 'F') ? "" : ")") + output_cond_s;
         if (z_n.equal_b(cmd2_s, "REPLACE_PART_CHANGE", "REPLACE_PART_CHANGE2"))
             l_s = l_s + " AND " + z_mt_n.program_n.o_o_s + "Z_CANCEL=' '";
         else if (z_n.equal_b(cmd2_s, "REPLACE_PART_ADD", "REPLACE_PART_ADD2"))
@@ -232,9 +223,8 @@ public partial class ii_section_l{
             if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
                 l_i = 0;
                 for (; l_i < z_n.count(l_bs); l_i++){
-                    l_cs = l_bs[l_i];
-                    l_as2 = l_s2;
-                    l_s2 = l_as2 + "," + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+                    column_s = l_bs[l_i];
+                    l_s2 = l_s2 + "," + z_n.dot_string_s(column_s) + "=I." + z_n.dot_string_s(column_s);
                 }
             }
         }
@@ -244,37 +234,34 @@ public partial class ii_section_l{
                 if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
                     l_i = 0;
                     for (; l_i < z_n.count(l_bs); l_i++){
-                        l_cs = l_bs[l_i];
-                        l_s2 = l_s2 + "," + z_n.dot_string_s(l_cs);
+                        column_s = l_bs[l_i];
+                        l_s2 = l_s2 + "," + z_n.dot_string_s(column_s);
                     }
                 }
                 l_s2 = l_s2 + ")=(SELECT " + z_mt_n.z_update_s("ADD_CHANGE2", z_mt_n.program_n.o_o_s, "");
                 if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
                     l_i = 0;
                     for (; l_i < z_n.count(l_bs); l_i++){
-                        l_cs = l_bs[l_i];
-                        l_s2 = l_s2 + ",I." + z_n.dot_string_s(l_cs);
+                        column_s = l_bs[l_i];
+                        l_s2 = l_s2 + ",I." + z_n.dot_string_s(column_s);
                     }
                 }
                 l_n.s = " FROM " + opt2_s + " I WHERE ";
                 l_i = 0;
                 for (; l_i < z_n.count(l_as); l_i++){
-                    l_cs = l_as[l_i];
-                    l_as2 = l_s2;
-                    l_bs2 = l_n.s;
-                    l_s2 = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+                    column_s = l_as[l_i];
+                    l_s2 = l_s2 + l_n.s + z_mt_n.program_n.o_o_s + z_n.dot_string_s(column_s) + "=I." + z_n.dot_string_s(column_s);
                     l_n.s = " AND ";
                 }
-                l_s2 = l_s2 + l_s3 + ")";
+                l_s2 = l_s2 + input_cond_s + ")";
             }
             else{
                 l_s2 = l_s2 + z_mt_n.z_update_s("ADD_CHANGE", z_mt_n.program_n.o_o_s, "");
                 if (!z_n.equal_b(z_n.trim_s(opt4_s), "")){
                     l_i = 0;
                     for (; l_i < z_n.count(l_bs); l_i++){
-                        l_cs = l_bs[l_i];
-                        l_as2 = l_s2;
-                        l_s2 = l_as2 + "," + z_n.dot_string_s(l_cs) + "=(SELECT I." + z_n.dot_string_s(l_cs) + l_bs2 + ")";
+                        column_s = l_bs[l_i];
+                        l_s2 = l_s2 + "," + z_n.dot_string_s(column_s) + "=(SELECT I." + z_n.dot_string_s(column_s) + from_where_s + ")";
                     }
                 }
             }
@@ -305,24 +292,18 @@ public partial class ii_section_l{
             for (; l_i < z_n.count(l_bs); l_i++)
                 l_s2 = l_s2 + "," + z_n.dot_string_s(l_bs[l_i]);
         }
-        l_as2 = l_s2;
-        l_bs2 = " FROM " + opt2_s;
-        string l_cs2 = " I WHERE NOT EXISTS(SELECT " + z_n.dot_string_s(l_as[0]);
-        string l_ds = " FROM " + opt1_s;
-        l_s2 = l_as2 + l_bs2 + l_cs2 + l_ds;
+        l_s2 = l_s2 + " FROM " + opt2_s + " I WHERE NOT EXISTS(SELECT " + z_n.dot_string_s(l_as[0]) + " FROM " + opt1_s;
         l_n.s = ('P' == z_n.db_c ? "" : " O") + " WHERE ";
         l_i = 0;
         for (; l_i < z_n.count(l_as); l_i++){
-            l_cs = l_as[l_i];
-            l_as2 = l_s2;
-            l_bs2 = l_n.s;
-            l_s2 = l_as2 + l_bs2 + z_mt_n.program_n.o_o_s + z_n.dot_string_s(l_cs) + "=I." + z_n.dot_string_s(l_cs);
+            column_s = l_as[l_i];
+            l_s2 = l_s2 + l_n.s + z_mt_n.program_n.o_o_s + z_n.dot_string_s(column_s) + "=I." + z_n.dot_string_s(column_s);
             l_n.s = " AND ";
         }
         l_s2 = l_s2 + ")";
         if (!z_n.ends_with_b(cmd2_s, "2"))
             l_s2 = l_s2 + "AND I.Z_CANCEL=' '";
-        l_s2 = l_s2 + l_s3;
+        l_s2 = l_s2 + input_cond_s;
         if (!z_n.equal_b((l_i = z_mt_n.sql_n.sql_usr(l_s2, usr_s)), 0))
             return l_i;
         return l_i;}
