@@ -3,40 +3,40 @@ using System.Collections;
 public partial class ii_section_l{
     int compute(int compute_cut_ii){
         ii_zz_l l = new ii_zz_l();
-        ii_zz_l l1_n = new ii_zz_l();
-        ii_zz_l l2_n = new ii_zz_l();
+        ii_zz_l result_n = new ii_zz_l();
+        ii_zz_l type_c_n = new ii_zz_l();
         char l_c;
-        decimal i_cnd;
-        decimal i_cnd2;
-        double l_dou;
-        double l_dou2;
-        char l_x;
+        decimal value_d;
+        decimal value2_d;
+        double value_o;
+        double value2_o;
+        char type_c;
         int l_i;
-        i_cnd = z_n.decimal_d(0);
-        i_cnd2 = z_n.decimal_d(0);
-        l_dou = 0;
-        l_dou2 = 0;
-        l_x = ' ';
+        value_d = z_n.decimal_d(0);
+        value2_d = z_n.decimal_d(0);
+        value_o = 0;
+        value2_o = 0;
+        type_c = ' ';
         if (!edit_word_b(l, "+-*=/%"))
             return 9;
         if (!w_set_name_b(l.s))
             return 9;
         while (true){
             if (z_n.equal_b(w_data_n.type1_s, "+", "-")){
-                l_x = z_n.get_c(w_data_n.type1_s, 0);
+                type_c = z_n.get_c(w_data_n.type1_s, 0);
                 l_i = w_data_n.length2;
             } else{
                 l_i = 0;
                 compute_cut_ii = -1;
                 if (z_n.equal_b(w_data_n.type1_s, "F"))
-                    l_x = z_n.get_c(w_data_n.type1_s, 0);
+                    type_c = z_n.get_c(w_data_n.type1_s, 0);
                 else
-                    l_x = '+';
+                    type_c = '+';
             }
             if (z_n.equal_b(edit_c, '=')){
                 if (!edit_word_b(l, "+*-/%"))
                     return 9;
-                if (!set_data_b(l, l2_n, l.s))
+                if (!set_data_b(l, type_c_n, l.s))
                     return 9;
             }
             else{
@@ -44,60 +44,60 @@ public partial class ii_section_l{
                 if (!edit_left_b("="))
                     return 9;}
             l_c = edit_c;
-            if (z_n.equal_b(l_x, 'F')){
-                l_dou = z_n.to_double_o(l.s, 1, 0);
+            if (z_n.equal_b(type_c, 'F')){
+                value_o = z_n.to_double_o(l.s, 1, 0);
             }
             else
-                i_cnd = z_n.to_decimal_d(l.s, l_x, z_n.decimal_d(0), 1);
+                value_d = z_n.to_decimal_d(l.s, type_c, z_n.decimal_d(0), 1);
             if (!z_n.return_b)
                 return 5;
             if (!edit_word_b(l, ",}"))
                 return 9;
-            if (!set_data_b(l, l2_n, l.s))
+            if (!set_data_b(l, type_c_n, l.s))
                 return 9;
-            if (z_n.equal_b(l_x, 'F')){
-                l_dou2 = z_n.to_double_o(l.s, 1, 0);
+            if (z_n.equal_b(type_c, 'F')){
+                value2_o = z_n.to_double_o(l.s, 1, 0);
                 if (!z_n.return_b)
                     return 5;
                 if (z_n.equal_b(l_c, '+'))
-                    l_dou += l_dou2;
+                    value_o += value2_o;
                 else if (z_n.equal_b(l_c, '-'))
-                    l_dou -= l_dou2;
+                    value_o -= value2_o;
                 else if (z_n.equal_b(l_c, '*'))
-                    l_dou *= l_dou2;
+                    value_o *= value2_o;
                 else if (z_n.equal_b(l_c, '/'))
-                    l_dou /= l_dou2;
+                    value_o /= value2_o;
                 else if (z_n.equal_b(l_c, '%'))
-                    l_dou %= l_dou2;
-                l1_n.s = z_n.to_string_s(l_dou);
+                    value_o %= value2_o;
+                result_n.s = z_n.to_string_s(value_o);
             }
             else{
-                i_cnd2 = z_n.to_decimal_d(l.s, '-', z_n.decimal_d(0), 1);
+                value2_d = z_n.to_decimal_d(l.s, '-', z_n.decimal_d(0), 1);
                 if (!z_n.return_b)
                     return 5;
                 if (z_n.equal_b(l_c, '+'))
-                    i_cnd += i_cnd2;
+                    value_d += value2_d;
                 else if (z_n.equal_b(l_c, '-'))
-                    i_cnd -= i_cnd2;
+                    value_d -= value2_d;
                 else if (z_n.equal_b(l_c, '*'))
-                    i_cnd *= i_cnd2;
+                    value_d *= value2_d;
                 else if (z_n.equal_b(l_c, '/'))
-                    i_cnd /= i_cnd2;
+                    value_d /= value2_d;
                 else if (z_n.equal_b(l_c, '%'))
-                    i_cnd %= i_cnd2;
+                    value_d %= value2_d;
                 if (z_n.equal_b(compute_cut_ii, 0))
-                    i_cnd = decimal.Round(i_cnd, l_i);
-                l1_n.s = z_n.to_string_s(i_cnd);
+                    value_d = decimal.Round(value_d, l_i);
+                result_n.s = z_n.to_string_s(value_d);
                 if (z_n.equal_b(compute_cut_ii, 1)){
                     int i_i;
-                    if (!z_n.equal_b((i_i = z_n.index(l1_n.s, '.')), -1)){
+                    if (!z_n.equal_b((i_i = z_n.index(result_n.s, '.')), -1)){
                         if (0 < l_i)
                             i_i = i_i + (l_i + 1);
-                        l1_n.s = z_n.substring_s(l1_n.s, 0, i_i);
+                        result_n.s = z_n.substring_s(result_n.s, 0, i_i);
                     }
                 }
             }
-            if (!z_n.equal_b(w_data_set_b(l1_n.s), 0))
+            if (!z_n.equal_b(w_data_set_b(result_n.s), 0))
                 return 5;
             if (z_n.equal_b(edit_c, '}'))
                 return 0;
@@ -110,18 +110,18 @@ public partial class ii_section_l{
                 break;}
         return 9;
     }
-    int read(ii_read_l read_n){
+    int read(ii_read_l read_ni){
         ii_zz_l l = new ii_zz_l();
         int l_i;
         int i_i;
-	    ArrayList l_as;
-        l_as = new ArrayList();
-        if (!z_n.equal_b(l_i = read_n.read(), 0))
+	    ArrayList csv_a;
+        csv_a = new ArrayList();
+        if (!z_n.equal_b(l_i = read_ni.read(), 0))
             if (z_n.equal_b(l_i, 1))
                 return 1;
             else
                 return 5;
-        z_n.csv_in_v(l_as, read_n.data_s, read_n.file_s);
+        z_n.csv_in_v(csv_a, read_ni.data_s, read_ni.file_s);
         i_i = 0;
         while (true){
             if (!edit_word_b(w_s_n, ",}"))
@@ -129,8 +129,8 @@ public partial class ii_section_l{
             if (!z_n.equal_b(w_s_n.s, "")){
                 if (!w_set_name_b(w_s_n.s))
                     return 9;
-                if (i_i < z_n.count(l_as))
-                    l.s = ((string)z_n.get_n(l_as, i_i));
+                if (i_i < z_n.count(csv_a))
+                    l.s = ((string)z_n.get_n(csv_a, i_i));
                 else
                     l.s = "";
                 if (!z_n.equal_b(w_data_set_b(l.s), 0))
@@ -322,12 +322,12 @@ public partial class ii_section_l{
     int output(){
         ii_zz_l l = new ii_zz_l();
         ii_zz_l l_n = new ii_zz_l();
-        ii_zz_l l3 = new ii_zz_l();
+        ii_zz_l type_c_n = new ii_zz_l();
         z_mt_n.program_n.output_column_cnt = 0;
         while (true){
             if (!edit_word_b(l, ",}"))
                 return 9;
-            if (!set_data_b(l_n, l3, l.s))
+            if (!set_data_b(l_n, type_c_n, l.s))
                 return 9;
             z_n.add_v(z_mt_n.program_n.sql0_a, l_n.s);
             z_mt_n.program_n.output_column_cnt++;
@@ -340,21 +340,21 @@ public partial class ii_section_l{
     int write_b(ii_write_l write_ni){
         ii_zz_l l = new ii_zz_l();
         ii_zz_l l_n = new ii_zz_l();
-        ii_zz_l l3 = new ii_zz_l();
-        ii_zz_l l4 = new ii_zz_l();
-        ii_zz_l l5 = new ii_zz_l();
-        ii_zz_l l6 = new ii_zz_l();
+        ii_zz_l sep_n = new ii_zz_l();
+        ii_zz_l line_n = new ii_zz_l();
+        ii_zz_l type_c_n = new ii_zz_l();
+        ii_zz_l next_sep_n = new ii_zz_l();
         while (true){
             if (!edit_word_b(l, ",}"))
                 return 9;
-            if (!set_data_b(l_n, l5, l.s))
+            if (!set_data_b(l_n, type_c_n, l.s))
                 return 9;
-            l4.s = l4.s + l3.s + z_n.csv_out_s(l6, l_n.s, write_ni.file_s);
-            l3.s = l6.s;
+            line_n.s = line_n.s + sep_n.s + z_n.csv_out_s(next_sep_n, l_n.s, write_ni.file_s);
+            sep_n.s = next_sep_n.s;
             if (z_n.equal_b(edit_c, '}'))
                 break;
         }
-        if (!write_ni.write_b(l4.s))
+        if (!write_ni.write_b(line_n.s))
             return 5;
         return 0;
     }
@@ -363,20 +363,20 @@ public partial class ii_section_l{
         z_n.db_error_s = z_mt_n.db_n.found_s;
     }
     public int insert(string table_si, string datas_si){
-        string[] l2_n;
+        string[] names_sx;
         string l_s;
         l_s = "";
         l_s = "INSERT INTO " + table_si + "(" + z_mt_n.z_insert_name_s();
-        l2_n = z_n.split_sx(datas_si, ',');
+        names_sx = z_n.split_sx(datas_si, ',');
         int l_i;
 	    l_i = 0;
-        for (; l_i < z_n.count(l2_n); l_i++)
-            l_s = l_s + "," + z_n.dot_string_s(l2_n[l_i]);
+        for (; l_i < z_n.count(names_sx); l_i++)
+            l_s = l_s + "," + z_n.dot_string_s(names_sx[l_i]);
         l_s = l_s + ")VALUES(" + z_mt_n.z_insert_value_s();
         l_i = 0;
-        for (; l_i < z_n.count(l2_n); l_i++){
-            if (!z_mt_n.program_n.find_name_b(z_n.trim_s(l2_n[l_i])))
-                {z_n.err_s = "Data name (" + z_n.trim_s(l2_n[l_i]) + ") is not found";
+        for (; l_i < z_n.count(names_sx); l_i++){
+            if (!z_mt_n.program_n.find_name_b(z_n.trim_s(names_sx[l_i])))
+                {z_n.err_s = "Data name (" + z_n.trim_s(names_sx[l_i]) + ") is not found";
                 return 9;}
             l_s = l_s + "," + z_mt_n.sql_data_s(z_mt_n.program_n.find_name_data_n, "");
         }
