@@ -1,8 +1,6 @@
 using System;
-using Npgsql;
 using System.Data;
 using System.Collections;
-using System.Security.Cryptography;
 using FirebirdSql.Data.FirebirdClient;
 
 public class ii_sql2d_l {

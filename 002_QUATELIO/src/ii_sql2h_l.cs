@@ -1,8 +1,6 @@
 using System;
-using Npgsql;
 using System.Data;
 using System.Collections;
-using System.Security.Cryptography;
 using Hitachi.HiRDB;
 
 public class ii_sql2h_l {

@@ -1,5 +1,4 @@
 using System.Data;
-using System.Data.OleDb;
 using IBM.Data.DB2;
 public class ii_sql2i_l
 {

@@ -1,5 +1,4 @@
 using System.Data;
-using System.Data.OleDb;
 using MySql.Data.MySqlClient;
 public class ii_sql2l_l
 {
