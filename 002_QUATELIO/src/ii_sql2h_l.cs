@@ -198,7 +198,7 @@ public class ii_sql2h_l {
 
               if (column != z_n.db_column_cnt) out_s += z_zz_n.s;
               else {
-                if (!write_n.write_b(out_s)) return error(sql_si);;
+                if (!write_n.write_b(out_s)) return error(sql_si);
    	          }
    	          loop_i = loop3_i;
             }
