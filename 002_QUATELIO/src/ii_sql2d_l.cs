@@ -57,7 +57,7 @@ public class ii_sql2d_l {
 
       bool found_b;
       string value_s;
-      int loop_i, loop1_i = 0, loop2_i = 1, loop3_i = 2;
+      int sw_start, sw_new = 0, sw_read = 1, sw_column = 2;
       int check_column_cnt_i;
       byte[] qqq_x;
       int q = 0;
@@ -124,15 +124,15 @@ public class ii_sql2d_l {
 	    z_n.db_affected_cnt = z_n.db_column_cnt = z_n.db_record_cnt = 0;
    	    z_n.db_error_s = z_n.db_i_error_s = "";
         
-        loop_i = 0;
-        loop1_i = 0;
-        loop2_i = 1;
-        loop3_i = 2;
+        sw_start = 0;
+        sw_new = 0;
+        sw_read = 1;
+        sw_column = 2;
 	    
         z_n.db_column_cnt = 0;
         check_column_cnt_i = 0;
         while (true) {
-	      if (loop1_i >= loop_i) {
+	      if (sw_new >= sw_start) {
 	        z_n.db_column_cnt = DataReader_n.FieldCount;
 	        if (0 == check_column_cnt_i) check_column_cnt_i = z_n.db_column_cnt;
 	        else if (check_column_cnt_i != z_n.db_column_cnt) {
@@ -151,14 +151,14 @@ public class ii_sql2d_l {
 	      }
 
           exception_s = "Read()";
-	      if (loop2_i >= loop_i) {
+	      if (sw_read >= sw_start) {
 	        if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt) return fin();
 
 	        found_b = DataReader_n.Read();
 	        if (!found_b) {
               exception_s = "NextResult()";
               if (DataReader_n.NextResult()) {
-                loop_i = loop1_i;
+                sw_start = sw_new;
 	            continue;
               }
 	          return fin();
@@ -169,7 +169,7 @@ public class ii_sql2d_l {
 
 	        out_s = "";
    	      }
-   	      if (column >= z_n.db_column_cnt) loop_i = loop2_i;
+   	      if (column >= z_n.db_column_cnt) sw_start = sw_read;
    	      else {
    	        if (DataReader_n.IsDBNull(column)) value_s = "";
    	        else if (-1 != z_n.index(dbtype_sx, DataReader_n.GetDataTypeName(column))) {
@@ -190,7 +190,7 @@ public class ii_sql2d_l {
             column++;
             if (OFF == sw_file) {
               z_n.add_v(data_ai, value_s);
-   	          loop_i = loop3_i;
+   	          sw_start = sw_column;
             }
             else {
               z_zz_n = new ii_zz_l();
@@ -200,7 +200,7 @@ public class ii_sql2d_l {
               else {
                 if (!write_n.write_b(out_s)) return error(sql_si);
    	          }
-   	          loop_i = loop3_i;
+   	          sw_start = sw_column;
             }
    	      }
         }

@@ -180,14 +180,14 @@ public class ii_sql2o_l
             z_n.db_error_s   = "";
             z_n.db_i_error_s = "";
             
-            int PREV ,NEXT ,NEXT1 ,next_i;
+            int sw_new ,sw_read ,sw_column ,sw_start;
             int prev_column_cnt = 0;
-            next_i = 0; PREV = 0; NEXT = 1; NEXT1 = 2;
+            sw_start = 0; sw_new = 0; sw_read = 1; sw_column = 2;
             z_n.db_column_cnt = 0; 
             prev_column_cnt = 0; 
             while(true)
             {
-                if(PREV >= next_i)
+                if(sw_new >= sw_start)
                 {
                     z_n.db_column_cnt = DataReader_n.FieldCount;
                     if(0 == prev_column_cnt)
@@ -218,7 +218,7 @@ public class ii_sql2o_l
                 }
 
                 exception_s = "Read()";
-                if(NEXT >= next_i)
+                if(sw_read >= sw_start)
                 {
                     if(0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt)
                     {
@@ -231,7 +231,7 @@ public class ii_sql2o_l
                         exception_s = "NextResult()";
                         if(DataReader_n.NextResult())
                         {
-                            next_i = PREV;
+                            sw_start = sw_new;
                             continue;
                         }
                         return fin();
@@ -244,7 +244,7 @@ public class ii_sql2o_l
                 
                 if(column >= z_n.db_column_cnt) 
                 {
-                    next_i = NEXT;
+                    sw_start = sw_read;
                 }
                 else
                 {
@@ -283,7 +283,7 @@ public class ii_sql2o_l
                     {
 												z_n.add_v(data_ai ,buf_s);
 
-                        next_i = NEXT1;
+                        sw_start = sw_column;
                     }
                     else
                     {
@@ -303,7 +303,7 @@ public class ii_sql2o_l
                             }
                         }
 
-                        next_i = NEXT1;
+                        sw_start = sw_column;
                     }
                 }
             }

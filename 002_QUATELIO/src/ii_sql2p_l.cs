@@ -135,12 +135,12 @@ public class ii_sql2p_l
             z_n.db_affected_cnt = z_n.db_column_cnt = z_n.db_record_cnt = 0;
             z_n.db_error_s = "";
             z_n.db_i_error_s = "";
-            int i_record = 0, i_record0 = 0, next_record = 1, write_record = 2;
+            int sw_start = 0, sw_new = 0, sw_read = 1, sw_column = 2;
             z_n.db_column_cnt = 0;
             int column_cnt0 = 0;
             for ( ; ; )
             {
-                if ( i_record0 >= i_record )
+                if ( sw_new >= sw_start )
                 {
                     // === BEFORE NEXTRESULT(record1 step)
 
@@ -170,7 +170,7 @@ public class ii_sql2p_l
                 // === Read
 
                 exception_s = "Read()";
-                if ( next_record >= i_record )
+                if ( sw_read >= sw_start )
                 {
                     if ( 0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt ) return fin();
                     bool b = DataReader_n.Read();
@@ -181,7 +181,7 @@ public class ii_sql2p_l
                         exception_s = "NextResult()";
                         if ( DataReader_n.NextResult() )
                         {
-                            i_record = i_record0;
+                            sw_start = sw_new;
                             continue;
                         }
                         return fin();
@@ -193,7 +193,7 @@ public class ii_sql2p_l
 
                 if ( column >= z_n.db_column_cnt )
                 {
-                    i_record = next_record;
+                    sw_start = sw_read;
                     continue;
                 }
 
@@ -226,7 +226,7 @@ public class ii_sql2p_l
                 if ( OFF == sw_file )
                 {
                     z_n.add_v( data_ai, value_s );
-                    i_record = write_record;
+                    sw_start = sw_column;
                     continue;
                 }
                 else
@@ -236,7 +236,7 @@ public class ii_sql2p_l
                     out_s += z_n.csv_out_s( zz_n, value_s, file_si );
                     if ( column != z_n.db_column_cnt ) out_s += zz_n.s;
                     else if ( ! write_n.write_b( out_s ) ) return error( sql_si );
-                    i_record = write_record;
+                    sw_start = sw_column;
                     continue;
                 }
             } // for ( ; ; )
