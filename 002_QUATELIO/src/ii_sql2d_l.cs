@@ -59,7 +59,7 @@ public class ii_sql2d_l {
       string value_s;
       int sw_start, sw_new = 0, sw_read = 1, sw_column = 2;
       int check_column_cnt_i;
-      byte[] qqq_x;
+      byte[] b_yx;
       int q = 0;
       ii_zz_l z_zz_n;
       try {
@@ -180,9 +180,9 @@ public class ii_sql2d_l {
    	          value_s = z_n.trim_end_s(DataReader_n.GetValue(column).ToString());
    	          if (z_n.equal_b(value_s, "System.Byte[]")) {
    	            value_s = "";
-   	            qqq_x = (byte[])DataReader_n.GetValue(column);
-                for (q=0; q < z_n.length(qqq_x); q++) {
-      	          value_s += z_n.to_string_s(qqq_x[q]);
+   	            b_yx = (byte[])DataReader_n.GetValue(column);
+                for (q=0; q < z_n.length(b_yx); q++) {
+      	          value_s += z_n.to_string_s(b_yx[q]);
 		        }
    	          }
    	        }

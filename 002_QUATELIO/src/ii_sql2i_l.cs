@@ -228,10 +228,10 @@ public class ii_sql2i_l
                     if (z_n.equal_b(column_s, "System.Byte[]"))
                     {
                         column_s = "";
-                        byte[] b = (byte[])DataReader_n.GetValue(column);
-                        for (i = 0; i < z_n.length(b); i++)
+                        byte[] b_yx = (byte[])DataReader_n.GetValue(column);
+                        for (i = 0; i < z_n.length(b_yx); i++)
                         {
-                            column_s += z_n.to_string_s((int)b[i]);
+                            column_s += z_n.to_string_s(b_yx[i]);
                         }
                     }
                 }

@@ -271,10 +271,10 @@ public class ii_sql2m_l
                         if(z_n.equal_b(buf_s ,"System.Byte[]"))
                         {
                             buf_s = "";
-                            byte[] blob_sn = (byte[])(DataReader_n.GetValue(column));
-                            for(int n = 0; n < z_n.length(blob_sn); n++)
+                            byte[] b_yx = (byte[])(DataReader_n.GetValue(column));
+                            for(int n = 0; n < z_n.length(b_yx); n++)
                             {
-                                buf_s += z_n.to_string_s((int)blob_sn[n]);
+                                buf_s += z_n.to_string_s(b_yx[n]);
                             }
                         }
                     }

@@ -213,10 +213,10 @@ public class ii_sql2x_l
                     if ( z_n.equal_b( value_s, "System.Byte[]" ) )
                     {
                         value_s = "";
-                        byte[] b_ax = ( byte[] )DataReader_n.GetValue( column );
-                        for ( int i2 = 0; i2 < z_n.length( b_ax ); i2++ )
+                        byte[] b_yx = ( byte[] )DataReader_n.GetValue( column );
+                        for ( int i2 = 0; i2 < z_n.length( b_yx ); i2++ )
                         {
-                            value_s += z_n.to_string_s( ( int )b_ax[i2] );
+                            value_s += z_n.to_string_s( b_yx[i2] );
                         }
                     }
                 }
