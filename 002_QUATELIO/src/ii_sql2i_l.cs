@@ -243,10 +243,10 @@ public class ii_sql2i_l
                     continue;
                 }
                 //write file
-                ii_zz_l column1_lzi = new ii_zz_l();
-                out_s += z_n.csv_out_s(column1_lzi, column_s, file_si);
+                ii_zz_l zz_n = new ii_zz_l();
+                out_s += z_n.csv_out_s(zz_n, column_s, file_si);
                 if (column != z_n.db_column_cnt)
-                    out_s += column1_lzi.s; //add separateor
+                    out_s += zz_n.s; //add separateor
                 else
                 {
                     if (!write_n.write_b(out_s))
