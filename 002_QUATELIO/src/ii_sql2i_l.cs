@@ -255,14 +255,14 @@ public class ii_sql2i_l
                 sw_start = sw_column;
             }
         }
-        catch (DB2Exception e1_eei)
+        catch (DB2Exception e_ni)
         { //processing error(DB2EXCEPTION)
-            sql_error(e1_eei);
+            sql_error(e_ni);
             return error(sql_si);
         }
-        catch (System.Exception e2_eei)
+        catch (System.Exception e_ni)
         { //processing error
-            z_n.err_s = exception_s + ":" + z_n.message_s(e2_eei);
+            z_n.err_s = exception_s + ":" + z_n.message_s(e_ni);
             return error(sql_si);
         }
     }

@@ -256,14 +256,14 @@ public class ii_sql2l_l
                 sw_start = sw_column;
             }
         }
-        catch (MySqlException e1_eei)
+        catch (MySqlException e_ni)
         { //processing error(MySqlEXCEPTION)
-            sql_error(e1_eei);
+            sql_error(e_ni);
             return error(sql_si);
         }
-        catch (System.Exception e2_eei)
+        catch (System.Exception e_ni)
         { //processing error
-            z_n.err_s = exception_s + ":" + z_n.message_s(e2_eei);
+            z_n.err_s = exception_s + ":" + z_n.message_s(e_ni);
             return error(sql_si);
         }
     }
