@@ -50,7 +50,7 @@ public class ii_sql2i_l
         z_n = z_ni;
         z_mt_n = z_mt_ni;
         write_n = new ii_write_l(z_n);
-        Connection_n = (IDbConnection)new DB2Connection();
+        Connection_n = new DB2Connection();
         if (OFF != sw_sql)
             close_v(z_n.COMMIT);
         connection0_s = "Server=" + z_n.server_name_s + ";";
@@ -187,7 +187,7 @@ public class ii_sql2i_l
                 if (sw_read >= sw_start)
                 {
                     if (0 != z_n.sql_limit &&
-                                z_n.sql_limit <= (long)z_n.db_record_cnt)
+                                z_n.sql_limit <= z_n.db_record_cnt)
                         return fin();
                     if (!DataReader_n.Read())
                     { //Read()

@@ -50,7 +50,7 @@ public class ii_sql2l_l
         z_n = z_ni;
         z_mt_n = z_mt_ni;
         write_n = new ii_write_l(z_n);
-        Connection_n = (IDbConnection)new MySqlConnection();
+        Connection_n = new MySqlConnection();
         if (OFF != sw_sql)
             close_v(z_n.COMMIT);
         connection0_s = "Server=" + z_n.server_name_s + ";";
@@ -188,7 +188,7 @@ public class ii_sql2l_l
                 if (sw_read >= sw_start)
                 {
                     if (0 != z_n.sql_limit &&
-                                z_n.sql_limit <= (long)z_n.db_record_cnt)
+                                z_n.sql_limit <= z_n.db_record_cnt)
                         return fin();
                     if (!DataReader_n.Read())
                     { //Read()
