@@ -251,9 +251,9 @@ public class ii_sql2d_l {
       if (-1 != (i = z_n.index(z_n.err_s, "Dynamic SQL Error "))) z_n.err_s = z_n.substring_s(z_n.err_s, i+18);
 
       if (-1 != z_n.index(z_n.err_s, "SQL error code = ")) { 
-        string[] sxxx_x;
-        sxxx_x = z_n.split_sx(z_n.err_s, ' ');
-        z_n.db_error_s = "D" + sxxx_x[4];
+        string[] words_sx;
+        words_sx = z_n.split_sx(z_n.err_s, ' ');
+        z_n.db_error_s = "D" + words_sx[4];
       }
       if (z_n.equal_b(z_n.db_error_s, "D-?")) {
         if (-1 != z_n.index(z_n.err_s, " already exists")) z_n.db_i_error_s = "EXIST";
