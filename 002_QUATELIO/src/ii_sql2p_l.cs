@@ -88,14 +88,14 @@ public class ii_sql2p_l
             }
             else sw_file = OFF;
 
-            string sql_s = z_n.to_upper_s( sql_si );
+            string sql_upper_s = z_n.to_upper_s( sql_si );
 
             // === begin tran
 
-            if ( z_n.starts_with_b( sql_s, "BEGIN " ) )
+            if ( z_n.starts_with_b( sql_upper_s, "BEGIN " ) )
             {
                 for ( i = 6; z_n.length( sql_si ) > i; i++ ) if ( ' ' != z_n.get_c( sql_si, i ) ) break;
-                if ( z_n.starts_with_b( z_n.substring_s( sql_s, i ), "TRAN" ) )
+                if ( z_n.starts_with_b( z_n.substring_s( sql_upper_s, i ), "TRAN" ) )
                 {
                     if ( 0 == sw_transaction )
                     {
@@ -111,7 +111,7 @@ public class ii_sql2p_l
 
             // === commit
 
-            if ( z_n.starts_with_b( sql_s, "COMMIT " ) )
+            if ( z_n.starts_with_b( sql_upper_s, "COMMIT " ) )
             {
                 if ( 0 != transaction( z_n.COMMIT) ) return error( sql_si );
                 return fin();
@@ -119,7 +119,7 @@ public class ii_sql2p_l
 
             // === rollback
 
-            if ( z_n.starts_with_b( sql_s, "ROLLBACK " ) )
+            if ( z_n.starts_with_b( sql_upper_s, "ROLLBACK " ) )
             {
                 if ( 0 != transaction( z_n.ROLLBACK ) ) return error( sql_si );
                 return fin();
