@@ -93,12 +93,12 @@ public class ii_sql2d_l {
         if (z_n.starts_with_b(sql_upper_s, "BEGIN ")) {
           for (i=6; z_n.length(sql_si) > i; i++) if (' ' != z_n.get_c(sql_si, i)) break;
           if (z_n.starts_with_b(z_n.substring_s(sql_upper_s, i), "TRAN")) {
-        	if (0 == sw_transaction) {
+        	if (OFF == sw_transaction) {
 		      z_mt_n.trace_v(0, "#####(BEGIN TRANSACTION)#####"); 
 		      exception_s = "BeginTransaction()";
 		      Transaction_n = Connection_n.BeginTransaction();
 	          Command_n.Transaction = Transaction_n;
-		      sw_transaction = 1;
+		      sw_transaction = ON;
 		    }
 		    return fin();
 		  }
@@ -268,7 +268,7 @@ public class ii_sql2d_l {
 
       if (z_n.NOT_TRANSACTION == commit_ii) return 0;
 
-      if (1 == sw_transaction) {
+      if (ON == sw_transaction) {
 		try {
 		  if (z_n.COMMIT == commit_ii) {
 		    z_mt_n.trace_v(0, "#####(COMMIT TRANSACTION)#####"); 
@@ -281,7 +281,7 @@ public class ii_sql2d_l {
 		}
 		catch(Exception e_ni) { z_n.err_s = z_n.message_s(e_ni); rc = 5; }
 
-        sw_transaction = 0;
+        sw_transaction = OFF;
       }
       return rc;
 	}
@@ -295,6 +295,6 @@ public class ii_sql2d_l {
 		catch(Exception e_ni) {}
 	  }
       sw_sql = OFF;
-      sw_transaction = 0;
+      sw_transaction = OFF;
 	}
 }

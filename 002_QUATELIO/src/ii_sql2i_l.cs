@@ -113,13 +113,13 @@ public class ii_sql2i_l
                 if (z_n.starts_with_b(z_n.substring_s(sql_upper_s, i), "TRAN"))
                 {
                     //if no transaction, start transaction
-                    if (0 == sw_transaction)
+                    if (OFF == sw_transaction)
                     {
                         z_mt_n.trace_v(0, "#####(BEGIN TRANSACTION)#####");
                         exception_s = "BeginTransaction()";
                         Transaction_n = Connection_n.BeginTransaction();
                         Command_n.Transaction = Transaction_n;
-                        sw_transaction = 1;
+                        sw_transaction = ON;
                     }
                     return fin();
                 }
@@ -320,7 +320,7 @@ public class ii_sql2i_l
         int rc = 0;
         if (z_n.NOT_TRANSACTION == commit_ii)
             return 0;
-        if (1 == sw_transaction)
+        if (ON == sw_transaction)
         { //Transaction exit
             try
             {
@@ -340,7 +340,7 @@ public class ii_sql2i_l
                 z_n.err_s = z_n.message_s(e);
                 rc = 5;
             }
-            sw_transaction = 0;
+            sw_transaction = OFF;
         }
         return rc;
     }
@@ -359,6 +359,6 @@ public class ii_sql2i_l
             }
         }
         sw_sql = OFF;
-        sw_transaction = 0;
+        sw_transaction = OFF;
     }
 }

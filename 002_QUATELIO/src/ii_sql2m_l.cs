@@ -136,7 +136,7 @@ public class ii_sql2m_l
                 }
                 if(true == z_n.starts_with_b(z_n.substring_s(upper_s ,i) ,"TRAN"))
                 {
-                    if(0 == sw_transaction)
+                    if(OFF == sw_transaction)
                     {
                         z_mt_n.trace_v(0 ,"#####(BEGIN TRANSACTION)#####");
                         
@@ -144,7 +144,7 @@ public class ii_sql2m_l
                         Transaction_n = Connection_n.BeginTransaction();
 
                         Command_n.Transaction   = Transaction_n;
-                        sw_transaction = 1;
+                        sw_transaction = ON;
                     }
                     return fin();
                 }
@@ -394,7 +394,7 @@ public class ii_sql2m_l
 
         if(z_n.NOT_TRANSACTION == commit_ii) return 0;
 
-        if(1 == sw_transaction)
+        if(ON == sw_transaction)
         {
             try
             {
@@ -414,7 +414,7 @@ public class ii_sql2m_l
                 z_n.err_s = z_n.message_s(e_ni);
                 rc = 5;
             }
-            sw_transaction = 0;
+            sw_transaction = OFF;
         }
         return rc;
     }
@@ -434,7 +434,7 @@ public class ii_sql2m_l
             }
         }
         sw_sql  = OFF;
-        sw_transaction = 0;
+        sw_transaction = OFF;
         return;
     }
 }

@@ -134,7 +134,7 @@ public class ii_sql2o_l
                 }
                 if(true == z_n.starts_with_b(z_n.substring_s(upper_s ,i) ,"TRAN"))
                 {
-                    if(0 == sw_transaction)
+                    if(OFF == sw_transaction)
                     {
                         z_mt_n.trace_v(0 ,"#####(BEGIN TRANSACTION)#####");
                         
@@ -142,7 +142,7 @@ public class ii_sql2o_l
                         Transaction_n = Connection_n.BeginTransaction();
 
                         Command_n.Transaction   = Transaction_n;
-                        sw_transaction = 1;
+                        sw_transaction = ON;
                     }
                     return fin();
                 }
@@ -401,7 +401,7 @@ public class ii_sql2o_l
 
         if(z_n.NOT_TRANSACTION == commit_ii) return 0;
 
-        if(1 == sw_transaction)
+        if(ON == sw_transaction)
         {
             try
             {
@@ -421,7 +421,7 @@ public class ii_sql2o_l
                 z_n.err_s = z_n.message_s(e_ni);
                 rc = 5;
             }
-            sw_transaction = 0;
+            sw_transaction = OFF;
         }
         return rc;
     }
@@ -441,7 +441,7 @@ public class ii_sql2o_l
             }
         }
         sw_sql  = OFF;
-        sw_transaction = 0;
+        sw_transaction = OFF;
         return;
     }
 }

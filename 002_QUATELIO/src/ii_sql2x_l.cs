@@ -97,13 +97,13 @@ public class ii_sql2x_l
                 for ( i = 6; z_n.length( sql_si ) > i; i++ ) if ( ' ' != z_n.get_c( sql_si, i ) ) break;
                 if ( z_n.starts_with_b( z_n.substring_s( sql_upper_s, i ), "TRAN" ) )
                 {
-                    if ( 0 == sw_transaction )
+                    if ( OFF == sw_transaction )
                     {
                         z_mt_n.trace_v( 0, "#####(BEGIN TRANSACTION)#####" );
                         exception_s = "BeginTransaction()";
                         Transaction_n = Connection_n.BeginTransaction();
                         Command_n.Transaction = Transaction_n;
-                        sw_transaction = 1;
+                        sw_transaction = ON;
                     }
                     return fin();
                 }
@@ -322,7 +322,7 @@ public class ii_sql2x_l
 
         if ( z_n.NOT_TRANSACTION == commit_ii ) return 0;
 
-        if ( 1 == sw_transaction )
+        if ( ON == sw_transaction )
         {
             try
             {
@@ -338,7 +338,7 @@ public class ii_sql2x_l
                 }
             }
             catch ( System.Exception e_ni ) { z_n.err_s = z_n.message_s( e_ni ); return_i = 5; }
-            sw_transaction = 0;
+            sw_transaction = OFF;
         }
 
         return return_i;
@@ -355,7 +355,7 @@ public class ii_sql2x_l
 
         if ( OFF != sw_sql ) try { Connection_n.Close(); } catch ( System.Exception ) { }
         sw_sql = OFF;
-        sw_transaction = 0;
+        sw_transaction = OFF;
 
     } // close_()
 
