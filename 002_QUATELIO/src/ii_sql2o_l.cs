@@ -225,8 +225,8 @@ public class ii_sql2o_l
                         return fin();
                     }
 
-                    bool flag = DataReader_n.Read();
-                    if(false == flag)
+                    bool found_b = DataReader_n.Read();
+                    if(false == found_b)
                     {
                         exception_s = "NextResult()";
                         if(DataReader_n.NextResult())
