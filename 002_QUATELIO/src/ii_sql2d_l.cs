@@ -1,8 +1,6 @@
 using System;
-using Npgsql;
 using System.Data;
 using System.Collections;
-using System.Security.Cryptography;
 using FirebirdSql.Data.FirebirdClient;
 
 public class ii_sql2d_l {
@@ -59,9 +57,9 @@ public class ii_sql2d_l {
 
       bool found_b;
       string value_s;
-      int loop_i, loop1_i = 0, loop2_i = 1, loop3_i = 2;
+      int sw_start, sw_new = 0, sw_read = 1, sw_column = 2;
       int check_column_cnt_i;
-      byte[] qqq_x;
+      byte[] b_yx;
       int q = 0;
       ii_zz_l z_zz_n;
       try {
@@ -95,12 +93,12 @@ public class ii_sql2d_l {
         if (z_n.starts_with_b(sql_upper_s, "BEGIN ")) {
           for (i=6; z_n.length(sql_si) > i; i++) if (' ' != z_n.get_c(sql_si, i)) break;
           if (z_n.starts_with_b(z_n.substring_s(sql_upper_s, i), "TRAN")) {
-        	if (0 == sw_transaction) {
+        	if (OFF == sw_transaction) {
 		      z_mt_n.trace_v(0, "#####(BEGIN TRANSACTION)#####"); 
 		      exception_s = "BeginTransaction()";
 		      Transaction_n = Connection_n.BeginTransaction();
 	          Command_n.Transaction = Transaction_n;
-		      sw_transaction = 1;
+		      sw_transaction = ON;
 		    }
 		    return fin();
 		  }
@@ -126,15 +124,15 @@ public class ii_sql2d_l {
 	    z_n.db_affected_cnt = z_n.db_column_cnt = z_n.db_record_cnt = 0;
    	    z_n.db_error_s = z_n.db_i_error_s = "";
         
-        loop_i = 0;
-        loop1_i = 0;
-        loop2_i = 1;
-        loop3_i = 2;
+        sw_start = 0;
+        sw_new = 0;
+        sw_read = 1;
+        sw_column = 2;
 	    
         z_n.db_column_cnt = 0;
         check_column_cnt_i = 0;
         while (true) {
-	      if (loop1_i >= loop_i) {
+	      if (sw_new >= sw_start) {
 	        z_n.db_column_cnt = DataReader_n.FieldCount;
 	        if (0 == check_column_cnt_i) check_column_cnt_i = z_n.db_column_cnt;
 	        else if (check_column_cnt_i != z_n.db_column_cnt) {
@@ -153,14 +151,14 @@ public class ii_sql2d_l {
 	      }
 
           exception_s = "Read()";
-	      if (loop2_i >= loop_i) {
+	      if (sw_read >= sw_start) {
 	        if (0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt) return fin();
 
 	        found_b = DataReader_n.Read();
 	        if (!found_b) {
               exception_s = "NextResult()";
               if (DataReader_n.NextResult()) {
-                loop_i = loop1_i;
+                sw_start = sw_new;
 	            continue;
               }
 	          return fin();
@@ -171,7 +169,7 @@ public class ii_sql2d_l {
 
 	        out_s = "";
    	      }
-   	      if (column >= z_n.db_column_cnt) loop_i = loop2_i;
+   	      if (column >= z_n.db_column_cnt) sw_start = sw_read;
    	      else {
    	        if (DataReader_n.IsDBNull(column)) value_s = "";
    	        else if (-1 != z_n.index(dbtype_sx, DataReader_n.GetDataTypeName(column))) {
@@ -182,9 +180,9 @@ public class ii_sql2d_l {
    	          value_s = z_n.trim_end_s(DataReader_n.GetValue(column).ToString());
    	          if (z_n.equal_b(value_s, "System.Byte[]")) {
    	            value_s = "";
-   	            qqq_x = (byte[])DataReader_n.GetValue(column);
-                for (q=0; q < z_n.length(qqq_x); q++) {
-      	          value_s += z_n.to_string_s(qqq_x[q]);
+   	            b_yx = (byte[])DataReader_n.GetValue(column);
+                for (q=0; q < z_n.length(b_yx); q++) {
+      	          value_s += z_n.to_string_s(b_yx[q]);
 		        }
    	          }
    	        }
@@ -192,7 +190,7 @@ public class ii_sql2d_l {
             column++;
             if (OFF == sw_file) {
               z_n.add_v(data_ai, value_s);
-   	          loop_i = loop3_i;
+   	          sw_start = sw_column;
             }
             else {
               z_zz_n = new ii_zz_l();
@@ -200,9 +198,9 @@ public class ii_sql2d_l {
 
               if (column != z_n.db_column_cnt) out_s += z_zz_n.s;
               else {
-                if (!write_n.write_b(out_s)) return error(sql_si);;
+                if (!write_n.write_b(out_s)) return error(sql_si);
    	          }
-   	          loop_i = loop3_i;
+   	          sw_start = sw_column;
             }
    	      }
         }
@@ -253,9 +251,9 @@ public class ii_sql2d_l {
       if (-1 != (i = z_n.index(z_n.err_s, "Dynamic SQL Error "))) z_n.err_s = z_n.substring_s(z_n.err_s, i+18);
 
       if (-1 != z_n.index(z_n.err_s, "SQL error code = ")) { 
-        string[] sxxx_x;
-        sxxx_x = z_n.split_sx(z_n.err_s, ' ');
-        z_n.db_error_s = "D" + sxxx_x[4];
+        string[] words_sx;
+        words_sx = z_n.split_sx(z_n.err_s, ' ');
+        z_n.db_error_s = "D" + words_sx[4];
       }
       if (z_n.equal_b(z_n.db_error_s, "D-?")) {
         if (-1 != z_n.index(z_n.err_s, " already exists")) z_n.db_i_error_s = "EXIST";
@@ -270,7 +268,7 @@ public class ii_sql2d_l {
 
       if (z_n.NOT_TRANSACTION == commit_ii) return 0;
 
-      if (1 == sw_transaction) {
+      if (ON == sw_transaction) {
 		try {
 		  if (z_n.COMMIT == commit_ii) {
 		    z_mt_n.trace_v(0, "#####(COMMIT TRANSACTION)#####"); 
@@ -283,7 +281,7 @@ public class ii_sql2d_l {
 		}
 		catch(Exception e_ni) { z_n.err_s = z_n.message_s(e_ni); rc = 5; }
 
-        sw_transaction = 0;
+        sw_transaction = OFF;
       }
       return rc;
 	}
@@ -297,6 +295,6 @@ public class ii_sql2d_l {
 		catch(Exception e_ni) {}
 	  }
       sw_sql = OFF;
-      sw_transaction = 0;
+      sw_transaction = OFF;
 	}
 }

@@ -1,5 +1,4 @@
 using System.Data;
-using System.Data.OleDb;
 using MySql.Data.MySqlClient;
 public class ii_sql2l_l
 {
@@ -51,7 +50,7 @@ public class ii_sql2l_l
         z_n = z_ni;
         z_mt_n = z_mt_ni;
         write_n = new ii_write_l(z_n);
-        Connection_n = (IDbConnection)new MySqlConnection();
+        Connection_n = new MySqlConnection();
         if (OFF != sw_sql)
             close_v(z_n.COMMIT);
         connection0_s = "Server=" + z_n.server_name_s + ";";
@@ -115,13 +114,13 @@ public class ii_sql2l_l
                 if (z_n.starts_with_b(z_n.substring_s(sql_upper_s, i), "TRAN"))
                 {
                     //if no transaction, start transaction
-                    if (0 == sw_transaction)
+                    if (OFF == sw_transaction)
                     {
                         z_mt_n.trace_v(0, "#####(BEGIN TRANSACTION)#####");
                         exception_s = "BeginTransaction()";
                         Transaction_n = Connection_n.BeginTransaction();
                         Command_n.Transaction = Transaction_n;
-                        sw_transaction = 1;
+                        sw_transaction = ON;
                     }
                     return fin();
                 }
@@ -189,7 +188,7 @@ public class ii_sql2l_l
                 if (sw_read >= sw_start)
                 {
                     if (0 != z_n.sql_limit &&
-                                z_n.sql_limit <= (long)z_n.db_record_cnt)
+                                z_n.sql_limit <= z_n.db_record_cnt)
                         return fin();
                     if (!DataReader_n.Read())
                     { //Read()
@@ -230,10 +229,10 @@ public class ii_sql2l_l
                     if (z_n.equal_b(column_s, "System.Byte[]"))
                     {
                         column_s = "";
-                        byte[] b = (byte[])DataReader_n.GetValue(column);
-                        for (i = 0; i < z_n.length(b); i++)
+                        byte[] b_yx = (byte[])DataReader_n.GetValue(column);
+                        for (i = 0; i < z_n.length(b_yx); i++)
                         {
-                            column_s += z_n.to_string_s((int)b[i]);
+                            column_s += z_n.to_string_s(b_yx[i]);
                         }
                     }
                 }
@@ -245,10 +244,10 @@ public class ii_sql2l_l
                     continue;
                 }
                 //write file
-                ii_zz_l column1_lzi = new ii_zz_l();
-                out_s += z_n.csv_out_s(column1_lzi, column_s, file_si);
+                ii_zz_l zz_n = new ii_zz_l();
+                out_s += z_n.csv_out_s(zz_n, column_s, file_si);
                 if (column != z_n.db_column_cnt)
-                    out_s += column1_lzi.s; //add separateor
+                    out_s += zz_n.s; //add separateor
                 else
                 {
                     if (!write_n.write_b(out_s))
@@ -257,14 +256,14 @@ public class ii_sql2l_l
                 sw_start = sw_column;
             }
         }
-        catch (MySqlException e1_eei)
+        catch (MySqlException e_ni)
         { //processing error(MySqlEXCEPTION)
-            sql_error(e1_eei);
+            sql_error(e_ni);
             return error(sql_si);
         }
-        catch (System.Exception e2_eei)
+        catch (System.Exception e_ni)
         { //processing error
-            z_n.err_s = exception_s + ":" + z_n.message_s(e2_eei);
+            z_n.err_s = exception_s + ":" + z_n.message_s(e_ni);
             return error(sql_si);
         }
     }
@@ -325,7 +324,7 @@ public class ii_sql2l_l
         int rc = 0;
         if (z_n.NOT_TRANSACTION == commit_ii)
             return 0;
-        if (1 == sw_transaction)
+        if (ON == sw_transaction)
         { //Transaction exit
             try
             {
@@ -345,7 +344,7 @@ public class ii_sql2l_l
                 z_n.err_s = z_n.message_s(e);
                 rc = 5;
             }
-            sw_transaction = 0;
+            sw_transaction = OFF;
         }
         return rc;
     }
@@ -364,6 +363,6 @@ public class ii_sql2l_l
             }
         }
         sw_sql = OFF;
-        sw_transaction = 0;
+        sw_transaction = OFF;
     }
 }

@@ -136,7 +136,7 @@ public class ii_sql2m_l
                 }
                 if(true == z_n.starts_with_b(z_n.substring_s(upper_s ,i) ,"TRAN"))
                 {
-                    if(0 == sw_transaction)
+                    if(OFF == sw_transaction)
                     {
                         z_mt_n.trace_v(0 ,"#####(BEGIN TRANSACTION)#####");
                         
@@ -144,7 +144,7 @@ public class ii_sql2m_l
                         Transaction_n = Connection_n.BeginTransaction();
 
                         Command_n.Transaction   = Transaction_n;
-                        sw_transaction = 1;
+                        sw_transaction = ON;
                     }
                     return fin();
                 }
@@ -181,14 +181,14 @@ public class ii_sql2m_l
             z_n.db_error_s   = "";
             z_n.db_i_error_s = "";
             
-            int PREV ,NEXT ,NEXT1 ,next_i;
+            int sw_new ,sw_read ,sw_column ,sw_start;
             int prev_column_cnt = 0;
-            next_i = 0; PREV = 0; NEXT = 1; NEXT1 = 2;
+            sw_start = 0; sw_new = 0; sw_read = 1; sw_column = 2;
             z_n.db_column_cnt = 0; 
             prev_column_cnt = 0; 
             while(true)
             {
-                if(PREV >= next_i)
+                if(sw_new >= sw_start)
                 {
                     z_n.db_column_cnt = DataReader_n.FieldCount;
                     if(0 == prev_column_cnt)
@@ -219,20 +219,20 @@ public class ii_sql2m_l
                 }
 
                 exception_s = "Read()";
-                if(NEXT >= next_i)
+                if(sw_read >= sw_start)
                 {
                     if(0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt)
                     {
                         return fin();
                     }
 
-                    bool flag = DataReader_n.Read();
-                    if(false == flag)
+                    bool found_b = DataReader_n.Read();
+                    if(false == found_b)
                     {
                         exception_s = "NextResult()";
                         if(DataReader_n.NextResult())
                         {
-                            next_i = PREV;
+                            sw_start = sw_new;
                             continue;
                         }
                         return fin();
@@ -245,7 +245,7 @@ public class ii_sql2m_l
                 
                 if(column >= z_n.db_column_cnt) 
                 {
-                    next_i = NEXT;
+                    sw_start = sw_read;
                 }
                 else
                 {
@@ -271,10 +271,10 @@ public class ii_sql2m_l
                         if(z_n.equal_b(buf_s ,"System.Byte[]"))
                         {
                             buf_s = "";
-                            byte[] blob_sn = (byte[])(DataReader_n.GetValue(column));
-                            for(int n = 0; n < z_n.length(blob_sn); n++)
+                            byte[] b_yx = (byte[])(DataReader_n.GetValue(column));
+                            for(int n = 0; n < z_n.length(b_yx); n++)
                             {
-                                buf_s += z_n.to_string_s((int)blob_sn[n]);
+                                buf_s += z_n.to_string_s(b_yx[n]);
                             }
                         }
                     }
@@ -284,7 +284,7 @@ public class ii_sql2m_l
                     {
                         z_n.add_v(data_ai ,buf_s);
 
-                        next_i = NEXT1;
+                        sw_start = sw_column;
                     }
                     else
                     {
@@ -304,7 +304,7 @@ public class ii_sql2m_l
                             }
                         }
 
-                        next_i = NEXT1;
+                        sw_start = sw_column;
                     }
                 }
             }
@@ -394,7 +394,7 @@ public class ii_sql2m_l
 
         if(z_n.NOT_TRANSACTION == commit_ii) return 0;
 
-        if(1 == sw_transaction)
+        if(ON == sw_transaction)
         {
             try
             {
@@ -414,7 +414,7 @@ public class ii_sql2m_l
                 z_n.err_s = z_n.message_s(e_ni);
                 rc = 5;
             }
-            sw_transaction = 0;
+            sw_transaction = OFF;
         }
         return rc;
     }
@@ -434,7 +434,7 @@ public class ii_sql2m_l
             }
         }
         sw_sql  = OFF;
-        sw_transaction = 0;
+        sw_transaction = OFF;
         return;
     }
 }

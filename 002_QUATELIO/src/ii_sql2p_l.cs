@@ -88,22 +88,22 @@ public class ii_sql2p_l
             }
             else sw_file = OFF;
 
-            string sql_s = z_n.to_upper_s( sql_si );
+            string sql_upper_s = z_n.to_upper_s( sql_si );
 
             // === begin tran
 
-            if ( z_n.starts_with_b( sql_s, "BEGIN " ) )
+            if ( z_n.starts_with_b( sql_upper_s, "BEGIN " ) )
             {
                 for ( i = 6; z_n.length( sql_si ) > i; i++ ) if ( ' ' != z_n.get_c( sql_si, i ) ) break;
-                if ( z_n.starts_with_b( z_n.substring_s( sql_s, i ), "TRAN" ) )
+                if ( z_n.starts_with_b( z_n.substring_s( sql_upper_s, i ), "TRAN" ) )
                 {
-                    if ( 0 == sw_transaction )
+                    if ( OFF == sw_transaction )
                     {
                         z_mt_n.trace_v( 0, "#####(BEGIN TRANSACTION)#####" );
                         exception_s = "BeginTransaction()";
                         Transaction_n = Connection_n.BeginTransaction();
                         Command_n.Transaction = Transaction_n;
-                        sw_transaction = 1;
+                        sw_transaction = ON;
                     }
                     return fin();
                 }
@@ -111,7 +111,7 @@ public class ii_sql2p_l
 
             // === commit
 
-            if ( z_n.starts_with_b( sql_s, "COMMIT " ) )
+            if ( z_n.starts_with_b( sql_upper_s, "COMMIT " ) )
             {
                 if ( 0 != transaction( z_n.COMMIT) ) return error( sql_si );
                 return fin();
@@ -119,7 +119,7 @@ public class ii_sql2p_l
 
             // === rollback
 
-            if ( z_n.starts_with_b( sql_s, "ROLLBACK " ) )
+            if ( z_n.starts_with_b( sql_upper_s, "ROLLBACK " ) )
             {
                 if ( 0 != transaction( z_n.ROLLBACK ) ) return error( sql_si );
                 return fin();
@@ -135,12 +135,12 @@ public class ii_sql2p_l
             z_n.db_affected_cnt = z_n.db_column_cnt = z_n.db_record_cnt = 0;
             z_n.db_error_s = "";
             z_n.db_i_error_s = "";
-            int i_record = 0, i_record0 = 0, next_record = 1, write_record = 2;
+            int sw_start = 0, sw_new = 0, sw_read = 1, sw_column = 2;
             z_n.db_column_cnt = 0;
             int column_cnt0 = 0;
             for ( ; ; )
             {
-                if ( i_record0 >= i_record )
+                if ( sw_new >= sw_start )
                 {
                     // === BEFORE NEXTRESULT(record1 step)
 
@@ -170,7 +170,7 @@ public class ii_sql2p_l
                 // === Read
 
                 exception_s = "Read()";
-                if ( next_record >= i_record )
+                if ( sw_read >= sw_start )
                 {
                     if ( 0 != z_n.sql_limit && z_n.sql_limit <= z_n.db_record_cnt ) return fin();
                     bool b = DataReader_n.Read();
@@ -181,7 +181,7 @@ public class ii_sql2p_l
                         exception_s = "NextResult()";
                         if ( DataReader_n.NextResult() )
                         {
-                            i_record = i_record0;
+                            sw_start = sw_new;
                             continue;
                         }
                         return fin();
@@ -193,7 +193,7 @@ public class ii_sql2p_l
 
                 if ( column >= z_n.db_column_cnt )
                 {
-                    i_record = next_record;
+                    sw_start = sw_read;
                     continue;
                 }
 
@@ -212,10 +212,10 @@ public class ii_sql2p_l
                     if ( z_n.equal_b( value_s, "System.Byte[]" ) )
                     {
                         value_s = "";
-                        byte[] b_ax = ( byte[] )DataReader_n.GetValue( column );
-                        for ( int i2 = 0; i2 < z_n.length( b_ax ); i2++ )
+                        byte[] b_yx = ( byte[] )DataReader_n.GetValue( column );
+                        for ( int i2 = 0; i2 < z_n.length( b_yx ); i2++ )
                         {
-                            value_s += z_n.to_string_s( ( int )b_ax[i2] );
+                            value_s += z_n.to_string_s( b_yx[i2] );
                         }
                     }
                 }
@@ -226,7 +226,7 @@ public class ii_sql2p_l
                 if ( OFF == sw_file )
                 {
                     z_n.add_v( data_ai, value_s );
-                    i_record = write_record;
+                    sw_start = sw_column;
                     continue;
                 }
                 else
@@ -236,7 +236,7 @@ public class ii_sql2p_l
                     out_s += z_n.csv_out_s( zz_n, value_s, file_si );
                     if ( column != z_n.db_column_cnt ) out_s += zz_n.s;
                     else if ( ! write_n.write_b( out_s ) ) return error( sql_si );
-                    i_record = write_record;
+                    sw_start = sw_column;
                     continue;
                 }
             } // for ( ; ; )
@@ -314,7 +314,7 @@ public class ii_sql2p_l
 
         if ( z_n.NOT_TRANSACTION == commit_ii ) return 0;
 
-        if ( 1 == sw_transaction )
+        if ( ON == sw_transaction )
         {
             try
             {
@@ -330,7 +330,7 @@ public class ii_sql2p_l
                 }
             }
             catch ( System.Exception e_ni ) { z_n.err_s = z_n.message_s( e_ni ); return_i = 5; }
-            sw_transaction = 0;
+            sw_transaction = OFF;
         }
 
         return return_i;
@@ -346,7 +346,7 @@ public class ii_sql2p_l
         transaction( commit_ii );
         if ( OFF != sw_sql ) try { Connection_n.Close(); } catch ( System.Exception ) { }
         sw_sql = OFF;
-        sw_transaction = 0;
+        sw_transaction = OFF;
 
     } // close_()
 
