@@ -123,7 +123,7 @@ public class ii_sql_l
         return i;
     }
     // ---SQL実行関数ポインタ---
-    public int sql(System.Collections.ArrayList a_ai, string option_si, string real_si, string usr_si, string permission_si, string sql_si, string file_si, string add_si, string encording_si)
+    public int sql(System.Collections.ArrayList a_ai, string option_si, string real_si, string usr_si, string permission_si, string sql_si, string file_si, string add_si, string encode_si)
     {
         if (z_n.equal_b(usr_si, "DBO", "INP", "OUT"))
         {
@@ -173,7 +173,7 @@ public class ii_sql_l
             rc = sql_g(a_ai, option_si, login_id_s,
                 z_n.equal_b(real_s, "") ? z_mt_n.program_n.login_password_s :
                 ii_password_l.pwddb_s(z_n.equal_b(real_s, "REAL") ? z_n.password_real_s : z_n.password_test_s, "_PASSWORD_" + real_s, z_n, "OUT"),
-                sql_si, file_si, add_si, encording_si);
+                sql_si, file_si, add_si, encode_si);
         }
         catch (System.Exception e)
         {
