@@ -253,7 +253,7 @@ public class ii_sql_l
         return "????????????????";
     }
     // --- テーブル作成(dictionaryindex無時に注意) ---
-    public int create_table(string table_si, string key_si, string data_si, string public_si, string usr_si, string cmd2_s)
+    public int create_table(string table_si, string key_si, string data_si, string public_si, string usr_si, string cmd2_si)
     {
         int i = 0;
         ii_zz_l keys_l = new ii_zz_l();
@@ -264,7 +264,7 @@ public class ii_sql_l
         if (!define_table_b(table_si, usr_si)) return 9;
         // --- スタート ---
         sql_l.s = "CREATE TABLE " + table_si + "(";
-        if (z_n.equal_b(cmd2_s, "CREATE_TABLE2"))
+        if (z_n.equal_b(cmd2_si, "CREATE_TABLE2"))
         {
             comma_l.s = "";
         }
@@ -444,14 +444,14 @@ public class ii_sql_l
         else
             return this.sql(index_a, "SQL", "REAL", usr_si, "", sql_s, "", "", "");
     }
-    public string link_set_b(string s2_si, string s3_si, string s4_si, string s5_si)
+    public string link_set_b(string select_si, string table_si, string alias_si, string where_si)
     {
         string[] a;
-        a = z_n.split_sx(s3_si, '.');
+        a = z_n.split_sx(table_si, '.');
         if ('M' == z_n.db_c && 4 == z_n.count(a))
-            return "SELECT * FROM OPENQUERY(" + a[0] + ",'" + z_n.replace_s(s2_si + " " + a[1] + (z_n.equal_b(a[1], "") ? "" : ".") + a[2] + (z_n.equal_b(a[2], "") ? "" : ".") + a[3] + " " + s4_si + " " + s5_si, "'", "''") + "') " + (z_n.equal_b(s4_si, "") ? "" : "AS ") + s4_si;
+            return "SELECT * FROM OPENQUERY(" + a[0] + ",'" + z_n.replace_s(select_si + " " + a[1] + (z_n.equal_b(a[1], "") ? "" : ".") + a[2] + (z_n.equal_b(a[2], "") ? "" : ".") + a[3] + " " + alias_si + " " + where_si, "'", "''") + "') " + (z_n.equal_b(alias_si, "") ? "" : "AS ") + alias_si;
         else
-            return s2_si + " " + s3_si + " " + s4_si + " " + s5_si;
+            return select_si + " " + table_si + " " + alias_si + " " + where_si;
     }
     // --- テーブル一覧 ---
     public int get_table(string table_si, int sw_ii, string usr_si)
@@ -584,7 +584,7 @@ public class ii_sql_l
         z_n.add_v(a_ai, new ii_data_l(name_si, data_si, type1_si, z_n));
     }
     // ---テーブル辞書を作る← dictionaryindex が前提
-    public int set_dictionary2(System.Collections.ArrayList a_ai, int i, string name_si, string usr_s)
+    public int set_dictionary2(System.Collections.ArrayList a_ai, int i, string name_si, string usr_si)
     {
         int ii;
         int u_c, l_ii, l2_ii;
@@ -687,7 +687,7 @@ public class ii_sql_l
         c1 = z_n.length((string)z_n.get_n(table_a, i + ZZZZZZ_TYPE1)) == 0 ? ' ' : z_n.get_c((string)z_n.get_n(table_a, i + ZZZZZZ_TYPE1), 0);
         c2 = z_n.length((string)z_n.get_n(table_a, i + ZZZZZZ_DEFAULT_TYPE)) == 0 ? ' ' : z_n.get_c((string)z_n.get_n(table_a, i + ZZZZZZ_DEFAULT_TYPE), 0);
         //--- テーブル作成用 ---
-        type_s = type_set_b(i);
+        type_s = type_set_s(i);
         def_s = get_create_s(i, type_s);
         set_table_add_v(a_ai, name_si + "C&" + (string)z_n.get_n(table_a, i + ZZZZZZ_DATA_NAME), (string)z_n.get_n(table_a, i + ZZZZZZ_DATA_NAME) + "," + z_n.substring_s(def_s, 1), "");
         set_table_add_v(a_ai, name_si + "C2&" + (string)z_n.get_n(table_a, i + ZZZZZZ_DATA_NAME), z_n.substring_s(def_s, 1), "");
@@ -784,7 +784,7 @@ public class ii_sql_l
             {
                 i_c++;
                 all_s = all_s + (z_n.equal_b(all_s, "") ? "" : ",") + (string)z_n.get_n(table_a, ii);
-                type_s = type_set_b(ii);
+                type_s = type_set_s(ii);
                 type_short_s = get_type_short_s(type_s);
                 table_data_s = "W" + (z_n.equal_b(type_short_s, "D") ? (string)z_n.get_n(table_a, ii + 3) : z_n.equal_b(type_short_s, "I") ? "0" : z_n.equal_b(type_short_s, "V") ? "C" : z_n.substring_s(type_short_s, 0, 1)) + "." + (string)z_n.get_n(table_a, ii);
                 table_create_work_s = table_create_work_s + (z_n.equal_b(table_create_work_s, "") ? "" : ",") + table_data_s;
@@ -943,7 +943,7 @@ public class ii_sql_l
     {
         return (z_n.equal_b(type_si, "NCHAR", "MCHAR") ? "" : "," + get_type_short_s(type_si)) + (-1 != z_n.index(char_decimal_sx, type_si) ? "," + z_n.get_n(table_a, i_ii + ZZZZZZ_DEFAULT_LENGTH1) : "") + (z_n.equal_b(type_si, "DECIMAL") ? "," + z_n.get_n(table_a, i_ii + ZZZZZZ_DEFAULT_LENGTH2) : "");
     }
-    private string type_set_b(int i_ii)
+    private string type_set_s(int i_ii)
     {
         string type_s = (string)z_n.get_n(table_a, i_ii + ZZZZZZ_DEFAULT_TYPE);
         string dictionary_type_s = (string)z_n.get_n(table_a, i_ii + ZZZZZZ_DICTIONARY_TYPE);
@@ -1022,12 +1022,12 @@ public class ii_sql_l
         }
         return 0;
     }
-    private int f_index_dso_dsi(int ix_si, string keys_si, string table_si, string usr_si)
+    private int f_index_dso_dsi(int ix_ii, string keys_si, string table_si, string usr_si)
     {
         string sql_s;
-        sql_s = "CREATE DSO " + define_table_name_s + ix_si + " INDEX ON " + table_si + "(" + keys_si + ") TYPE BTREE(PAGESIZE1(16),PAGESIZE2(8),REALIGNMENT)";
+        sql_s = "CREATE DSO " + define_table_name_s + ix_ii + " INDEX ON " + table_si + "(" + keys_si + ") TYPE BTREE(PAGESIZE1(16),PAGESIZE2(8),REALIGNMENT)";
         if (!(0 == sql_usr(sql_s, usr_si))) return 5;
-        sql_s = "CREATE DSI " + define_table_name_s + ix_si + "DSI INDEX DSO " + define_table_name_s + ix_si + " ALLOCATE BASE ON " + define_table_top2_s + " SIZE 400K,INDEX ON " + define_table_top2_s + " SIZE 200K";
+        sql_s = "CREATE DSI " + define_table_name_s + ix_ii + "DSI INDEX DSO " + define_table_name_s + ix_ii + " ALLOCATE BASE ON " + define_table_top2_s + " SIZE 400K,INDEX ON " + define_table_top2_s + " SIZE 200K";
         if (!(0 == sql_usr(sql_s, usr_si))) return 5;
         return 0;
     }
@@ -1523,12 +1523,12 @@ public class ii_sql_l
         return z_mt_n.db_n.db_s("_MM", "TEST", "DBO", "ZZZZ", "ZZ", z_n.db_c, z_n);
     }
     // --- トリガー名からテーブル名 ---
-    public string trig_table_s(string i_s)
+    public string trig_table_s(string trig_si)
     {
-        if (z_n.ends_with_b(i_s, "_TRIG")) return z_n.substring_s(i_s, 0, z_n.length(i_s) - 4) + "TABLE";
-        else if (z_n.ends_with_b(i_s, "_TRIGU") || z_n.ends_with_b(i_s, "_TRIGI") || z_n.ends_with_b(i_s, "_TRIGD")) return z_n.substring_s(i_s, 0, z_n.length(i_s) - 5) + "TABLE";
-        else if (z_n.ends_with_b(i_s, "引金")) return z_n.substring_s(i_s, 0, z_n.length(i_s) - 2) + "実" + 34920;
-        else if (z_n.ends_with_b(i_s, "引金U") || z_n.ends_with_b(i_s, "引金I") || z_n.ends_with_b(i_s, "引金D")) return z_n.substring_s(i_s, 0, z_n.length(i_s) - 3) + "実" + 34920;
-        return i_s + "_TABLE";
+        if (z_n.ends_with_b(trig_si, "_TRIG")) return z_n.substring_s(trig_si, 0, z_n.length(trig_si) - 4) + "TABLE";
+        else if (z_n.ends_with_b(trig_si, "_TRIGU") || z_n.ends_with_b(trig_si, "_TRIGI") || z_n.ends_with_b(trig_si, "_TRIGD")) return z_n.substring_s(trig_si, 0, z_n.length(trig_si) - 5) + "TABLE";
+        else if (z_n.ends_with_b(trig_si, "引金")) return z_n.substring_s(trig_si, 0, z_n.length(trig_si) - 2) + "実" + 34920;
+        else if (z_n.ends_with_b(trig_si, "引金U") || z_n.ends_with_b(trig_si, "引金I") || z_n.ends_with_b(trig_si, "引金D")) return z_n.substring_s(trig_si, 0, z_n.length(trig_si) - 3) + "実" + 34920;
+        return trig_si + "_TABLE";
     }
 }
