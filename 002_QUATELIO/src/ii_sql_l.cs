@@ -981,8 +981,7 @@ public class ii_sql_l
             return 5;
         }
         if (!z_n.equal_b(unique_si, "")) unique_si = "UNIQUE";
-        int iii = 0;
-        int jjj = 1;
+        int found_i = 0;
         if ('I' == z_n.db_c)
         {
             for (i = 0; 9999 > i; i++)
@@ -991,11 +990,11 @@ public class ii_sql_l
                 if (!(0 == sql_usr("SELECT TBNAME FROM SYSIBM.SYSINDEXES WHERE NAME='" + name_s + "'", usr_si))) return 5;
                 if (0 == z_n.count(sql_a))
                 {
-                    iii = jjj;
+                    found_i = 1;
                     break;
                 }
             }
-            if (!(jjj == iii))
+            if (!(1 == found_i))
             {
                 z_n.err_s = "Index Name Over(" + define_table_name_s + ")";
                 return 5;
@@ -1213,8 +1212,6 @@ public class ii_sql_l
     {
         grant_s = "";
         int rc_i = 0;
-        int l1_i = 1;
-        int l2_i = 2;
         // ---
         ii_zz_l i_l = new ii_zz_l();
         err_s = "";
@@ -1270,12 +1267,12 @@ public class ii_sql_l
                 }
                 if (z_n.equal_b(public_si, "PUBLIC") || z_n.equal_b(define_table_mast_work_s, "WORK") || 0 != i_l.i)
                 {
-                    rc_i = l1_i;
+                    rc_i = 1;
                     break;
                 }
                 if (!(0 == (i_l.i = get_permission(usr_si))))
                 {
-                    rc_i = l2_i;
+                    rc_i = 2;
                     break;
                 }
                 user_s = "";
@@ -1284,7 +1281,7 @@ public class ii_sql_l
             }
             break;
         }
-        if (!(l1_i < rc_i))
+        if (!(1 < rc_i))
             if (!(0 == i_l.i))
             {
                 z_n.err_s = err_s;
