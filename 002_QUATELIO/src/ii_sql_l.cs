@@ -786,7 +786,7 @@ public class ii_sql_l
                 all_s = all_s + (z_n.equal_b(all_s, "") ? "" : ",") + (string)z_n.get_n(table_a, ii);
                 type_s = type_set_s(ii);
                 type_short_s = get_type_short_s(type_s);
-                table_data_s = "W" + (z_n.equal_b(type_short_s, "D") ? (string)z_n.get_n(table_a, ii + 3) : z_n.equal_b(type_short_s, "I") ? "0" : z_n.equal_b(type_short_s, "V") ? "C" : z_n.substring_s(type_short_s, 0, 1)) + "." + (string)z_n.get_n(table_a, ii);
+                table_data_s = "W" + (z_n.equal_b(type_short_s, "D") ? (string)z_n.get_n(table_a, ii + ZZZZZZ_DEFAULT_LENGTH2) : z_n.equal_b(type_short_s, "I") ? "0" : z_n.equal_b(type_short_s, "V") ? "C" : z_n.substring_s(type_short_s, 0, 1)) + "." + (string)z_n.get_n(table_a, ii);
                 table_create_work_s = table_create_work_s + (z_n.equal_b(table_create_work_s, "") ? "" : ",") + table_data_s;
                 key2_s = get_create_s(ii, type_s);
                 if (z_n.equal_b((string)z_n.get_n(table_a, ii + ZZZZZZ_NO), ""))
@@ -819,7 +819,7 @@ public class ii_sql_l
                 set_table_add_v(a_ai, name_si + key_name_s + "CREATE_" + key_c, (string)z_n.get_n(table_a, ii) + key2_s, "");
                 set_table_add_v(a_ai, name_si + "C&" + (string)z_n.get_n(table_a, ii), (string)z_n.get_n(table_a, ii) + "," + z_n.substring_s(key2_s, 1), "");
                 set_table_add_v(a_ai, name_si + "C2&" + (string)z_n.get_n(table_a, ii), z_n.substring_s(key2_s, 1), "");
-                set_table_add_v(a_ai, name_si + "C3&" + (string)z_n.get_n(table_a, ii), type_s + (!('C' != z_n.get_c(type_s, 0) && 'N' != z_n.get_c(type_s, 0) && 'V' != z_n.get_c(type_s, 0) && 'D' != z_n.get_c(type_s, 0)) ? "(" + (string)z_n.get_n(table_a, ii + 2) + ('D' == z_n.get_c(type_s, 0) ? "," + (string)z_n.get_n(table_a, ii + 3) : "") + ")" : ""), "");
+                set_table_add_v(a_ai, name_si + "C3&" + (string)z_n.get_n(table_a, ii), type_s + (!('C' != z_n.get_c(type_s, 0) && 'N' != z_n.get_c(type_s, 0) && 'V' != z_n.get_c(type_s, 0) && 'D' != z_n.get_c(type_s, 0)) ? "(" + (string)z_n.get_n(table_a, ii + ZZZZZZ_DEFAULT_LENGTH1) + ('D' == z_n.get_c(type_s, 0) ? "," + (string)z_n.get_n(table_a, ii + ZZZZZZ_DEFAULT_LENGTH2) : "") + ")" : ""), "");
             }
             i_ii++;
             ii += 23;
