@@ -1289,7 +1289,7 @@ public class ii_sql_l
             }
         return i_l.i;
     }
-    private void grant_sql_v(ii_zz_l rc_ii, string table_si, string usr_si)
+    private void grant_sql_v(ii_zz_l rc_ni, string table_si, string usr_si)
     {
         if (z_n.equal_b(user_s, "")) return;
         if (z_n.equal_b(z_n.db_c, 'H', 'P') && z_n.equal_b(object_kind_s, "PROCEDURE", "FUNCTION")) return;
@@ -1316,7 +1316,7 @@ public class ii_sql_l
             }
         if (!(0 == ii))
         {
-            rc_ii.i = ii;
+            rc_ni.i = ii;
             err_s = z_n.err_s;
             db_error_s = z_n.db_error_s;
             z_n.err_s = "";
