@@ -724,7 +724,7 @@ public partial class ii_section_l
                             {
                                 if (z_n.equal_b(attr_s, ""))
                                 {
-                                    if (0 != w_data_set_b(program_data_n.s) && z_n.SW_OFF == set_sw_i)
+                                    if (0 != w_data_set_i(program_data_n.s) && z_n.SW_OFF == set_sw_i)
                                     {
                                         set_sw_i = z_n.SW_ERROR;
                                         set_message_s = z_n.err_s;
@@ -1943,7 +1943,7 @@ public partial class ii_section_l
                             step_i = ERR_STOP;
                             continue;
                         }
-                        w_data_set_b(z_mt_n.program_n.dir_dir_n.dir_file_s);
+                        w_data_set_i(z_mt_n.program_n.dir_dir_n.dir_file_s);
                     }
                     step_i = STEP_SKIP;
                     continue;
@@ -1973,7 +1973,7 @@ public partial class ii_section_l
                             step_i = ERR_STOP;
                             continue;
                         }
-                        w_data_set_b(z_mt_n.program_n.dir_n.dir_file_s);
+                        w_data_set_i(z_mt_n.program_n.dir_n.dir_file_s);
                     }
                     if ('}' == edit_c)
                     {
@@ -1998,7 +1998,7 @@ public partial class ii_section_l
                             step_i = ERR_STOP;
                             continue;
                         }
-                        w_data_set_b(z_mt_n.program_n.dir_n.last_write_time_s);
+                        w_data_set_i(z_mt_n.program_n.dir_n.last_write_time_s);
                     }
                     step_i = STEP_SKIP;
                     continue;
@@ -2159,7 +2159,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    output_clear_v();
+                    output_clear_i();
                     step_i = STEP_NEXT;
                     continue;
 
@@ -2375,7 +2375,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 == (true_i = write_b(z_mt_n.program_n.write1_n)))
+                    if (0 == (true_i = write_i(z_mt_n.program_n.write1_n)))
                         step_i = STEP_SKIP;
                     else if (5 == true_i)
                         step_i = STEP_FAIL;
@@ -2403,7 +2403,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 == (true_i = write_b(z_mt_n.program_n.write2_n)))
+                    if (0 == (true_i = write_i(z_mt_n.program_n.write2_n)))
                         step_i = STEP_SKIP;
                     else if (5 == true_i)
                         step_i = STEP_FAIL;
@@ -2891,7 +2891,7 @@ public partial class ii_section_l
                         step_i = STEP_FAIL;
                         continue;
                     }
-                    if (0 != w_data_set_b(z_mt_n.program_n.serialport1_n.data_s))
+                    if (0 != w_data_set_i(z_mt_n.program_n.serialport1_n.data_s))
                     {
                         step_i = STEP_FAIL;
                         continue;
@@ -2943,7 +2943,7 @@ public partial class ii_section_l
                         step_i = STEP_FAIL;
                         continue;
                     }
-                    if (0 != w_data_set_b(z_mt_n.program_n.serialport2_n.data_s))
+                    if (0 != w_data_set_i(z_mt_n.program_n.serialport2_n.data_s))
                     {
                         step_i = STEP_FAIL;
                         continue;
@@ -3081,7 +3081,7 @@ public partial class ii_section_l
                         continue;
                     }
                     if (!z_n.equal_b(opt3_s, "NOT"))
-                        true_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + " " + z_mt_n.sql_n.link_set_b
+                        true_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + " " + z_mt_n.sql_n.link_set_s
                         ("SELECT * FROM",
                           opt2_s, z_n.equal_b(opt3_s, "", " ") ? "" : "I", opt3_s), usr_s);
                     step_i = STEP_DB_RESULT;
@@ -3240,7 +3240,7 @@ public partial class ii_section_l
                                     step_i = STEP_FAIL;
                                     break;
                                 }
-                                if (0 != w_data_set_b(program_data_n.s))
+                                if (0 != w_data_set_i(program_data_n.s))
                                 {
                                     step_i = STEP_FAIL;
                                     break;
@@ -3255,7 +3255,7 @@ public partial class ii_section_l
                                         step_i = STEP_FAIL;
                                         break;
                                     }
-                                    if (0 != w_data_set_b(""))
+                                    if (0 != w_data_set_i(""))
                                     {
                                         step_i = STEP_FAIL;
                                         break;
@@ -3331,7 +3331,7 @@ public partial class ii_section_l
                             step_i = STEP_FAIL;
                             break;
                         }
-                        if (0 != w_data_set_b(program_data_n.s))
+                        if (0 != w_data_set_i(program_data_n.s))
                         {
                             step_i = STEP_FAIL;
                             break;
@@ -3965,7 +3965,7 @@ public partial class ii_section_l
                     }
                     else
                     {
-                        w_data_n.data_s = z_mt_n.sql_n.link_set_b(opt2_s, opt3_s, opt4_s, opt5_s);
+                        w_data_n.data_s = z_mt_n.sql_n.link_set_s(opt2_s, opt3_s, opt4_s, opt5_s);
                         step_i = STEP_NEXT;
                     }
                     continue;
@@ -4013,7 +4013,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = replace_s();
+                    true_i = replace_i();
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -4198,7 +4198,7 @@ public partial class ii_section_l
                         program_data_n.s = "";
                     else
                         program_data_n.s = (string)z_n.get_n(sql_a, z_mt_n.program_n.sql_cnt_ix[sql_i]++);
-                    if (!z_n.equal_b(c1_n.s, "") && 0 != w_data_set_b(program_data_n.s))
+                    if (!z_n.equal_b(c1_n.s, "") && 0 != w_data_set_i(program_data_n.s))
                     {
                         step_i = ERR_STOP;
                         fail_b = true;

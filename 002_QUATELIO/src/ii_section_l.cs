@@ -804,7 +804,7 @@ public partial class ii_section_l
                                 {
                                     if (z_n.equal_b(attr_s, ""))
                                     {
-                                        if (0 != w_data_set_b(set2_l.s) && z_n.SW_OFF == sw_error_i)
+                                        if (0 != w_data_set_i(set2_l.s) && z_n.SW_OFF == sw_error_i)
                                         {
                                             sw_error_i = z_n.SW_ERROR;
                                             set_message_s = z_n.err_s;
@@ -2053,7 +2053,7 @@ public partial class ii_section_l
 
                                 continue;
                             }
-                            w_data_set_b(z_mt_n.program_n.dir_dir_n.dir_file_s);
+                            w_data_set_i(z_mt_n.program_n.dir_dir_n.dir_file_s);
                         }
 
                         goto_i = GOTO_NEXT;
@@ -2090,7 +2090,7 @@ public partial class ii_section_l
 
                                 continue;
                             }
-                            w_data_set_b(z_mt_n.program_n.dir_n.dir_file_s);
+                            w_data_set_i(z_mt_n.program_n.dir_n.dir_file_s);
                         }
                         if ('}' == edit_c)
                         {
@@ -2120,7 +2120,7 @@ public partial class ii_section_l
 
                                 continue;
                             }
-                            w_data_set_b(z_mt_n.program_n.dir_n.last_write_time_s);
+                            w_data_set_i(z_mt_n.program_n.dir_n.last_write_time_s);
                         }
 
                         goto_i = GOTO_NEXT;
@@ -2308,7 +2308,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        output_clear_v();
+                        output_clear_i();
 
                         goto_i = GOTO_SECTION_LOOP;
 
@@ -2532,7 +2532,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (0 == (rtn_i = write_b(z_mt_n.program_n.write1_n)))
+                        if (0 == (rtn_i = write_i(z_mt_n.program_n.write1_n)))
                         {
                             goto_i = GOTO_NEXT;
 
@@ -2573,7 +2573,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (0 == (rtn_i = write_b(z_mt_n.program_n.write2_n)))
+                        if (0 == (rtn_i = write_i(z_mt_n.program_n.write2_n)))
                         {
                             goto_i = GOTO_NEXT;
 
@@ -3177,7 +3177,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (0 != w_data_set_b(z_mt_n.program_n.serialport1_n.data_s))
+                        if (0 != w_data_set_i(z_mt_n.program_n.serialport1_n.data_s))
                         {
                             goto_i = GOTO_RETURN_ERROR;
 
@@ -3242,7 +3242,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (0 != w_data_set_b(z_mt_n.program_n.serialport2_n.data_s))
+                        if (0 != w_data_set_i(z_mt_n.program_n.serialport2_n.data_s))
                         {
                             goto_i = GOTO_RETURN_ERROR;
 
@@ -3407,7 +3407,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        if (!z_n.equal_b(opt3_s, "NOT")) rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + " " + z_mt_n.sql_n.link_set_b("SELECT * FROM", opt2_s, (z_n.equal_b(opt3_s, "", " ") ? "" : "I"), opt3_s), usr_s);
+                        if (!z_n.equal_b(opt3_s, "NOT")) rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + " " + z_mt_n.sql_n.link_set_s("SELECT * FROM", opt2_s, (z_n.equal_b(opt3_s, "", " ") ? "" : "I"), opt3_s), usr_s);
 
                         goto_i = GOTO_RETURN_TRACE;
 
@@ -3617,7 +3617,7 @@ public partial class ii_section_l
                                         break;
                                     }
 
-                                    if (0 != w_data_set_b(set2_l.s))
+                                    if (0 != w_data_set_i(set2_l.s))
                                     {
                                         goto_i = GOTO_RETURN_ERROR;
                                         sw_s_b = true;
@@ -3637,7 +3637,7 @@ public partial class ii_section_l
                                             break;
                                         }
 
-                                        if (0 != w_data_set_b(""))
+                                        if (0 != w_data_set_i(""))
                                         {
                                             goto_i = GOTO_RETURN_ERROR;
                                             sw_s_b = true;
@@ -3733,7 +3733,7 @@ public partial class ii_section_l
                                 break;
                             }
 
-                            if (0 != w_data_set_b(set2_l.s))
+                            if (0 != w_data_set_i(set2_l.s))
                             {
                                 goto_i = GOTO_RETURN_ERROR;
                                 sw_s_b = true;
@@ -4474,7 +4474,7 @@ public partial class ii_section_l
 
                         continue;
                     }
-                    w_data_n.data_s = z_mt_n.sql_n.link_set_b(opt2_s, opt3_s, opt4_s, opt5_s);
+                    w_data_n.data_s = z_mt_n.sql_n.link_set_s(opt2_s, opt3_s, opt4_s, opt5_s);
 
                     goto_i = GOTO_SECTION_LOOP;
                     continue;
@@ -4519,7 +4519,7 @@ public partial class ii_section_l
                             continue;
                         }
 
-                        rtn_i = replace_s();
+                        rtn_i = replace_i();
 
                         goto_i = GOTO_RETURN_TRACE;
 
@@ -4718,7 +4718,7 @@ public partial class ii_section_l
 
                     if (!z_n.equal_b(set_l.s, ""))
                     {
-                        if (0 != w_data_set_b(set2_l.s))
+                        if (0 != w_data_set_i(set2_l.s))
                         {
                             goto_i = GOTO_EXIT_ERROR2;
                             sw_s_b = true;

@@ -97,7 +97,7 @@ public partial class ii_section_l{
                     }
                 }
             }
-            if (!z_n.equal_b(w_data_set_b(result_n.s), 0))
+            if (!z_n.equal_b(w_data_set_i(result_n.s), 0))
                 return 5;
             if (z_n.equal_b(edit_c, '}'))
                 return 0;
@@ -133,14 +133,14 @@ public partial class ii_section_l{
                     l.s = ((string)z_n.get_n(csv_a, i_i));
                 else
                     l.s = "";
-                if (!z_n.equal_b(w_data_set_b(l.s), 0))
+                if (!z_n.equal_b(w_data_set_i(l.s), 0))
                     return 5;}
             if (!z_n.equal_b(edit_c, ','))
                 break;
             i_i++;
         }
         return 0;}
-    int replace_s(){
+    int replace_i(){
         string[] l_as;
         string[] l_bs;
         string l_s;
@@ -307,14 +307,14 @@ public partial class ii_section_l{
         if (!z_n.equal_b((l_i = z_mt_n.sql_n.sql_usr(l_s2, usr_s)), 0))
             return l_i;
         return l_i;}
-    int w_data_set_b(string s_si){
+    int w_data_set_i(string s_si){
         int l_i;
 	    l_i = 0;
         l_i = w_data_n.set_i(s_si, z_n);
         z_mt_n.trace_v(0, w_data_n.name_s + "=\"" + z_n.replace_s(w_data_n.data_s, "\"", "\"\"") + "\"");
         return l_i;
     }
-    int output_clear_v(){
+    int output_clear_i(){
         z_mt_n.program_n.output_record_cnt = 0;
 	    z_mt_n.program_n.output_column_cnt = 0;
 	    z_n.clear_v(z_mt_n.program_n.sql0_a);
@@ -337,7 +337,7 @@ public partial class ii_section_l{
         z_mt_n.program_n.output_record_cnt++;
         return 0;
     }
-    int write_b(ii_write_l write_ni){
+    int write_i(ii_write_l write_ni){
         ii_zz_l l = new ii_zz_l();
         ii_zz_l l_n = new ii_zz_l();
         ii_zz_l sep_n = new ii_zz_l();

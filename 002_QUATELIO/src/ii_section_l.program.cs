@@ -207,7 +207,7 @@ public partial class ii_section_l
                     return 9;
                 }
                 if (0 !=
-                    w_data_set_b(z_n.db_record_cnt == 0 ? "" : (string)z_n.get_n(z_mt_n.sql_n.sql_a, i)))
+                    w_data_set_i(z_n.db_record_cnt == 0 ? "" : (string)z_n.get_n(z_mt_n.sql_n.sql_a, i)))
                 {
                     return 9;
                 }

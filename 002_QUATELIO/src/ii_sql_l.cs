@@ -433,7 +433,7 @@ public class ii_sql_l
         string sql_s;
         if (!('F' == z_n.db_c))
         {
-            sql_s = link_set_b("SELECT ZZZZZZ_IX,ZZZZZZ_NO,ZZZZZZ_DATA_NAME FROM", ('L' == z_n.db_c ? z_n.to_lower_s(define_table_top_sys_s) : define_table_top_sys_s) + "ZZZZZZ_" + z_n.substring_s(define_table_mast_work_s, 0, 1) + "_" + define_table_permission_s + "_INDEX_VIEW", "XX", "WHERE ZZZZZZ_NAME='" + define_table_name_s + "'") + (!z_n.equal_b(define_table_user_s, "") ? " AND ZZZZZZ_USER='" + define_table_user_s + "'" : "") + " ORDER BY ZZZZZZ_IX,ZZZZZZ_NO";
+            sql_s = link_set_s("SELECT ZZZZZZ_IX,ZZZZZZ_NO,ZZZZZZ_DATA_NAME FROM", ('L' == z_n.db_c ? z_n.to_lower_s(define_table_top_sys_s) : define_table_top_sys_s) + "ZZZZZZ_" + z_n.substring_s(define_table_mast_work_s, 0, 1) + "_" + define_table_permission_s + "_INDEX_VIEW", "XX", "WHERE ZZZZZZ_NAME='" + define_table_name_s + "'") + (!z_n.equal_b(define_table_user_s, "") ? " AND ZZZZZZ_USER='" + define_table_user_s + "'" : "") + " ORDER BY ZZZZZZ_IX,ZZZZZZ_NO";
         }
         else
         {
@@ -444,7 +444,7 @@ public class ii_sql_l
         else
             return this.sql(index_a, "SQL", "REAL", usr_si, "", sql_s, "", "", "");
     }
-    public string link_set_b(string select_si, string table_si, string alias_si, string where_si)
+    public string link_set_s(string select_si, string table_si, string alias_si, string where_si)
     {
         string[] a;
         a = z_n.split_sx(table_si, '.');
