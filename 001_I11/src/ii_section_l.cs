@@ -75,7 +75,7 @@ public partial class ii_section_l
         int x = 0;
         int k = 0;
         int width_i = 0;
-        int true_i = 0;
+        int rtn_i = 0;
         int reserve_i = 0;
         int quote_i = 0;
         int flag_i = 0;
@@ -1180,7 +1180,7 @@ public partial class ii_section_l
                         {
                             if ('}' == edit_c)
                             {
-                                true_i = set_sw_i;
+                                rtn_i = set_sw_i;
                                 z_n.err_s = set_message_s;
                                 step_i = STEP_RESULT;
                                 break;
@@ -1306,17 +1306,17 @@ public partial class ii_section_l
                         {
                             op_n = new ii_zz_l();
                             op_n.s = opt1_n.s;
-                            true_i = z_n.compare(op_n, result_data_n.s, type_cx[type_side_i], greater_i, equal_i, less_i, program_data_n.s);
+                            rtn_i = z_n.compare(op_n, result_data_n.s, type_cx[type_side_i], greater_i, equal_i, less_i, program_data_n.s);
                             opt1_n.s = op_n.s;
                         }
                         else
                         {
                             if (z_n.equal_b(match_op_s, "/"))
-                                true_i = z_n.starts_with_b(result_data_n.s, program_data_n.s) ? 0 : 1;
+                                rtn_i = z_n.starts_with_b(result_data_n.s, program_data_n.s) ? 0 : 1;
                             else
-                                true_i = z_n.ends_with_b(result_data_n.s, program_data_n.s) ? 0 : 1;
+                                rtn_i = z_n.ends_with_b(result_data_n.s, program_data_n.s) ? 0 : 1;
                             if (0 == equal_i)
-                                true_i = 0 == true_i ? 1 : 0;
+                                rtn_i = 0 == rtn_i ? 1 : 0;
                             opt1_n.s = (0 == equal_i ? "!" : "") + match_op_s;
                         }
                         z_mt_n.trace_v
@@ -1324,16 +1324,16 @@ public partial class ii_section_l
                           0, ""
                         + type_cx[type_side_i] + "\"" + z_n.replace_s(result_data_n.s, "\"", "\"\"") + "\""
                         + opt1_n.s
-                        + (0 == true_i ? "(True)" : "(False)")
+                        + (0 == rtn_i ? "(True)" : "(False)")
                         + "\"" + z_n.replace_s(program_data_n.s, "\"", "\"\"") + "\""
                         );
-                        if (0 == true_i)
+                        if (0 == rtn_i)
                         {
                             if_skip_i = NOT_SKIP_IF;
                             step_i = STEP_IF_END;
                             break;
                         }
-                        if (9 == true_i)
+                        if (9 == rtn_i)
                         {
                             step_i = ERR_STOP;
                             break;
@@ -1431,7 +1431,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = compute(0);
+                    rtn_i = compute(0);
                     step_i = STEP_RESULT;
                     continue;
 
@@ -1443,7 +1443,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = compute(1);
+                    rtn_i = compute(1);
                     step_i = STEP_RESULT;
                     continue;
 
@@ -1574,7 +1574,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.sql_usr(opt1_s, usr_s);
+                    rtn_i = z_mt_n.sql_n.sql_usr(opt1_s, usr_s);
                     z_n.sql_count_123 = z_n.db_affected_cnt;
                     step_i = STEP_DB_RESULT;
                     continue;
@@ -1721,7 +1721,7 @@ public partial class ii_section_l
                     sql_a = z_mt_n.program_n.sql1_a;
                     z_mt_n.program_n.sw_sql_ix[sql_i] = 1;
                     z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
-                    true_i = z_mt_n.sql_n.sql_dbo_zzzz(sql_a, opt1_s);
+                    rtn_i = z_mt_n.sql_n.sql_dbo_zzzz(sql_a, opt1_s);
                     z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
                     z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
                     step_i = STEP_RESULT;
@@ -1833,11 +1833,11 @@ public partial class ii_section_l
                         step_i = ERR_TABLE_SPACE;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.sql_usr("DROP TABLE " + opt1_s + (z_n.equal_b(z_n.db_c, 'P', 'F') ? " CASCADE" : "") + ('H' == z_n.db_c ? " WITH PROGRAM" : ""), usr_s);
+                    rtn_i = z_mt_n.sql_n.sql_usr("DROP TABLE " + opt1_s + (z_n.equal_b(z_n.db_c, 'P', 'F') ? " CASCADE" : "") + ('H' == z_n.db_c ? " WITH PROGRAM" : ""), usr_s);
                     if (z_n.equal_b(z_n.db_i_error_s, "NOT_EXIST"))
                     {
                         z_n.db_error_s = "";
-                        true_i = 0;
+                        rtn_i = 0;
                     }
                     step_i = STEP_DB_RESULT;
                     continue;
@@ -1876,8 +1876,8 @@ public partial class ii_section_l
                     command_n = new ii_zz_l();
                     command_n.s = opt1_s;
                     z_mt_n.set_password_v(command_n);
-                    true_i = z_n.command(z_n.replace_s(z_n.replace_s(command_n.s, '\r', ' '), '\n', ' '));
-                    if (true_i != 0 && "" == z_n.err_s)
+                    rtn_i = z_n.command(z_n.replace_s(z_n.replace_s(command_n.s, '\r', ' '), '\n', ' '));
+                    if (rtn_i != 0 && "" == z_n.err_s)
                         z_n.err_s = "COMMAND{" + opt1_s + "}";
                     if (z_n.equal_b(z_n.main_program_s, "MENU"))
                         z_mt_n.form_n.repaint_v();
@@ -1892,9 +1892,9 @@ public partial class ii_section_l
                         continue;
                     }
                     if (z_mt_n.program_n.dir_n.open_b(z_mt_n.get_tmp_file_s(opt1_s), 'F'))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -1906,9 +1906,9 @@ public partial class ii_section_l
                         continue;
                     }
                     if (z_mt_n.program_n.dir_dir_n.open_b(z_mt_n.get_tmp_file_s(opt1_s), 'D'))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2096,13 +2096,13 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 == (true_i = z_mt_n.sql_n.get_table(opt1_s, 0, usr_s)))
+                    if (0 == (rtn_i = z_mt_n.sql_n.get_table(opt1_s, 0, usr_s)))
                     {
                         z_n.clear_v(z_mt_n.sql_n.table_a);
                         table_found_v(opt1_s);
                         if_skip_i = NOT_SKIP_IF;
                     }
-                    else if (1 == true_i)
+                    else if (1 == rtn_i)
                         if_skip_i = SKIP_IF;
                     else
                     {
@@ -2170,7 +2170,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = output();
+                    rtn_i = output();
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -2194,11 +2194,11 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 == (true_i = read(z_mt_n.program_n.read1_n)))
+                    if (0 == (rtn_i = read(z_mt_n.program_n.read1_n)))
                         step_i = STEP_SKIP;
-                    else if (1 == true_i)
+                    else if (1 == rtn_i)
                         step_i = STEP_NEXT;
-                    else if (5 == true_i)
+                    else if (5 == rtn_i)
                         step_i = ERR_ERROR;
                     else
                         step_i = ERR_STOP;
@@ -2224,11 +2224,11 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 == (true_i = read(z_mt_n.program_n.read2_n)))
+                    if (0 == (rtn_i = read(z_mt_n.program_n.read2_n)))
                         step_i = STEP_SKIP;
-                    else if (1 == true_i)
+                    else if (1 == rtn_i)
                         step_i = STEP_NEXT;
-                    else if (5 == true_i)
+                    else if (5 == rtn_i)
                         step_i = ERR_ERROR;
                     else
                         step_i = ERR_STOP;
@@ -2241,7 +2241,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.set_dictionary(z_mt_n.program_n.table_a, opt1_s, usr_s);
+                    rtn_i = z_mt_n.sql_n.set_dictionary(z_mt_n.program_n.table_a, opt1_s, usr_s);
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2257,7 +2257,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 != (true_i = z_mt_n.sql_n.sql_usr(opt1_s, usr_s)))
+                    if (0 != (rtn_i = z_mt_n.sql_n.sql_usr(opt1_s, usr_s)))
                     {
                         step_i = STEP_DB_RESULT;
                         continue;
@@ -2273,7 +2273,7 @@ public partial class ii_section_l
                             continue;
                         }
                         opt1_s = edit_n.s;
-                        true_i = z_mt_n.sql_n.sql_usr(opt1_s, usr_s);
+                        rtn_i = z_mt_n.sql_n.sql_usr(opt1_s, usr_s);
                         z_n.real_test_s = "REAL";
                     }
                     step_i = STEP_DB_RESULT;
@@ -2375,9 +2375,9 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 == (true_i = write_i(z_mt_n.program_n.write1_n)))
+                    if (0 == (rtn_i = write_i(z_mt_n.program_n.write1_n)))
                         step_i = STEP_SKIP;
-                    else if (5 == true_i)
+                    else if (5 == rtn_i)
                         step_i = STEP_FAIL;
                     else
                         step_i = ERR_STOP;
@@ -2403,9 +2403,9 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    if (0 == (true_i = write_i(z_mt_n.program_n.write2_n)))
+                    if (0 == (rtn_i = write_i(z_mt_n.program_n.write2_n)))
                         step_i = STEP_SKIP;
-                    else if (5 == true_i)
+                    else if (5 == rtn_i)
                         step_i = STEP_FAIL;
                     else
                         step_i = ERR_STOP;
@@ -2601,8 +2601,8 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.sql_usr(z_mt_n.program_n.sql3_a, opt2_s, usr_s);
-                    if (0 != true_i)
+                    rtn_i = z_mt_n.sql_n.sql_usr(z_mt_n.program_n.sql3_a, opt2_s, usr_s);
+                    if (0 != rtn_i)
                     {
                         if (z_n.equal_b(z_n.db_error_s, "") || z_n.equal_b(cmd2_s, "SQL_REPEAT"))
                             step_i = STEP_DB_RESULT;
@@ -2635,7 +2635,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = z_n.command(z_n.server_file_path_s()
+                    rtn_i = z_n.command(z_n.server_file_path_s()
                             + z_n.dir_s + "BAT" + z_n.dir_s
                             + z_n.replace_s(z_n.replace_s(opt1_s, '\r', ' '), '\n', ' ')
                             + z_mt_n.bat_param_s() + z_n.replace_s(z_n.replace_s(opt2_s, '\r', ' '), '\n', ' '));
@@ -2701,9 +2701,9 @@ public partial class ii_section_l
                         step_i = STEP_FAIL;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.drop_object(opt1_s, opt2_s, usr_s);
+                    rtn_i = z_mt_n.sql_n.drop_object(opt1_s, opt2_s, usr_s);
                     if (z_n.equal_b(z_n.db_i_error_s, "NOT_EXIST"))
-                        true_i = 0;
+                        rtn_i = 0;
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -2727,9 +2727,9 @@ public partial class ii_section_l
                     }
                     if (z_n.equal_b(opt2_s, ""))
                     {
-                        true_i = z_mt_n.sql_n.drop_index(opt1_s, 1, usr_s);
+                        rtn_i = z_mt_n.sql_n.drop_index(opt1_s, 1, usr_s);
                         if (z_n.equal_b(z_n.db_i_error_s, "NOT_EXIST"))
-                            true_i = 0;
+                            rtn_i = 0;
                         step_i = STEP_DB_RESULT;
                         continue;
                     }
@@ -2745,7 +2745,7 @@ public partial class ii_section_l
                         step_i = STEP_FAIL;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.drop_index(opt1_s, i, 1, usr_s);
+                    rtn_i = z_mt_n.sql_n.drop_index(opt1_s, i, 1, usr_s);
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -2761,7 +2761,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = z_n.process(opt1_s, opt2_s, false);
+                    rtn_i = z_n.process(opt1_s, opt2_s, false);
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2777,7 +2777,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = z_mt_n.process_i(opt1_s, opt2_s, z_n.test_s);
+                    rtn_i = z_mt_n.process_i(opt1_s, opt2_s, z_n.test_s);
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2793,7 +2793,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = z_n.process(opt1_s, opt2_s, true);
+                    rtn_i = z_n.process(opt1_s, opt2_s, true);
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2815,7 +2815,7 @@ public partial class ii_section_l
                         step_i = ERR_TABLE_SPACE;
                         continue;
                     }
-                    true_i = insert(opt1_s, opt2_s);
+                    rtn_i = insert(opt1_s, opt2_s);
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -2827,9 +2827,9 @@ public partial class ii_section_l
                         continue;
                     }
                     if (z_mt_n.program_n.read1_n.open_b(z_mt_n.get_tmp_file_s(opt1_s), opt2_s))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2841,9 +2841,9 @@ public partial class ii_section_l
                         continue;
                     }
                     if (z_mt_n.program_n.read2_n.open_b(z_mt_n.get_tmp_file_s(opt1_s), opt2_s))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2862,9 +2862,9 @@ public partial class ii_section_l
                     }
                     z_mt_n.program_n.serialport1_n = new ii_serialport_l(z_n);
                     if (z_mt_n.program_n.serialport1_n.open_b(opt1_s, opt2_s))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -2914,9 +2914,9 @@ public partial class ii_section_l
                     }
                     z_mt_n.program_n.serialport2_n = new ii_serialport_l(z_n);
                     if (z_mt_n.program_n.serialport2_n.open_b(opt1_s, opt2_s))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -3006,7 +3006,7 @@ public partial class ii_section_l
                     table_n = new ii_zz_l();
                     z_mt_n.edit_b(table_n, opt2_s);
                     opt2_s = table_n.s;
-                    true_i = z_mt_n.sql_n.set_table(z_mt_n.program_n.table_a, "&" + opt1_s, opt2_s, usr_s);
+                    rtn_i = z_mt_n.sql_n.set_table(z_mt_n.program_n.table_a, "&" + opt1_s, opt2_s, usr_s);
                     step_i = STEP_RESULT;
                     continue;
 
@@ -3048,7 +3048,7 @@ public partial class ii_section_l
                         step_i = ERR_TABLE_SPACE;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.create_table(opt1_s, opt2_s, opt3_s, "", usr_s, cmd2_s);
+                    rtn_i = z_mt_n.sql_n.create_table(opt1_s, opt2_s, opt3_s, "", usr_s, cmd2_s);
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -3070,18 +3070,18 @@ public partial class ii_section_l
                         step_i = ERR_TABLE_SPACE;
                         continue;
                     }
-                    if (0 != (true_i = z_mt_n.sql_n.get_table(opt2_s, 1, usr_s)))
+                    if (0 != (rtn_i = z_mt_n.sql_n.get_table(opt2_s, 1, usr_s)))
                     {
                         step_i = STEP_DB_RESULT;
                         continue;
                     }
-                    if (0 != (true_i = z_mt_n.sql_n.create_table(opt1_s, "", usr_s)))
+                    if (0 != (rtn_i = z_mt_n.sql_n.create_table(opt1_s, "", usr_s)))
                     {
                         step_i = STEP_DB_RESULT;
                         continue;
                     }
                     if (!z_n.equal_b(opt3_s, "NOT"))
-                        true_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + " " + z_mt_n.sql_n.link_set_s
+                        rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + " " + z_mt_n.sql_n.link_set_s
                         ("SELECT * FROM",
                           opt2_s, z_n.equal_b(opt3_s, "", " ") ? "" : "I", opt3_s), usr_s);
                     step_i = STEP_DB_RESULT;
@@ -3112,7 +3112,7 @@ public partial class ii_section_l
                         continue;
                     }
                     z_mt_n.sql_n.define_table_b(opt1_s, usr_s);
-                    true_i = z_mt_n.sql_n.grant_all(opt1_s, opt2_s, opt3_s, usr_s, 1);
+                    rtn_i = z_mt_n.sql_n.grant_all(opt1_s, opt2_s, opt3_s, usr_s, 1);
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -3140,7 +3140,7 @@ public partial class ii_section_l
                         step_i = STEP_FAIL;
                         continue;
                     }
-                    true_i = z_mt_n.sql_n.create_object(opt1_s, opt2_s, opt3_s, "", usr_s);
+                    rtn_i = z_mt_n.sql_n.create_object(opt1_s, opt2_s, opt3_s, "", usr_s);
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -3364,9 +3364,9 @@ public partial class ii_section_l
                         continue;
                     }
                     if (z_mt_n.program_n.write1_n.open_b(z_mt_n.get_tmp_file_s(opt1_s), opt2_s, opt3_s))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -3390,9 +3390,9 @@ public partial class ii_section_l
                         continue;
                     }
                     if (z_mt_n.program_n.write2_n.open_b(z_mt_n.get_tmp_file_s(opt1_s), opt2_s, opt3_s))
-                        true_i = 0;
+                        rtn_i = 0;
                     else
-                        true_i = 5;
+                        rtn_i = 5;
                     step_i = STEP_RESULT;
                     continue;
 
@@ -3433,7 +3433,7 @@ public partial class ii_section_l
                         continue;
                     }
                     z_mt_n.sql_n.define_table_b(opt1_s, usr_s);
-                    true_i = z_mt_n.sql_n.create_index(opt1_s, opt2_s, opt3_s, opt4_s, usr_s);
+                    rtn_i = z_mt_n.sql_n.create_index(opt1_s, opt2_s, opt3_s, opt4_s, usr_s);
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -3457,7 +3457,7 @@ public partial class ii_section_l
                     }
                     z_n.sql_limit = z_mt_n.program_n.sql_limit_org;
                     z_mt_n.program_n.sql_limit_org = 0;
-                    true_i = z_mt_n.sql_n.sql(z_mt_n.sql_n.sql_a, "FILE", z_n.real_test_s, usr_s, "", opt4_s,
+                    rtn_i = z_mt_n.sql_n.sql(z_mt_n.sql_n.sql_a, "FILE", z_n.real_test_s, usr_s, "", opt4_s,
                         z_n.get_tmp_path_s(z_n.dir_s) + z_n.job_s + z_n.hh_s + z_n.mm_s + opt1_s, opt2_s, opt3_s);
                     z_mt_n.program_n.file_record_cnt = z_n.db_record_cnt;
                     z_mt_n.program_n.file_column_cnt = z_n.db_column_cnt;
@@ -3489,7 +3489,7 @@ public partial class ii_section_l
                     }
                     z_n.sql_limit = z_mt_n.program_n.sql_limit_org;
                     z_mt_n.program_n.sql_limit_org = 0;
-                    true_i = z_mt_n.sql_n.sql(z_mt_n.sql_n.sql_a, "FILE2", z_n.real_test_s, usr_s, "", opt4_s, opt1_s, opt2_s, opt3_s);
+                    rtn_i = z_mt_n.sql_n.sql(z_mt_n.sql_n.sql_a, "FILE2", z_n.real_test_s, usr_s, "", opt4_s, opt1_s, opt2_s, opt3_s);
                     z_mt_n.program_n.file_record_cnt = z_n.db_record_cnt;
                     z_mt_n.program_n.file_column_cnt = z_n.db_column_cnt;
                     step_i = STEP_DB_RESULT;
@@ -3527,7 +3527,7 @@ public partial class ii_section_l
                         continue;
                     }
                     z_mt_n.sql_n.define_table_b(opt1_s, usr_s);
-                    true_i = z_mt_n.sql_n.grant_permission(cmd2_s, opt1_s, opt2_s, opt3_s, opt4_s, usr_s);
+                    rtn_i = z_mt_n.sql_n.grant_permission(cmd2_s, opt1_s, opt2_s, opt3_s, opt4_s, usr_s);
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -3563,7 +3563,7 @@ public partial class ii_section_l
                     names_s = "";
                     values_s = "";
                     z_n.clear_v(type_a);
-                    if (0 != (true_i = z_mt_n.sql_n.get_table(opt1_s, 0, usr_s)))
+                    if (0 != (rtn_i = z_mt_n.sql_n.get_table(opt1_s, 0, usr_s)))
                     {
                         step_i = STEP_DB_RESULT;
                         continue;
@@ -3647,7 +3647,7 @@ public partial class ii_section_l
                         {
                             if (!z_n.equal_b(insert_s, ""))
                             {
-                                if (0 != (true_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + names_s + ")" + z_n.new_line_s() + insert_s, usr_s)))
+                                if (0 != (rtn_i = z_mt_n.sql_n.sql_usr("INSERT INTO " + opt1_s + "(" + names_s + ")" + z_n.new_line_s() + insert_s, usr_s)))
                                 {
                                     read_n.close_v();
                                     fail_b = true;
@@ -3783,7 +3783,7 @@ public partial class ii_section_l
                             continue;
                         }
                     }
-                    true_i = program();
+                    rtn_i = program();
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -3797,14 +3797,14 @@ public partial class ii_section_l
                     if ('H' == z_n.db_c)
                     {
                         c1_n.s = "DROP PROCEDURE " + z_mt_n.program_n._pmx_wp_s() + "__";
-                        true_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
-                        if (0 != true_i)
+                        rtn_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
+                        if (0 != rtn_i)
                         {
                             if (z_n.equal_b(z_n.db_i_error_s, "NOT_EXIST"))
                             {
                                 z_n.db_error_s = "";
                                 z_n.db_i_error_s = "";
-                                true_i = 0;
+                                rtn_i = 0;
                             }
                             else
                             {
@@ -3833,30 +3833,30 @@ public partial class ii_section_l
                         + z_mt_n.Db.cursor_end1_s
                         + (z_n.equal_b(z_mt_n.Db.cursor_end2_s, "") ? "" : z_mt_n.program_n._pmx_wp_s() + z_mt_n.Db.cursor_end2_s)
                         + (z_n.equal_b(z_mt_n.Db.cursor_end3_s, "") ? "" : z_mt_n.program_n._pmx_wp_s() + z_mt_n.Db.cursor_end3_s);
-                    true_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
+                    rtn_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
                     if ('H' == z_n.db_c)
                     {
-                        if (0 == true_i)
+                        if (0 == rtn_i)
                         {
                             c1_n.s = "CALL " + z_mt_n.program_n._pmx_wp_s() + "__()";
-                            true_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
+                            rtn_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
                         }
                         db_error_s = "";
                         db_i_error_s = "";
-                        if (0 != true_i)
+                        if (0 != rtn_i)
                         {
                             db_error_s = z_n.db_error_s;
                             db_i_error_s = z_n.db_i_error_s;
                         }
                         c1_n.s = "DROP PROCEDURE " + z_mt_n.program_n._pmx_wp_s() + "__";
                         drop_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
-                        if (0 != true_i)
+                        if (0 != rtn_i)
                         {
                             z_n.db_error_s = db_error_s;
                             z_n.db_i_error_s = db_i_error_s;
                         }
                         else
-                            true_i = drop_i;
+                            rtn_i = drop_i;
                     }
                     step_i = STEP_DB_RESULT;
                     continue;
@@ -3934,7 +3934,7 @@ public partial class ii_section_l
                       ? " WHERE EXISTS(SELECT " + opt3_s + " FROM " + opt4_s + ")"
                       : ""
                       );
-                    true_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
+                    rtn_i = z_mt_n.sql_n.sql_usr(c1_n.s, usr_s);
                     z_n.sql_count_123 = z_n.db_affected_cnt;
                     step_i = STEP_DB_RESULT;
                     continue;
@@ -3960,7 +3960,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                     else if (!w_set_name_b(opt1_s))
                     {
-                        true_i = 9;
+                        rtn_i = 9;
                         step_i = END_RETURN;
                     }
                     else
@@ -4013,7 +4013,7 @@ public partial class ii_section_l
                         step_i = STEP_NEXT;
                         continue;
                     }
-                    true_i = replace_i();
+                    rtn_i = replace_i();
                     step_i = STEP_DB_RESULT;
                     continue;
 
@@ -4158,7 +4158,7 @@ public partial class ii_section_l
                 z_n.sql_limit = z_mt_n.program_n.sql_limit_org;
                 z_mt_n.program_n.sql_limit_org = 0;
                 z_mt_n.program_n.sql_cnt_ix[sql_i] = 0;
-                true_i = z_mt_n.sql_n.sql_usr(sql_a, opt1_s, usr_s);
+                rtn_i = z_mt_n.sql_n.sql_usr(sql_a, opt1_s, usr_s);
                 z_mt_n.program_n.sql_record_cnt_ix[sql_i] = z_n.db_record_cnt;
                 z_mt_n.program_n.sql_column_cnt_ix[sql_i] = z_n.db_column_cnt;
                 step_i = STEP_RESULT;
@@ -4222,16 +4222,16 @@ public partial class ii_section_l
             }
             else
             {
-                if (STEP_DB_RESULT >= step_i && 0 != true_i)
+                if (STEP_DB_RESULT >= step_i && 0 != rtn_i)
                     z_mt_n.trace_v(0, "db_error=" + z_n.db_error_s);
                 if (STEP_RESULT >= step_i)
                 {
-                    if (0 == true_i)
+                    if (0 == rtn_i)
                     {
                         step_i = STEP_SKIP;
                         continue;
                     }
-                    if (9 == true_i)
+                    if (9 == rtn_i)
                     {
                         step_i = ERR_ABORT;
                         continue;
@@ -4260,7 +4260,7 @@ public partial class ii_section_l
                 }
                 else
                 {
-                    true_i = 0;
+                    rtn_i = 0;
                     found_b = false;
                     for (i = z_n.prog_n.i; z_n.length(z_n.prog_s_n.s) > i; i++)
                     {
@@ -4342,12 +4342,12 @@ public partial class ii_section_l
         }
         if (ERR_RETURN >= step_i)
         {
-            true_i = 1;
+            rtn_i = 1;
             step_i = END_RETURN;
         }
         if (END_NORMAL >= step_i)
         {
-            true_i = 0;
+            rtn_i = 0;
             z_n.err_s = "";
             z_n.db_error_s = "";
             z_n.db_i_error_s = "";
@@ -4356,6 +4356,6 @@ public partial class ii_section_l
         z_n.real_test_s = z_n.test_s;
         if (z_n.equal_b(kind_si, "?"))
             z_n.receive_sw_s = "";
-        return (true_i);
+        return (rtn_i);
     }
 }
